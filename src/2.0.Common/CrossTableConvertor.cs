@@ -1,0 +1,273 @@
+using System;
+using System.Text;
+using System.Data;
+
+namespace Microsoft.Common
+{
+    /// <summary>
+    /// 交叉报表生成器参数类
+    /// </summary>
+    class CrossTableConvertorParameters
+    {
+        DataTable sourceTable = null;
+        string[] fixColumnNames = null;
+        string crossHeaderColumnName=null;
+        string[] crossValueColumnNames = null;
+        string crossTableName =null;
+
+
+        #region 公共属性
+
+        /// <summary>
+        /// 数据源表
+        /// </summary>
+        public DataTable SourceTable
+        {
+            get { return sourceTable; }
+            set { sourceTable = value; }
+        }
+        /// <summary>
+        /// 固定列
+        /// </summary>
+        public string[] FixColumnNames
+        {
+            get { return fixColumnNames; }
+            set { fixColumnNames = value; }
+        }
+        /// <summary>
+        /// 交叉表标题列
+        /// </summary>
+        public string CrossHeaderColumnName
+        {
+            get { return crossHeaderColumnName; }
+            set { crossHeaderColumnName = value; }
+        }
+        /// <summary>
+        /// 交叉表值列
+        /// </summary>
+        public string[] CrossValueColumnNames
+        {
+            get { return crossValueColumnNames; }
+            set { crossValueColumnNames = value; }
+        }
+        /// <summary>
+        /// 产生的目标交叉表名
+        /// </summary>
+        public string CrossTableName
+        {
+            get { return crossTableName; }
+            set { crossTableName = value; }
+        }
+        #endregion
+
+    }
+
+    /// <summary>
+    /// 交叉报表生成器处理类
+    /// </summary>
+    class CrossTableConvertorProcessor
+    {
+        #region 公共静态方法
+
+        /// <summary>
+        /// 表转换为交叉表
+        /// </summary>
+        /// <param name="_params">参数</param>
+        /// <returns>交叉表</returns>
+        public static DataTable ConvertToCrossTable(CrossTableConvertorParameters _params)
+        {
+
+            DataTable dtCross = CreateCrossTableStruct(_params);
+            FillCrossTableData(_params, dtCross);
+            return dtCross;
+        }
+        /// <summary>
+        /// 取得交叉表某列对应的原表中数据的记录
+        /// </summary>
+        /// <param name="_params">参数</param>
+        /// <param name="_crossRow">交叉表行</param>
+        /// <param name="_crossHeaderColValue">交叉表列名</param>
+        /// <returns>对应的列</returns>
+        public static DataRow[] GetSourceRowForCrossCell(CrossTableConvertorParameters _params, DataRow _crossRow, string _crossHeaderColValue)
+        {
+            if (!_crossRow.Table.Columns.Contains(_crossHeaderColValue)) return null;
+
+            
+            string crossHeadeValue = _crossRow[_crossHeaderColValue].ToString();
+ 
+            string[] fixColumns = _params.FixColumnNames;
+            StringBuilder condition = new StringBuilder();
+            for (int i = 0; i < fixColumns.Length; i++)
+            {
+                condition.Append(string.Format(" and {0}='{1}'", fixColumns[i], _crossRow[fixColumns[i]].ToString().Replace("'", "''")));
+            }
+            string  sqlcondition = condition.ToString().Substring(5);
+
+            string[] arrCross = _crossHeaderColValue.Split(new string[1] { "§§" }, StringSplitOptions.None);
+            
+             string sql = sqlcondition;
+            if (arrCross.Length > 1)
+            {
+                sql += string.Format(" and {0} = '{1}'",_params.CrossHeaderColumnName , arrCross[1].Replace("'", "''"));
+            }
+            DataRow[] datarows =  _params.SourceTable.Select(sql);
+
+            if (datarows.Length == 0)
+            {
+                return null;
+            }
+
+            return datarows;
+        }
+        #endregion
+
+        #region 私有静态方法
+
+        /// <summary>
+        /// 创建表的结构
+        /// </summary>
+        /// <param name="_params">参数</param>
+        /// <returns>表</returns>
+        private static DataTable CreateCrossTableStruct(CrossTableConvertorParameters _params)
+        {
+            string tableName = string.IsNullOrEmpty(_params.CrossTableName) ? _params.SourceTable.TableName + "Cross" : _params.CrossTableName;
+            DataTable dtCross = new DataTable(tableName);
+            string[] fixColumns = _params.FixColumnNames;
+            DataTable tblTarget = _params.SourceTable;
+            foreach (string col in fixColumns)
+            {
+                if (!dtCross.Columns.Contains(col))
+                {
+                    DataColumn column = new DataColumn(col, tblTarget.Columns[col].DataType);
+                    dtCross.Columns.Add(column);
+                }
+            }
+            string headColumn = _params.CrossHeaderColumnName;
+            string[] valueColumns = _params.CrossValueColumnNames;
+            foreach (DataRow dr in tblTarget.Rows)
+            {
+                string crossHead;
+
+                foreach (string valueColumn in valueColumns)
+                {
+                    crossHead = valueColumn + "§§" + dr[headColumn].ToString();
+                    if (!dtCross.Columns.Contains(crossHead))
+                    {
+                        if (tblTarget.Columns[valueColumn] != null)
+                        {
+                            DataColumn column = new DataColumn(crossHead, typeof(string));
+                            dtCross.Columns.Add(column);
+                        }
+                        else
+                        {
+                            DataColumn column = new DataColumn(crossHead, typeof(string));
+                            dtCross.Columns.Add(column);
+                        }
+                    }
+                }
+
+
+            }
+            return dtCross;
+        }
+        /// <summary>
+        /// 根据原表数据来填充交叉表
+        /// </summary>
+        /// <param name="_params">参数</param>
+        /// <param name="_dtCross">交叉表</param>
+        private static void FillCrossTableData(CrossTableConvertorParameters _params, DataTable _dtCross)
+        {
+            DataTable tblTarget = _params.SourceTable;
+            string[] fixColumns = _params.FixColumnNames;
+
+            bool isNewRow = true;
+            for (int i = 0; i < tblTarget.Rows.Count; i++)
+            {
+                DataRow dr = tblTarget.Rows[i];
+                if (i > 0)
+                {
+                    DataRow preDr = tblTarget.Rows[i - 1];
+                    foreach (string col in fixColumns)
+                    {
+                        string column = col;
+                        if (dr[column].ToString() != preDr[column].ToString())
+                        {
+                            isNewRow = true;
+                            break;
+                        }
+                    }
+                }
+                if (isNewRow)
+                {
+                    DataRow drNewRow = _dtCross.NewRow();
+                    foreach (string col in fixColumns)
+                    {
+                        string column = col;
+                        drNewRow[column] = dr[column];
+                    }
+                    _dtCross.Rows.Add(drNewRow);
+                }
+                isNewRow = false;
+            }
+
+            StringBuilder condition = new StringBuilder();
+            foreach (DataRow row in _dtCross.Rows)
+            {
+                #region 从原表取得筛选记录;
+                DataRow dr = row;
+                condition = new StringBuilder();
+                for (int i = 0; i < fixColumns.Length; i++)
+                {
+                    condition.Append(string.Format(" and {0}='{1}'", fixColumns[i], dr[fixColumns[i]].ToString().Replace("'", "''")));
+                }
+                string expression = condition.ToString().Substring(5);
+
+
+                #endregion
+
+                #region 根据交叉表的标题选择数据源中指定的数据
+                int startCol = fixColumns.Length;
+                string[] crossInfos;
+                string[] arry;
+                string headColumn;
+                string crossHead, crossValue;
+                DataRow[] drSources;
+                for (int i = startCol; i < _dtCross.Columns.Count; i++)
+                {
+                    string[] strarr = new string[1] { "§§" };
+                    arry = strarr;
+                    crossInfos = _dtCross.Columns[i].ColumnName.Split(arry, StringSplitOptions.None);
+                    headColumn = _dtCross.Columns[i].ColumnName;
+                    crossHead = crossInfos[1];
+                    crossValue = crossInfos[0];
+
+
+                    string filter = expression + string.Format(" and {0} = '{1}'",_params.CrossHeaderColumnName , crossHead.Replace("'", "''"));
+
+                    drSources = tblTarget.Select(filter);
+                    if (drSources.Length == 0)
+                    {
+                        dr[headColumn] = DBNull.Value;
+                    }
+                    else if (tblTarget.Columns.Contains(crossValue))
+                    {
+                        string value = "";
+                        foreach (DataRow driSource in drSources)
+                        {
+                            value += "," + (driSource[crossValue] != DBNull.Value ? driSource[crossValue].ToString().ToString() : "");
+                        }
+                        if (!string.IsNullOrEmpty(value))
+                        {
+                            value = value.Substring(1);
+                        }
+                        dr[headColumn] = value;
+                    }
+                }
+                #endregion
+            }
+        }
+        #endregion
+
+
+    }
+}

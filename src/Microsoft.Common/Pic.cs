@@ -1,0 +1,219 @@
+using System;
+using System.Text;
+using System.Drawing;
+using System.IO;
+using System.IO.Compression;
+using System.Data;
+using System.Drawing.Imaging;
+using System.Runtime.Serialization.Formatters.Binary;
+
+namespace Microsoft.Common
+{
+    /// <summary>
+    /// 图片相关处理
+    /// </summary>
+    public class Pic
+    {
+        /// <summary>
+        /// 缩放图片保存
+        /// </summary>
+        /// <param name="_saveFileName"></param>
+        /// <param name="_stream"></param>
+        /// <param name="_size">图片的大小 这里是正方形的大小</param>
+        public static void SavePicture(string _saveFileName, Stream _stream, int _size)
+        {
+            Image _img = Image.FromStream(_stream);
+            double _r = _img.Size.Width / (_img.Size.Height + 0.0);
+            int _width = 0;
+            int _height = 0;
+            
+            if (_img.Size.Width > _img.Size.Height)
+            {
+               _width = _size;
+               _height = Convert.ToInt32(_size / _r);
+            }
+            else
+            {
+                _width = Convert.ToInt32(_size * _r);
+                _height = _size;
+            }
+
+            
+            Bitmap _t = new Bitmap(_img, _width, _height);
+            FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
+            _t.Save(_file, _img.RawFormat);
+            _file.Close();
+        }
+
+
+        /// <summary>
+        /// 缩放图片保存
+        /// </summary>
+        /// <param name="_saveFileName"></param>
+        /// <param name="_bytes"></param>
+        /// <param name="_size">图像的大小</param>
+        public static void SavePicture(string _saveFileName, byte[] _bytes, int _size)
+        {
+            MemoryStream _ms = new MemoryStream(_bytes);
+            Image _img1 = Image.FromStream(_ms);
+            Image _img;
+            double _r = _img1.Size.Width / (_img1.Size.Height + 0.0);
+            int _width=0;
+            int _height=0;
+            
+            if (_img1.Size.Width > _img1.Size.Height)
+            {
+                _width = _size;
+                _height = Convert.ToInt32(_size / _r);
+            }
+            else
+            {
+                _width = Convert.ToInt32(_size * _r);
+                _height = _size;
+            }
+            if (_width !=-1&& _height!=-1)
+            {
+               _img = new Bitmap(_img1, _width, _height);
+            }
+            else
+            {
+               _img = _img1;
+            }
+
+            FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
+            _img.Save(_file, _img1.RawFormat);
+            _file.Close();
+            _ms.Close();
+        }
+
+
+        /// <summary>
+        /// 缩放图片保存
+        /// </summary>
+        /// <param name="_saveFileName"></param>
+        /// <param name="_stream"></param>
+        /// <param name="_width"></param>
+        /// <param name="_height"></param>
+        public static void SavePicture(string _saveFileName, Stream _stream, int _width, int _height)
+        {
+            Image _img = Image.FromStream(_stream);
+            Bitmap _t = new Bitmap(_img, _width, _height);
+            FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
+            _t.Save(_file, _img.RawFormat);
+            _file.Close();
+        }
+
+        public static void SavePicture(string _saveFileName, byte[] _bytes, int _width, int _height)
+        {
+            MemoryStream _ms = new MemoryStream(_bytes);
+            Image _img1 = Image.FromStream(_ms);
+            Image _img;
+            if (_width != -1 && _height != -1)
+            {
+               _img = new Bitmap(_img1, _width, _height);
+            }
+            else
+            {
+                _img = _img1;
+            }
+
+            FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
+            _img.Save(_file, _img1.RawFormat);
+            _file.Close();
+            _ms.Close();
+        }
+
+        /// <summary>
+        /// 根据文件名称图片显示指定大小,返回图象的字节组
+        /// 因为都空了一个文件名在硬盘上先绘制一张图片,然后取出图片
+        /// </summary>
+        /// <param name="_srcFileName"></param>
+        /// <param name="_width"></param>
+        /// <param name="_height"></param>
+        /// <returns></returns>
+        public static byte[] GetBytes(string _srcFileName, int _width, int _height)
+        {
+            byte[] _bytes = null;
+            string _fileName = "temp" + Tool.GetGUID() + ".bin";
+            _fileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _fileName);
+            try
+            {
+                byte[] _b = Microsoft.Common.IO.GetBytes(_srcFileName);
+                SavePicture(_fileName, _b, _width, _height);
+                _bytes = Microsoft.Common.IO.GetBytes(_fileName);
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+            finally
+            {
+                if (File.Exists(_fileName))
+                {
+                    File.Delete(_fileName);
+                }
+            }
+            return _bytes;
+        }
+
+        
+        /// <summary>
+        /// 将图象对象转换成字节组
+        /// </summary>
+        /// <param name="_image"></param>
+        /// <returns></returns>
+        public static byte[] ConvertToBytes(Image _image)
+        {
+            if (_image == null) return null;
+
+            MemoryStream _ms = new MemoryStream();
+            _image.Save(_ms, ImageFormat.Png);
+            return _ms.ToArray();
+        }
+
+
+        /// <summary>
+        /// 将字节组转换成图象对象
+        /// </summary>
+        /// <param name="_bytes"></param>
+        /// <returns></returns>
+        public static Image ConvertToImage(byte[] _bytes)
+        {
+            if (_bytes == null) return null;
+
+            MemoryStream _ms = new MemoryStream(_bytes);
+            Image _image = Image.FromStream(_ms);
+            return _image;
+        }
+
+        /// <summary>
+        /// 将图片变成Base64字符
+        /// </summary>
+        /// <param name="_img"></param>
+        /// <returns></returns>
+         public static string ConvertToBase64(Image _img)
+        {
+            
+            BinaryFormatter _bf = new BinaryFormatter();
+            MemoryStream _ms = new MemoryStream();
+            _bf.Serialize(_ms, _img);
+            byte[] _bytes = _ms.GetBuffer();
+            String _ss = Convert.ToBase64String(_bytes);
+            return _ss;
+        }
+
+         /// <summary>
+         /// 将Base64转换成图片
+         /// </summary>
+         /// <param name="_base64"></param>
+         /// <returns></returns>
+        public static Image ConvertToImage(string _base64)
+        {
+            byte[] _bytes = Convert.FromBase64String(_base64);
+            MemoryStream _ms = new MemoryStream(_bytes);
+            BinaryFormatter _bf = new BinaryFormatter();           
+            Image _img = (Image)_bf.Deserialize(_ms); 
+            return _img;
+        }
+    }
+}
