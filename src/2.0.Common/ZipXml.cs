@@ -251,7 +251,7 @@ namespace Microsoft.Common
         /// <param name="_zipFileName">压缩包文件名，比如：D:\\Z.ZIP</param>
         public static void GetZipDir(string _srcPath, string _zipFileName)
         {
-            ZipClass z = new ZipClass();
+            ICSharpCode.SharpZipLib.Tools.ZipClass z = new ICSharpCode.SharpZipLib.Tools.ZipClass();
             z.ZipDir(_srcPath, _zipFileName, 1);
         }
         /// <summary>

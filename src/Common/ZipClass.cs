@@ -99,6 +99,11 @@ namespace Microsoft.Common
     }
     
     /// <summary>
+    /// 压缩解压过程事件
+    /// </summary>
+    public delegate void ZipHandler(object sender, ZipArgs e);
+
+    /// <summary>
     /// 大文件压缩操作类
     /// </summary>
     public class ZipClass

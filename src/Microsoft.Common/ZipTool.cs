@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using ICSharpCode.SharpZipLib;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.BZip2;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Tools;
@@ -247,7 +247,7 @@ namespace Microsoft.Common
         /// <param name="_zipFileName">压缩后的文件路径</param>
         public static void GetZipDir(string _srcPath, string _zipFileName)
         {
-            ZipClass c = new ZipClass();
+            ICSharpCode.SharpZipLib.Tools.ZipClass c = new ICSharpCode.SharpZipLib.Tools.ZipClass();
             c.ZipDir(_srcPath, _zipFileName, 1);
         }
 

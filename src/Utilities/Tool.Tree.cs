@@ -50,6 +50,21 @@ namespace Microsoft.Common
     }
 
     /// <summary>
+    /// 树表辅助列的取值方式
+    /// </summary>
+    public enum TreeTableValueType
+    {
+        /// <summary>
+        /// 常量:Value 直接写入 DesColumn
+        /// </summary>
+        Constant,
+        /// <summary>
+        /// 连接:Value 为来源列,节点的 DesColumn = 父节点的 DesColumn + Tag + 本节点 Value 列的值
+        /// </summary>
+        Join
+    }
+
+    /// <summary>
     /// 便利排序助手数据
     /// </summary>
     public class TreeTableAssistInfo

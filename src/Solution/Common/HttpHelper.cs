@@ -229,6 +229,21 @@ namespace Microsoft.Common
 
 
     /// <summary>
+    /// 提交参数方式
+    /// </summary>
+    public enum RequestParameterMode
+    {
+        /// <summary>
+        /// 参数拼在Url上
+        /// </summary>
+        Url,
+        /// <summary>
+        /// 参数放在请求流中
+        /// </summary>
+        Post
+    }
+
+    /// <summary>
     /// 关于SQL相应结果
     /// </summary>
     /// <typeparam name="M"></typeparam>
