@@ -2221,6 +2221,7 @@ namespace Microsoft.Common
 		{
 			SQLData data = new SQLData();
 			bool _isCheckConn = false;
+			bool _isOwnTrans = _trans == null;
 			if (_trans == null)
 			{
 				if (_conn.State == ConnectionState.Closed)
@@ -2252,7 +2253,7 @@ namespace Microsoft.Common
 					}
 				}
 
-				if (_conn != null)
+				if (_isOwnTrans)
 				{
 					_trans.Commit();
 				}
@@ -2263,7 +2264,7 @@ namespace Microsoft.Common
 			}
 			finally
 			{
-				if ((_conn != null) && (_isCheckConn == false))
+				if (_isOwnTrans && (_isCheckConn == false))
 				{
 					_conn.Close();
 				}
@@ -2822,7 +2823,7 @@ namespace Microsoft.Common
 			_fromTag = String.IsNullOrEmpty(_fromTag) ? " from " : _fromTag;
 			string _countSql = "";
 			//有分组
-			if (_sqlStr.IndexOf("group by") <= 0 && _sqlStr.IndexOf("union") <= 0)
+			if (_sqlStr.ToLower().IndexOf("group by") <= 0 && _sqlStr.ToLower().IndexOf("union") <= 0)
 			{
 				//有order by
 				if (_sqlStr.ToLower().LastIndexOf("order by ") > 0)
@@ -3040,7 +3041,7 @@ namespace Microsoft.Common
 			try
 			{
 				Object _obj = _cmd.ExecuteScalar();
-				if (_obj != System.DBNull.Value)
+				if (_obj != null && _obj != System.DBNull.Value)
 				{
 					_returnValue = (T)_obj;
 				}
@@ -3873,7 +3874,7 @@ namespace Microsoft.Common
 				}
 
 				//update to database
-				_fields = String.Format("{0},{1}", _fromColName, _toColName);
+				_fields = String.Format("{0},{1},{2}", _primaryColName, _fromColName, _toColName);
 				_adapter = CreateUpdateDataAdapter(_dtSrc.TableName, _fields, _trans);
 				_adapter.Update(_dt);
 			}
@@ -3928,7 +3929,7 @@ namespace Microsoft.Common
 
 			try
 			{
-				String _sqlStr = String.Format("select top 1 * from {0} where {1}"
+				String _sqlStr = String.Format("select * from {0} where {1}"
 												, _tableName
 												, _where);
 				SQLData _data = ComEntitySQL.Select(_sqlStr, _conn);
@@ -3948,18 +3949,20 @@ namespace Microsoft.Common
 		/// 检查记录是否存在
 		/// </summary>
 		/// <param name="_tableName"></param>
+		/// <param name="_where"></param>
 		/// <param name="_trans"></param>
 		/// <returns></returns>
 		public static Boolean IsExist(string _tableName,
+										string _where,
 										DbTransaction _trans)
 		{
 			Boolean _isOK = false;
 
 			try
 			{
-				String _sqlStr = String.Format("select top 1 * from {0} where {1}"
+				String _sqlStr = String.Format("select * from {0} where {1}"
 												, _tableName
-												, _trans);
+												, _where);
 				SQLData _data = ComEntitySQL.Select(_sqlStr, _trans);
 				if (_data.Row != null) _isOK = true;
 			}
@@ -4429,12 +4432,15 @@ namespace Microsoft.Common
 					case "oracle":
 						_conn = new System.Data.OracleClient.OracleConnection(_str);
 						break;
+					case "sqlite":
+						_conn = new System.Data.SQLite.SQLiteConnection(_str);
+						break;
 					default:
 						_conn = new System.Data.SqlClient.SqlConnection(_str);
 						break;
 				}
 				_conn.Open();
-				Select("print 1", _conn, false);
+				Select(GetDbType(_conn) == "Oracle" ? "select 1 from dual" : GetDbType(_conn) == "SQLite" ? "select 1" : "print 1", _conn, false);
 			}
 			catch (Exception iE)
 			{

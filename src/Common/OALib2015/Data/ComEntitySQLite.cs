@@ -275,7 +275,7 @@ namespace Microsoft.Common
         /// <exception cref="Exception">当发生数据库访问错误时抛出异常</exception>
         public static SQLData InsertWithIdentity(DataRow _row, SQLiteConnection _conn)
         {
-            return ComEntityBase.Insert(_row, null, _conn, null, "SELECT @@IDENTITY");
+            return ComEntityBase.Insert(_row, null, _conn, null, "SELECT last_insert_rowid()");
         }
         /// <summary>
         /// 增加数据表中的一行
@@ -299,7 +299,7 @@ namespace Microsoft.Common
         /// <exception cref="Exception">当发生数据库访问错误时抛出异常</exception>
         public static SQLData InsertWithIdentity(DataRow _row, string _asFieldsList, SQLiteConnection _conn)
         {
-            return ComEntityBase.Insert(_row, _asFieldsList, _conn, null, "SELECT @@IDENTITY");
+            return ComEntityBase.Insert(_row, _asFieldsList, _conn, null, "SELECT last_insert_rowid()");
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace Microsoft.Common
         /// <exception cref="Exception">当发生数据库访问错误时抛出异常</exception>
         public static SQLData InsertWithIdentity(DataRow _row, SQLiteTransaction _trans)
         {
-            return ComEntityBase.Insert(_row, null, null, _trans, "SELECT @@IDENTITY");
+            return ComEntityBase.Insert(_row, null, null, _trans, "SELECT last_insert_rowid()");
         }
         /// <summary>
         /// 增加数据表中的一行
@@ -346,7 +346,7 @@ namespace Microsoft.Common
         /// <exception cref="Exception">当发生数据库访问错误时抛出异常</exception>
         public static SQLData InsertWithIdentity(DataRow _row, string _asFieldsList, SQLiteTransaction _trans)
         {
-            return ComEntityBase.Insert(_row, _asFieldsList, null, _trans, "SELECT @@IDENTITY");
+            return ComEntityBase.Insert(_row, _asFieldsList, null, _trans, "SELECT last_insert_rowid()");
         }
         #endregion
 
@@ -370,7 +370,7 @@ namespace Microsoft.Common
             string _tipCN, string _typeCN, string _refreshWhere, DbTransaction _trans) where S : class, new()
         {
             return InsertTreeRow<S>(_row, null, _primaryCN, _textCN, _parentCN, _sortCN, _tipCN,
-                _typeCN, null, null, null, null, null, _refreshWhere, _trans, "SELECT @@IDENTITY");
+                _typeCN, null, null, null, null, null, _refreshWhere, _trans, "SELECT last_insert_rowid()");
         }
         /// <summary>
         /// 增加一个树型数据表行并返回新增后的标识值
@@ -392,7 +392,7 @@ namespace Microsoft.Common
             string _tipCN, string _typeCN, string _refreshWhere, DbTransaction _trans) where S : class, new()
         {
             return InsertTreeRow<S>(_row, _asFieldList, _primaryCN, _textCN, _parentCN, _sortCN, _tipCN,
-                _typeCN, null, null, null, null, null, _refreshWhere, _trans, "SELECT @@IDENTITY");
+                _typeCN, null, null, null, null, null, _refreshWhere, _trans, "SELECT last_insert_rowid()");
         }
         /// <summary>
         /// 增加一个扩展树型数据表行并返回新增后的标识值，所有字段作为树行
@@ -419,7 +419,7 @@ namespace Microsoft.Common
             string _refreshWhere, DbTransaction _trans) where S : class, new()
         {
             return InsertTreeRow<S>(_row, null, _primaryCN, _textCN, _parentCN, _sortCN, _tipCN,
-                _typeCN, _folderCN, _checkCN, _iconExpandedCN, _iconCollapsedCN, _statusCN, _refreshWhere, _trans, "SELECT @@IDENTITY");
+                _typeCN, _folderCN, _checkCN, _iconExpandedCN, _iconCollapsedCN, _statusCN, _refreshWhere, _trans, "SELECT last_insert_rowid()");
         }
         /// <summary>
         /// 增加一个扩展树型数据表行并返回新增后的标识值
@@ -447,7 +447,7 @@ namespace Microsoft.Common
             string _statusCN, string _refreshWhere, DbTransaction _trans) where S : class, new()
         {
             return InsertTreeRow<S>(_row, _asFieldList, _primaryCN, _textCN, _parentCN, _sortCN, _tipCN, _typeCN, _folderCN,
-                _checkCN, _iconExpandedCN, _iconCollapsedCN, _statusCN, _refreshWhere, _trans, "SELECT @@IDENTITY");
+                _checkCN, _iconExpandedCN, _iconCollapsedCN, _statusCN, _refreshWhere, _trans, "SELECT last_insert_rowid()");
         }
 
 
@@ -468,7 +468,7 @@ namespace Microsoft.Common
             string _tipCN, string _typeCN, string _refreshWhere, DbTransaction _trans) where S : class, new()
         {
             return InsertTreeRowNoParent<S>(_row, null, _primaryCN, _textCN, _sortCN,
-                _tipCN, _typeCN, null, null, null, null, null, _refreshWhere, _trans, "SELECT @@IDENTITY");
+                _tipCN, _typeCN, null, null, null, null, null, _refreshWhere, _trans, "SELECT last_insert_rowid()");
         }
         /// <summary>
         /// 增加一个无父对象的树型数据表行并返回新增后的标识值
@@ -488,7 +488,7 @@ namespace Microsoft.Common
             string _tipCN, string _typeCN, string _refreshWhere, DbTransaction _trans) where S : class, new()
         {
             return InsertTreeRowNoParent<S>(_row, _asFieldList, _primaryCN, _textCN, _sortCN,
-                _tipCN, _typeCN, null, null, null, null, null, _refreshWhere, _trans, "SELECT @@IDENTITY");
+                _tipCN, _typeCN, null, null, null, null, null, _refreshWhere, _trans, "SELECT last_insert_rowid()");
         }
         /// <summary>
         /// 增加一个无父对象的扩展树型数据表行并返回新增后的标识值，所有字段作为树行
@@ -514,7 +514,7 @@ namespace Microsoft.Common
             string _refreshWhere, DbTransaction _trans) where S : class, new()
         {
             return InsertTreeRowNoParent<S>(_row, null, _primaryCN, _textCN, _sortCN, _tipCN,
-                _typeCN, _folderCN, _checkCN, _iconExpandedCN, _iconCollapsedCN, _statusCN, _refreshWhere, _trans, "SELECT @@IDENTITY");
+                _typeCN, _folderCN, _checkCN, _iconExpandedCN, _iconCollapsedCN, _statusCN, _refreshWhere, _trans, "SELECT last_insert_rowid()");
         }
         /// <summary>
         /// 增加一个无父对象的扩展树型数据表行并返回新增后的标识值
@@ -541,7 +541,7 @@ namespace Microsoft.Common
             string _statusCN, string _refreshWhere, DbTransaction _trans) where S : class, new()
         {
             return InsertTreeRowNoParent<S>(_row, _asFieldList, _primaryCN, _textCN, _sortCN, _tipCN, _typeCN, _folderCN,
-                _checkCN, _iconExpandedCN, _iconCollapsedCN, _statusCN, _refreshWhere, _trans, "SELECT @@IDENTITY");
+                _checkCN, _iconExpandedCN, _iconCollapsedCN, _statusCN, _refreshWhere, _trans, "SELECT last_insert_rowid()");
         }
         #endregion
 
@@ -801,7 +801,7 @@ deallocate cDblogin";
         /// <returns>Null，验证通过，否则输出错误信息</returns>
         public static string TestConnection(string _str)
         {
-            return TestConnection(_str, "sqlServer");
+            return TestConnection(_str, "sqlite");
         }
         /// <summary>
         /// 判断表名对应的表是否存在
@@ -811,7 +811,7 @@ deallocate cDblogin";
         /// <returns>boolean值</returns>
         public static bool IsExistTable(string _tableName, SQLiteConnection _conn)
         {
-            string _strSql = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tableName";
+            string _strSql = "SELECT name FROM sqlite_master WHERE type='table' AND name = @tableName";
             List<DbParameter> _parameters = new List<DbParameter>();
             _parameters.Add(new SQLiteParameter("@tableName", (object)_tableName ?? DBNull.Value));
             object _obj = Select(_strSql, _parameters, _conn).Value;
@@ -908,8 +908,8 @@ where id=object_id('{0}')";
                 _conn.Open();
                 _isTrans = false;
             }
-            string _sql1 = @"select [TABLE_SCHEMA] as [Schema], [TABLE_SCHEMA]+'.' + [TABLE_Name] as TableName
-from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
+            string _sql1 = @"select 'main' as [Schema], name as TableName
+from sqlite_master where type='table' and name not like 'sqlite_%' order by name";
             DataTable _dt = ComEntitySQL.Select(_sql1, _conn).Table;
             if (!_isTrans)
             {
@@ -1109,7 +1109,7 @@ from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
 
         private static SQLData InsertWithIdentity(DataRow _row, string _asFieldsList, SQLiteConnection _conn, SQLiteTransaction _trans)
         {
-            return Insert(_row, _asFieldsList, _conn, _trans, "SELECT @@IDENTITY");
+            return Insert(_row, _asFieldsList, _conn, _trans, "SELECT last_insert_rowid()");
         }
     }
 }
