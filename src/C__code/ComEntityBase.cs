@@ -1543,7 +1543,7 @@ namespace Microsoft.Common
 											string _refreshWhere,
 											DbTransaction _trans) where S : class ,new()
 		{
-			SQLData _retData = Update(_row, _where, _trans);
+			SQLData _retData = Update(_row, _asFieldList, _where, _trans);
 			if (!String.IsNullOrEmpty(_sortCN))
 			{
 				RefreshTreeChildNodeIdx(_row[_parentCN].ToString(), _row.Table.TableName, _primaryCN, _parentCN, _sortCN, _refreshWhere, _trans);
@@ -1734,7 +1734,7 @@ namespace Microsoft.Common
 											string _refreshWhere,
 											DbTransaction _trans) where S : class ,new()
 		{
-			SQLData _retData = Update(_row, _where, _trans);
+			SQLData _retData = Update(_row, _asFieldList, _where, _trans);
 			if (!String.IsNullOrEmpty(_sortCN))
 			{
 				RefreshTreeChildNodeIdx(_row.Table.TableName, _primaryCN, _sortCN, _refreshWhere, _trans);
@@ -2110,7 +2110,7 @@ namespace Microsoft.Common
 			//拼合删除条件
 			String _deleteCond = !String.IsNullOrEmpty(_where) ? _where + " and " : "";
 
-			String _sqlCmd = String.Format("DELETE FROM {0} WHERE {1}{2}",
+			String _sqlCmd = String.Format("DELETE FROM {0} WHERE {1}({2})",
 											_tableName,
 											_deleteCond,
 											_deleteIDS);
@@ -4661,6 +4661,7 @@ namespace Microsoft.Common
 								String _appendCommand) where S : class ,new()
 		{
 			SQLData _retData = Insert(_row, _asFieldList, null, _trans, _appendCommand);
+			if (!String.IsNullOrEmpty(_appendCommand)) _row[_primaryCN] = _retData.Value;
 			if (!String.IsNullOrEmpty(_sortCN))
 			{
 				RefreshTreeChildNodeIdx(_row[_parentCN].ToString(), _row.Table.TableName, _primaryCN, _parentCN, _sortCN, _refreshWhere, _trans);
@@ -4718,6 +4719,7 @@ namespace Microsoft.Common
 											String _appendCommand) where S : class,new()
 		{
 			SQLData _retData = Insert(_row, _asFieldList, null, _trans, _appendCommand);
+			if (!String.IsNullOrEmpty(_appendCommand)) _row[_primaryCN] = _retData.Value;
 			if (!String.IsNullOrEmpty(_sortCN))
 			{
 				RefreshTreeChildNodeIdx(_row.Table.TableName, _primaryCN, _sortCN, _where, _trans);
@@ -4878,9 +4880,9 @@ namespace Microsoft.Common
 										m_row[_info.DesColumn] = _info.Value;
 										break;
 									case TreeTableValueType.Join:
-										if (m_row1[_info.Value] != System.DBNull.Value && m_row[_info.Value] != System.DBNull.Value)
+										if (m_row1[_info.DesColumn] != System.DBNull.Value && m_row[_info.Value] != System.DBNull.Value)
 										{
-											m_row[_info.DesColumn] = m_row1[_info.Value].ToString() + _info.Tag + m_row[_info.Value].ToString();
+											m_row[_info.DesColumn] = m_row1[_info.DesColumn].ToString() + _info.Tag + m_row[_info.Value].ToString();
 										}
 										break;
 								}
@@ -4963,7 +4965,7 @@ namespace Microsoft.Common
 				#endregion
 
 				List<TreeNodeEx> _ts = Tree.GetChildNodeList(_dt.DefaultView, _primaryColName, _parentColName, _primaryValue);
-				for (int _idx1 = 1; _idx1 < _ts.Count; _idx1++)
+				for (int _idx1 = 0; _idx1 < _ts.Count; _idx1++)
 				{
 					TreeNodeEx _t = _ts[_idx1];
 					if (_t.Parent == null) continue;
@@ -5095,7 +5097,7 @@ namespace Microsoft.Common
 					_sqlStr = _sqlStr + " order by " + _orderBy;
 				}
 
-				DataTable _dt = Select(_sqlStr, _conn, _trans, true).Table;
+				DataTable _dt = Select(_sqlStr, _conn, _trans, false).Table;
 				DataTable _uptTbl = _dt.Clone();
 
 				//创建树根的查找语句
