@@ -29,4 +29,11 @@ namespace Microsoft.Common.Tests
         public string Name { get; set; }
         public List<Emp> Emps { get; set; }
     }
+
+    [Serializable]
+    public class Org
+    {
+        public string Name { get; set; }
+        public List<Dept> Depts { get; set; }
+    }
 }

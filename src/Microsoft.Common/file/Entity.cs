@@ -76,6 +76,7 @@ namespace Microsoft.Common
         public static Object GetProperty(Object _object, String _propertyName)
         {
             if (_object == null || string.IsNullOrEmpty(_propertyName)) return null;
+            if (_object is DataRowView) _object = ((DataRowView)_object).Row;
             Type _type = _object.GetType();
             if (_type.Name == "DataRow")
             {
@@ -268,6 +269,7 @@ namespace Microsoft.Common
                 for (int i = 0; i < names.Length - 1; i++)//用于支持父级属性赋值
                 {
                     _object = _type.InvokeMember(names[i], fields, null, _object, new object[] { });
+                    _type = _object.GetType();
                     _propertyName = names[i + 1];
                 }
 
@@ -489,7 +491,7 @@ namespace Microsoft.Common
                     }
                     else { return null; }
                 }
-                SetProperty(_obj, part, val);
+                SetProperty(_obj, pinfo.Name, val);
                 if (part.IndexOf("[") > 0) // 包括数据源过滤子值
                 {
                     SummaryExpressionInfo info = GetSummaryExpressionInfo(part);
@@ -499,10 +501,10 @@ namespace Microsoft.Common
                     {
                         if (_isCreateWhenNull)
                         {
-                            Type subType = data.GetType().GetGenericArguments()[0];
+                            Type subType = val.GetType().GetGenericArguments()[0];
                             sub = Assemble.CreateInstance(subType);
                             SetProperty(sub, info.FieldName, info.FieldValue);
-                            data.Add(sub);
+                            ((IList)val).Add(sub);
                         }
                         else { return null; }
                     }
@@ -1043,7 +1045,7 @@ namespace Microsoft.Common
                     if (val != null) row.Status = val.ToString();
                 }
             }
-            PropertyInfo isf = t.GetProperty("IsFolder", BindingFlags.IgnoreCase | BindingFlags.Static | BindingFlags.Public);
+            PropertyInfo isf = t.GetProperty("IsFolder", BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
 
             if (isf != null)
             {
@@ -2278,8 +2280,7 @@ namespace Microsoft.Common
             string rtn = "";
             if (_object != null)
             {
-                rtn = GetValueString(_object, _idName);
-                if (_isIncludeSign && !string.IsNullOrEmpty(rtn)) rtn = "'" + rtn + "'";
+                rtn = GetValueString(_object, _idName, null, _isIncludeSign);
             }
             else
             {
@@ -2402,7 +2403,7 @@ namespace Microsoft.Common
                     String tail = !string.IsNullOrEmpty(_tailPropertyName) ? Entity.GetProperty<String>(d, _tailPropertyName) : "";
                     if (!string.IsNullOrEmpty(_tailFormat)) tail = string.Format(_tailFormat, tail);
                     if (txtVal != null && !string.IsNullOrEmpty(txtVal.ToString())) text.Append("," + pre + txtVal.ToString() + tail);
-                    if (valVal != null && !string.IsNullOrEmpty(valVal.ToString())) value.Append("," + pre + valVal.ToString() + tail);
+                    if (valVal != null && !string.IsNullOrEmpty(valVal.ToString())) value.Append("," + valVal.ToString());
 
                 }
             }
@@ -2673,7 +2674,7 @@ namespace Microsoft.Common
                             }
                             break;
                         default:
-                            if (id.ToString() == _compareValue.ToString())
+                            if (val == _compareValue.ToString())
                             {
                                 return dic[id];
                             }
@@ -2726,10 +2727,11 @@ namespace Microsoft.Common
         /// <param name="_initList">被修改的源列表。,主列表中的指定项进行了编辑、删除操作，将 _list中的同样项做相应的处理。</param>
         public static void ResetListItem<T>(List<T> _srcList, String _action, int _ix, T _newData, List<T> _initList = null) where T : class
         {
+            bool _isSameCount = _initList != null && _initList.Count == _srcList.Count;
             _srcList.RemoveAt(_ix);
             if (_action == "replace" || _action == "update")
                 _srcList.Insert(_ix, _newData);
-            if (_initList != null && _initList.Count == _srcList.Count)
+            if (_isSameCount)
             {
                 T cpData = Serial.Copy(_newData) as T;
                 _initList.RemoveAt(_ix);
@@ -3006,10 +3008,10 @@ namespace Microsoft.Common
             _mapping = _mapping.Replace("\r\n", "").Replace("\t", " ");
             String[] ms = _mapping.Split(',');
             Dictionary<String, String> dics = new Dictionary<string, string>();
-            String[] sp = new String[] { "as", " " };
+            String[] sp = new String[] { " " };
             foreach (String m in ms)
             {
-                String[] ps = m.Split(sp, StringSplitOptions.RemoveEmptyEntries);
+                String[] ps = m.Split(sp, StringSplitOptions.RemoveEmptyEntries).Where(p => p != "as").ToArray();
                 if (ps.Length == 2)
                 {
                     dics.Add(ps[0].Trim(), ps[1].Trim());
