@@ -553,7 +553,7 @@ namespace Microsoft.Common
 
             for (int i = 0; i < _dataView.Count; i++)
             {
-                String primaryValue = _dataView[i].Row[_primaryColName].ToString();
+                String primaryValue = _dataView[i].Row[_primaryColName].ToString().Trim();
                 subNode = (TreeNodeEx)rsHasn[primaryValue];
 
                 DataRow row = subNode.Tag as DataRow;

@@ -1224,7 +1224,7 @@ namespace Microsoft.Common
                         continue;
                     }
 
-                    if (sub[_childLinkName].ToString() == row[_primaryColumnName].ToString() &&
+                    if (sub[_childLinkName].ToString() == row[_childLinkName].ToString() &&
                         sub[_childParentName].ToString() == row[_childPrimaryColName].ToString())
                     {
                         subText.Append("," + sub[_childTextName].ToString());
@@ -1407,7 +1407,7 @@ namespace Microsoft.Common
             where P : class,new()
             where C : class,new()
         {
-            List<P> list = ConvertTableToList<P>(_dtPrimary, _primaryMapping, _primaryExcludeFields);
+            List<P> list = ConvertTableToList<P>(_dtPrimary.Copy(), _primaryMapping, _primaryExcludeFields);
             for (int i = 0; i < _dtPrimary.Rows.Count; i++)
             {
                 DataRow row = _dtPrimary.Rows[i];
@@ -1503,7 +1503,7 @@ namespace Microsoft.Common
         public static bool IsEmpty(Object _value)
         {
             if (_value == null ||
-            (_value == DBNull.Value && _value.ToString() == "00000000-0000-0000-0000-000000000000") ||
+            (_value == DBNull.Value || _value.ToString() == "00000000-0000-0000-0000-000000000000") ||
             _value.ToString().Trim() == "")
             {
                 return true;
@@ -1793,7 +1793,7 @@ namespace Microsoft.Common
                 DataView dvChild = dtChild.DefaultView;
                 string mode = dvChild[0].Row[_orderModeByFieldName].ToString();
                 bool isOdd = int.Parse(mode) % 2 == 1;
-                string modeDirect = isOdd && _isOddOnAsc ? "ASC" : "DESC";
+                string modeDirect = isOdd == _isOddOnAsc ? "ASC" : "DESC";
                 string orderBy = _sortFieldName + (" " + modeDirect);
                 if (!string.IsNullOrEmpty(_tailOrderBy))
                 {
@@ -2013,19 +2013,19 @@ namespace Microsoft.Common
                         // 進行BLANK，因為這個方法是給資料表格寫入DB用的，不需要多層關聯，所以要造反轉
                         property.SetValue(_data, oval, null);
                     }
-                    else if (property.PropertyType.Name == typeof(Nullable<Int32>).Name && oval != null && oval.ToString() != "")
+                    else if (property.PropertyType == typeof(Nullable<Int32>) && oval != null && oval.ToString() != "")
                     {//Int32?
                         property.SetValue(_data, Int32.Parse(oval.ToString()), null);
                     }
-                    else if (property.PropertyType.Name == typeof(Nullable<Int64>).Name && oval != null && oval.ToString() != "")
+                    else if (property.PropertyType == typeof(Nullable<Int64>) && oval != null && oval.ToString() != "")
                     {//Int64?
                         property.SetValue(_data, Int64.Parse(oval.ToString()), null);
                     }
-                    else if (property.PropertyType.Name == typeof(Nullable<Decimal>).Name && oval != null && oval.ToString() != "")
+                    else if (property.PropertyType == typeof(Nullable<Decimal>) && oval != null && oval.ToString() != "")
                     {//Decimal?
                         property.SetValue(_data, Decimal.Parse(oval.ToString()), null);
                     }
-                    else if (property.PropertyType.Name == typeof(Nullable<double>).Name && oval != null && oval.ToString() != "")
+                    else if (property.PropertyType == typeof(Nullable<double>) && oval != null && oval.ToString() != "")
                     {//double?
                         property.SetValue(_data, Double.Parse(oval.ToString()), null);
                     }
