@@ -228,7 +228,7 @@ namespace Microsoft.Common
         /// <returns>压缩以后的字节数组</returns>
         public static byte[] SaveObjectZip(object _object)
         {
-            byte[] objectBytes = Serial.SaveObjectBytes(_object);
+            byte[] objectBytes = SerialXml.SaveObjectBytes(_object);
             byte[] buffer = GetZipBytes(objectBytes);
             return buffer;
         }

@@ -539,7 +539,7 @@ namespace Microsoft.Common
             }
             catch (Exception ex)
             {
-                new Exception(ex.Message);
+                throw new Exception(ex.Message);
             }
             finally
             {

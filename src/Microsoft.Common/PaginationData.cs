@@ -89,7 +89,7 @@ namespace Microsoft.Common
             {
                 if (this.Table != null && this.Table.Rows.Count > 0)
                 {
-                    return m_table.Rows[0];
+                    return this.Table.Rows[0];
                 }
                 return null;
             }

@@ -355,7 +355,7 @@ namespace Microsoft.Common.Tests
         {
             DataTable dt = Make("a,b_x,c_x,d");
             Table.RemoveColumns(dt, "a,none", "_x");
-            Assert.Equal(1, dt.Columns.Count);
+            Assert.Single(dt.Columns);
             Assert.Equal("d", dt.Columns[0].ColumnName);
         }
 

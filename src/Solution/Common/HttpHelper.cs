@@ -4,6 +4,7 @@ using System.Text;
 using System.IO;
 using System.Collections;
 using System.Runtime.Serialization;
+using Microsoft.AjaxJsonEx;
 
 namespace Microsoft.Common
 {
@@ -138,6 +139,7 @@ namespace Microsoft.Common
             SQLResult<T> result = new SQLResult<T>();
             result.ErrMessage = _httpResult.ErrorMessage;
             result.Tag = _httpResult.Error;
+            if (_httpResult.Error == null) result.Data = new ScriptData(_httpResult.Data).GetObject(typeof(T), false) as T;
             return result;
         }
 
