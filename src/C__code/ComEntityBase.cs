@@ -4568,7 +4568,7 @@ namespace Microsoft.Common
 
 				DbParameter _dbParameter = CreateParameter(_dbType, _dc.DataType.Name, _dbPara, _row[_dtField]);
 				_paraArray.Add(_dbParameter);
-				_dbFieldList = _dbFieldList.Append(",[" + _dbField + "]");
+				_dbFieldList = _dbFieldList.Append(_dbType == "Oracle" ? "," + _dbField : ",[" + _dbField + "]");
 				_paraFieldList = _paraFieldList.Append("," + _dbPara);
 				#endregion
 			}

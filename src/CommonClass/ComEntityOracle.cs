@@ -635,6 +635,7 @@ namespace Microsoft.Common
             {
                 _allPages = GetRecNum(_sqlStr, _parameters, _conn, _trans, _fromTag);
             }
+            if (_startPageIndex == 0) _startPageIndex = 1;
             int _firstIndex = (_startPageIndex - 1) * _pageSize;
             int _lastIndex = _startPageIndex * _pageSize + 1;
             _fromTag = (string.IsNullOrEmpty(_fromTag) == true) ? " from " : _fromTag;

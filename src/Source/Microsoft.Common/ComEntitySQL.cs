@@ -687,7 +687,7 @@ begin
 --防止自己终止自己的进程    
 --否则会报错不能用KILL 来终止您自己的进程。     
 IF @spid <> @@SPID  
-   exec( 'stop   '+@spid)   
+   exec( 'kill   '+@spid)   
 fetch next from cDblogin into @spid   
 end       
 close cDblogin   
@@ -972,8 +972,8 @@ from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
                 fromString = tempSQL;
 
             //重新分析tempSQL
-            bool isGroup = _sqlStr.IndexOf("group by", fromPos) < 0 ? false : true;
-            bool isUnion = _sqlStr.IndexOf("union", fromPos) < 0 ? false : true;
+            bool isGroup = tempSQL.IndexOf("group by", fromPos) < 0 ? false : true;
+            bool isUnion = tempSQL.IndexOf("union", fromPos) < 0 ? false : true;
             bool isNest = false;
             string primaryTable = null;
             if (!isGroup && !isUnion)
@@ -1180,7 +1180,7 @@ right join {1} on {2} order by {3}
             string _tableName = "[#F" + Guid.NewGuid().ToString().Replace("-", "") + "]";
             int endRow = _startPageIndex * _pageSize;
             string identifySql = "IDENTITY(int, 1,1) AS tempID";
-            string selectFields = sqlCommand.Substring(6, sqlCommand.IndexOf(_fromTag) - 6).Trim();
+            string selectFields = sqlCommand.Substring(6, sqlCommand.ToLower().IndexOf(_fromTag) - 6).Trim();
 
             int top = -100;
             if (selectFields.Length > 3 && selectFields.Substring(0, 3) == "top")
@@ -1195,7 +1195,7 @@ right join {1} on {2} order by {3}
 
                 selectFields = selectFields.Substring(selectFields.IndexOf(" ")).Trim();
             }
-            string fromSql = sqlCommand.Substring(sqlCommand.IndexOf(_fromTag));
+            string fromSql = sqlCommand.Substring(sqlCommand.ToLower().IndexOf(_fromTag));
             sqlList.Add(string.Format(@"SELECT TOP {0} {1},{2} INTO {3} {4}", endRow.ToString(), identifySql, selectFields, _tableName, fromSql));
 
             string whereSql = " tempID > " + ((_startPageIndex - 1) * _pageSize);
@@ -1207,9 +1207,9 @@ right join {1} on {2} order by {3}
                 pageSql += sqlList[i] + ";";
             }
 
-            if ((_fillTableName == null || _fillTableName.Trim() == "") && string.IsNullOrEmpty(_fromTag))
+            if (_fillTableName == null || _fillTableName.Trim() == "")
             {
-                string tableDef = _sqlStr.ToLower().Substring(_sqlStr.IndexOf(" from ") + 6).Trim();
+                string tableDef = _sqlStr.ToLower().Substring(_sqlStr.ToLower().IndexOf(" from ") + 6).Trim();
                 _fillTableName = tableDef.Split(' ')[0];
             }
 
@@ -1378,7 +1378,12 @@ right join {1} on {2} order by {3}
                 }
             }
 
-            _dtSrc.Merge(dtDBSrc);
+            DataTable dt = dtDBSrc.Clone();
+            foreach (DataRow newRow in _dtSrc.Rows)
+            {
+                dt.ImportRow(newRow);
+            }
+            _dtSrc = dt;
             StringBuilder aliasString = new StringBuilder("");
             for (int i = 0; i < dataFilds.Length; i++)
             {
