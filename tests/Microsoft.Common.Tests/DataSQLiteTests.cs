@@ -88,14 +88,8 @@ namespace Microsoft.Common.Tests
                 DataRow row = ComEntitySQLite.CreateRow("emp", db.Conn);
                 row["name"] = "d"; row["age"] = 4;
                 Assert.Equal(4, ComEntitySQLite.InsertWithIdentity(row, "name,age", db.Conn).Value);
-                db.Conn.Open();
-                using (SQLiteTransaction trans = db.Conn.BeginTransaction())
-                {
-                    row["name"] = "e";
-                    Assert.Equal(5, ComEntitySQLite.InsertWithIdentity(row, "name,age", trans).Value);
-                    trans.Commit();
-                }
-                db.Conn.Close();
+                row["name"] = "e";
+                db.InTransaction(trans => Assert.Equal(5, ComEntitySQLite.InsertWithIdentity(row, "name,age", trans).Value));
                 Assert.Equal(5L, db.Scalar("select id from emp where name='e'"));
             }
         }
@@ -172,13 +166,7 @@ namespace Microsoft.Common.Tests
             {
                 DataTable dt = ComEntitySQLite.Select("select * from lv order by id", db.Conn, "lv").Table;
                 dt.Rows[0]["fromval"] = 11;
-                db.Conn.Open();
-                using (SQLiteTransaction trans = db.Conn.BeginTransaction())
-                {
-                    ComEntitySQLite.SaveTable(dt, trans, "id", "parent", "fromval", "toval", "1=1");
-                    trans.Commit();
-                }
-                db.Conn.Close();
+                db.InTransaction(trans => ComEntitySQLite.SaveTable(dt, trans, "id", "parent", "fromval", "toval", "1=1"));
                 DataTable back = db.Query("select fromval, toval from lv order by id");
                 Assert.Equal(11L, back.Rows[0]["fromval"]);
                 Assert.Equal(new object[] { 11L, 20L }, new[] { back.Rows[1]["toval"], back.Rows[2]["toval"] });

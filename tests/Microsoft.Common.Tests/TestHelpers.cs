@@ -48,6 +48,17 @@ namespace Microsoft.Common.Tests
             finally { Conn.Close(); }
         }
 
+        public void InTransaction(Action<SQLiteTransaction> work)
+        {
+            Conn.Open();
+            using (SQLiteTransaction trans = Conn.BeginTransaction())
+            {
+                work(trans);
+                trans.Commit();
+            }
+            Conn.Close();
+        }
+
         public object Scalar(string sql)
         {
             Conn.Open();

@@ -25,17 +25,6 @@ namespace Microsoft.Common.Tests
                 (1, 0, 'A', 100), (2, 1, 'A1', 100), (3, 2, 'A1a', 100), (4, 3, 'A1a-i', 100), (5, 1, 'A2', 200), (6, 0, 'B', 200)");
         }
 
-        static void InTransaction(TestDatabase db, Action<SQLiteTransaction> work)
-        {
-            db.Conn.Open();
-            using (SQLiteTransaction trans = db.Conn.BeginTransaction())
-            {
-                work(trans);
-                trans.Commit();
-            }
-            db.Conn.Close();
-        }
-
         static string Column(TestDatabase db, string col, string where = "1=1", string order = "id")
         {
             List<string> values = new List<string>();
@@ -56,7 +45,7 @@ namespace Microsoft.Common.Tests
             using (TestDatabase db = TreeDb())
             {
                 TreeRowData node = null;
-                InTransaction(db, trans =>
+                db.InTransaction(trans =>
                 {
                     node = ComEntitySQLite.InsertTreeRowa<Node>(NewNode(db, 1, "Ax", 150), "parent_id,name,seq", "id", "name", "parent_id", "seq", null, null, null, trans);
                     ComEntitySQLite.InsertTreeRowNoParent<Node>(NewNode(db, 0, "C", 250), "parent_id,name,seq", "id", "name", "seq", null, null, "parent_id=0", trans);
@@ -74,7 +63,7 @@ namespace Microsoft.Common.Tests
             using (TestDatabase db = TreeDb())
             {
                 TreeRowData node = null, top = null;
-                InTransaction(db, trans =>
+                db.InTransaction(trans =>
                 {
                     node = ComEntitySQLite.InsertTreeRowWithIdentity<Node>(NewNode(db, 6, "B1", 100), "id", "name", "parent_id", "seq", null, null, null, trans);
                     top = ComEntitySQLite.InsertTreeRowWithIdentityNoParent<Node>(NewNode(db, 0, "C", 300), "id", "name", "seq", null, null, "parent_id=0", trans);
@@ -94,12 +83,12 @@ namespace Microsoft.Common.Tests
                 DataRow row = ComEntitySQLite.Select("select id, parent_id, name as title, seq from node where id=5", db.Conn, "node").Table.Rows[0];
                 row["parent_id"] = 6; row["title"] = "B0"; row["seq"] = 50;
                 TreeRowData node = null;
-                InTransaction(db, trans => node = ComEntitySQLite.UpdateTreeRow<Node>(row, "id=5", "parent_id,name title,seq", "id", "title", "parent_id", "seq", null, null, null, trans));
+                db.InTransaction(trans => node = ComEntitySQLite.UpdateTreeRow<Node>(row, "id=5", "parent_id,name title,seq", "id", "title", "parent_id", "seq", null, null, null, trans));
                 Assert.Equal("B0", node.Text);
                 Assert.Equal("6:B0:100", Column(db, "parent_id || ':' || name || ':' || seq", "id=5"));
                 DataRow top = ComEntitySQLite.Select("select id, parent_id, name, seq from node where id=6", db.Conn, "node").Table.Rows[0];
                 top["seq"] = 10;
-                InTransaction(db, trans => ComEntitySQLite.UpdateTreeRowNoParent<Node>(top, "id=6", "seq", "id", "name", "seq", null, null, "parent_id=0", trans));
+                db.InTransaction(trans => ComEntitySQLite.UpdateTreeRowNoParent<Node>(top, "id=6", "seq", "id", "name", "seq", null, null, "parent_id=0", trans));
                 Assert.Equal("B:100,A:200", Column(db, "name || ':' || seq", "parent_id=0", "seq"));
             }
         }
@@ -173,7 +162,7 @@ namespace Microsoft.Common.Tests
             using (TestDatabase db = TreeDb())
             {
                 db.Exec("update node set seq = 7 where id = 5");
-                InTransaction(db, trans => ComEntitySQLite.RefreshTreeChildNodeIdx("1", "node", "id", "parent_id", "seq", null, trans));
+                db.InTransaction(trans => ComEntitySQLite.RefreshTreeChildNodeIdx("1", "node", "id", "parent_id", "seq", null, trans));
                 Assert.Equal("A2:100,A1:200", Column(db, "name || ':' || seq", "parent_id=1", "seq"));
             }
         }
