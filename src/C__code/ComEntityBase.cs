@@ -1312,7 +1312,7 @@ namespace Microsoft.Common
 
 				DbParameter _dbParameter = CreateParameter(_dbType, _dc.DataType.Name, _dbPara, _row[_dtField]);
 				_paraArray.Add(_dbParameter);
-				_dbSetStr = _dbSetStr.Append(",[" + _dbField + "]=" + _dbPara);
+				_dbSetStr = _dbSetStr.Append((_dbType == "Oracle" ? "," + _dbField : ",[" + _dbField + "]") + "=" + _dbPara);
 				#endregion
 			}
 

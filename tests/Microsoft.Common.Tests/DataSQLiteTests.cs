@@ -341,6 +341,7 @@ namespace Microsoft.Common.Tests
             using (TestDatabase db = new TestDatabase(EmpTable, "create table dept(id int)"))
             {
                 Assert.True(ComEntitySQLite.IsExistTable("emp", db.Conn));
+                Assert.True(ComEntitySQLite.IsExistTable("Emp", db.Conn));
                 Assert.False(ComEntitySQLite.IsExistTable("none", db.Conn));
                 DataTable tables = ComEntitySQLite.GetTables(db.Conn);
                 Assert.Equal("Schema", tables.Columns[0].ColumnName);

@@ -98,6 +98,9 @@ namespace Microsoft.Common.Tests
             Entity.SetComplexProperty(d, "Emps[Id=2].Name", "B");
             Entity.SetListItemValue(d.Emps, "Status", "x", "Id", "1,3");
             Assert.Equal("a:x,B:,c:x", string.Join(",", d.Emps.ConvertAll(e => e.Name + ":" + e.Status)));
+            d.Emps[0].Addr = new Addr { City = "R" };
+            Entity.SetComplexProperty(d, "Emps[Id=1].Addr.City", "N");
+            Assert.Equal("N", d.Emps[0].Addr.City);
         }
 
         [Fact]

@@ -202,6 +202,7 @@ namespace Microsoft.Common.Tests
             Table.CopyListToTable(emps, target, "Id");
             Assert.Equal("a,b", Col(target, "Name"));
             Assert.False(target.Columns.Contains("Id"));
+            Assert.Equal("a,b", Col(Table.CopyListToTable(emps, Make("Name"), "Name EmpName", null), "EmpName"));
         }
 
         [Fact]

@@ -2912,7 +2912,7 @@ namespace Microsoft.Common
             string name = _propertyName.Substring(0, startSignIndex);
             SummaryExpressionInfo info = GetSummaryExpressionInfo(_propertyName);
             if (!info.IsValidate) return;
-            string subPro = _propertyName.Substring(_propertyName.LastIndexOf(".") + 1);
+            string subPro = _propertyName.Substring(_propertyName.IndexOf(".") + 1);
 
             object val = startSignIndex > 0 ? Entity.GetProperty(_data, name) : _data;
             if (val == null) return;

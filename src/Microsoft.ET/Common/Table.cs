@@ -853,7 +853,7 @@ namespace Microsoft.Common
             foreach (T data in _list)
             {
                 DataRow newRow = _dt.NewRow();
-                CopyDataToRow<T>(data, newRow, _mapping, _excludeProperties, _collapseList);
+                CopyDataToRow<T>(data, newRow, null, null, _collapseList);
                 _dt.Rows.Add(newRow);
             }
             RemoveColumnAndMapping(_dt, _excludeProperties, _mapping);

@@ -811,7 +811,7 @@ deallocate cDblogin";
         /// <returns>boolean值</returns>
         public static bool IsExistTable(string _tableName, SQLiteConnection _conn)
         {
-            string _strSql = "SELECT name FROM sqlite_master WHERE type='table' AND name = @tableName";
+            string _strSql = "SELECT name FROM sqlite_master WHERE type='table' AND name = @tableName COLLATE NOCASE";
             List<DbParameter> _parameters = new List<DbParameter>();
             _parameters.Add(new SQLiteParameter("@tableName", (object)_tableName ?? DBNull.Value));
             object _obj = Select(_strSql, _parameters, _conn).Value;
