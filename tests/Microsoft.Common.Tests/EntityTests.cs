@@ -65,6 +65,7 @@ namespace Microsoft.Common.Tests
             Assert.Equal("Ann", Entity.GetProperty<string>(h, "Emp.Name"));
             Assert.Equal(30, Entity.GetValue<int>(h, "Emp.Age"));
             Assert.Equal(0, Entity.GetValue<int>(h, "Emp.Addr.Missing"));
+            Assert.Equal('A', Entity.GetValue<char>(h, "Emp.Name"));
             DataTable dt = new DataTable();
             dt.Columns.Add("name");
             dt.Rows.Add("Bob");
@@ -93,6 +94,9 @@ namespace Microsoft.Common.Tests
             Assert.Equal("Oslo", w.H.Emp.Addr.City);
             Assert.Equal("7", w.H.Code);
             Assert.Equal(41, w.H.Emp.Age);
+            Folder f = new Folder { IsFolder = true };
+            Entity.SetProperty(f, "IsFolder", DBNull.Value);
+            Assert.True(f.IsFolder);
 
             Dept d = DeptOf(1, "a", "b", "c");
             Entity.SetComplexProperty(d, "Emps[Id=2].Name", "B");
@@ -127,7 +131,7 @@ namespace Microsoft.Common.Tests
             Assert.Equal("Ann 30", copy.Name + " " + copy.Age);
             Emp target = new Emp { Name = "old", Status = "keep" };
             Entity.RefreshObject(target, new Holder { Code = "x" });
-            Assert.Null(target.Name);
+            Assert.Equal("old", target.Name);
 
             DataTable dt = new DataTable();
             dt.Columns.Add("Id", typeof(int));
@@ -151,6 +155,8 @@ namespace Microsoft.Common.Tests
             Assert.Equal("b,a,c", Names(list));
             Entity.Sort(list, "Name", false);
             Assert.Equal("a,b,c", Names(list));
+            list[0].Status = "z";
+            Assert.Equal("b,c,a", Names(Entity.Sort(list, "Status")));
         }
 
         [Fact]
@@ -174,6 +180,7 @@ namespace Microsoft.Common.Tests
             Assert.Equal("False", rows[1].IsFolder);
             Assert.Same(list[1], rows[1].Source);
             Assert.Null(Entity.ConvertDataToTreeRow(list[0], null, "Id", "Name", null, null, null, false).Source);
+            Assert.Null(Entity.ConvertDataToTreeRow(list[0], null, "Id", "Missing", null, null, null, false).Text);
         }
 
         [Fact]
@@ -217,6 +224,7 @@ namespace Microsoft.Common.Tests
             Assert.True(Entity.CompareObjectValue(a, b));
             b.Addr.City = "S";
             Assert.False(Entity.CompareObjectValue(a, b));
+            Assert.False(Entity.CompareObjectValue(null, b));
             Assert.True(Entity.CompareObjectValue(a, b, "Addr"));
             Assert.True(Entity.CompareObjectValueByFields(a, b, "Id,Name"));
             Assert.False(Entity.CompareObjectValueByFields(a, b, "Addr,City"));
@@ -270,6 +278,7 @@ namespace Microsoft.Common.Tests
             Assert.Equal("1,2", Entity.GetIDS(new List<int> { 1, 2 }));
             Assert.Equal("'1','2'", Entity.GetIDS(list, "Id", true));
             Assert.Equal("2", Entity.GetIDS(list, "Id", "Name", "b"));
+            Assert.Equal("1", Entity.GetIDS(list, "Id", "Status", (object)"x"));
             Assert.Equal("a(x),b,c", Entity.GetValueString(list, "Name", "Status"));
             Assert.Equal("'1','2','1'", Entity.GetValueString(list, "Id", null, true));
             Assert.Equal("1,2", Entity.GetDistinctValueString(list, "Id"));

@@ -213,7 +213,7 @@ namespace Microsoft.Common
                     rtn = (_o == null || _o.ToString() == "") ? 0 : Double.Parse(_o.ToString());
                     break;
                 case "Char":
-                    rtn = (_o == null || _o.ToString() == "") ? "" : _o.ToString().Substring(0, 1);
+                    rtn = (_o == null || _o.ToString() == "") ? default(char) : _o.ToString()[0];
                     break;
                 case "String":
                     rtn = (_o == null || _o.ToString() == "") ? "" : _o.ToString();
@@ -330,7 +330,7 @@ namespace Microsoft.Common
                     }
                     else if (typeName.ToLower() == "boolean")
                     {
-                        finfo.SetValue(_object, (bool)_value);
+                        if (_value != null && _value.ToString() != "") finfo.SetValue(_object, (bool)_value);
                     }
                     else
                     {
@@ -398,7 +398,7 @@ namespace Microsoft.Common
                     }
                     else if (pinfo.PropertyType.Name.ToLower() == "boolean")
                     {
-                        pinfo.SetValue(_object, (bool)_value, null);
+                        if (_value != null && _value.ToString() != "") pinfo.SetValue(_object, (bool)_value, null);
                     }
                     else
                     {
@@ -568,6 +568,8 @@ namespace Microsoft.Common
             foreach (PropertyInfo p in ps)
             {
                 object val = GetProperty(_newData, p.Name);
+                DataRow row = _newData is DataRowView ? ((DataRowView)(object)_newData).Row : _newData as DataRow;
+                if (val == null && (row != null ? !row.Table.Columns.Contains(p.Name) : _newData.GetType().GetMember(p.Name).Length == 0)) continue;//源数据中没有的属性保留原值
                 SetProperty(_srcData, p.Name, val);
             }
             return _srcData as S;
@@ -680,7 +682,7 @@ namespace Microsoft.Common
                 {
                     String cn = sort;
                     String name = cn.Split(' ')[0];
-                    row[name] = GetProperty(_list[i], name).ToString();
+                    row[name] = (object)GetProperty(_list[i], name)?.ToString() ?? DBNull.Value;
                 }
                 dt.Rows.Add(row);
             }
@@ -961,7 +963,6 @@ namespace Microsoft.Common
             if (!string.IsNullOrEmpty(_textColName))
             {
                 PropertyInfo pinfo = t.GetProperty(_textColName, fields);
-                val = pinfo.GetValue(_srcData, null);
                 if (pinfo != null)
                 {
                     val = pinfo.GetValue(_srcData, null);
@@ -1595,6 +1596,7 @@ namespace Microsoft.Common
                 if (!string.IsNullOrEmpty(_filterColName))
                 {
                     Object val = GetProperty(_list[i], _filterColName);
+                    if (val == null) val = "";
                     if (val.ToString() != _filterValue.ToString()) continue;
                 }
                 Object v = GetProperty(_list[i], _idColName);
@@ -2809,7 +2811,7 @@ namespace Microsoft.Common
         #region  私有方法
         private static Boolean GetObjectModifyStatus(Object _initData, Object _srcData, String _fields, bool _isExFields = true)
         {
-            if (_initData == null || _srcData == null) return false;
+            if (_initData == null && _srcData == null) return false;
             if (_initData == null || _srcData == null)
             {
                 Object xval = _srcData == null ? _initData : _srcData;
