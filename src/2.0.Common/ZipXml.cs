@@ -92,11 +92,12 @@ namespace Microsoft.Common
                 string directoryName = Path.GetFileName(theEntry.Name);
                 if (directoryName != String.Empty)
                 {
-                    if (_targetFileName == null)
+                    string fileName = _targetFileName;
+                    if (fileName == null)
                     {
-                        _targetFileName = GetEntryPath(theEntry.Name);
+                        fileName = GetEntryPath(theEntry.Name);
                     }
-                    FileStream streamWriter = File.Create(_targetFileName);
+                    FileStream streamWriter = File.Create(fileName);
                     int size = 2048;
                     byte[] data = new byte[2048];
                     while (true)
@@ -139,11 +140,12 @@ namespace Microsoft.Common
                 string directoryName = Path.GetFileName(theEntry.Name);
                 if (directoryName != String.Empty)
                 {
-                    if (_targetFileName == null)
+                    string fileName = _targetFileName;
+                    if (fileName == null)
                     {
-                        _targetFileName = GetEntryPath(theEntry.Name);
+                        fileName = GetEntryPath(theEntry.Name);
                     }
-                    FileStream streamWriter = File.Create(_targetFileName);
+                    FileStream streamWriter = File.Create(fileName);
                     int size = 2048;
                     byte[] data = new byte[2048];
                     while (true)
@@ -169,7 +171,7 @@ namespace Microsoft.Common
         /// </summary>
         /// <param name="_entryName">压缩项名称</param>
         /// <returns>完整路径</returns>
-        private static string GetEntryPath(string _entryName)
+        internal static string GetEntryPath(string _entryName)
         {
             string basePath = Path.GetFullPath(Directory.GetCurrentDirectory());
             if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()))

@@ -19,7 +19,7 @@ namespace Microsoft.Common
         public static byte[] SaveObjectBytes(object _object)
         {
             MemoryStream l_memoryStream = SaveObjectMS(_object);
-            byte[] l_bytes = l_memoryStream.GetBuffer();
+            byte[] l_bytes = l_memoryStream.ToArray();
             l_memoryStream.Close();
 
             return l_bytes;

@@ -111,7 +111,7 @@ namespace Microsoft.Common
                 m_dtCalculate.Columns.Add(l_expression);
             }
 
-            DataTable l_dataTable = m_dtCalculate;
+            DataTable l_dataTable = m_dtCalculate.Clone();
             l_dataTable.Columns[0].Expression = _expression;
             l_dataTable.Rows.Add(l_dataTable.NewRow());
             return l_dataTable.Rows[0][0].ToString();
@@ -132,7 +132,7 @@ namespace Microsoft.Common
                 m_dtCalculate.Columns.Add(l_expression);
             }
 
-            DataTable l_dataTable = m_dtCalculate;
+            DataTable l_dataTable = m_dtCalculate.Clone();
 
             string l_expression1 = _expression.Replace("(", "").Replace(")", "");
             string[] l_strs = l_expression1.Split(m_sp1, StringSplitOptions.RemoveEmptyEntries);
@@ -152,7 +152,7 @@ namespace Microsoft.Common
                 string l_propertyName = l_field.Replace(" ", "");
                 string l_replaceValue = Entity.GetComplexProperty<string>(_data, l_propertyName);
                 if (l_replaceValue != null) l_replaceValue = l_replaceValue.Replace("'", "''");
-                l_dbexpression = l_dbexpression.Replace(l_propertyName, "'" + l_replaceValue + "'");
+                l_dbexpression = Regex.Replace(l_dbexpression, "'[^']*'|(?<![\\w.])" + Regex.Escape(l_propertyName) + "(?![\\w.])", m => m.Value.StartsWith("'") ? m.Value : "'" + l_replaceValue + "'");//只替换完整的属性名,不替换字符串常量
             }
 
             //根据表达式的位置
@@ -352,11 +352,12 @@ namespace Microsoft.Common
             if (_json.Substring(0, 1) == "{") _json = _json.Substring(1, _json.Length - 2);
 
             Dictionary<string, string> l_dictionary = new Dictionary<string, string>();
-            string[] l_strs = _json.ToString().Split(new char[] { ',' });
+            string[] l_strs = Regex.Split(_json, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");//只按引号外的逗号分隔
 
             foreach (string l_str in l_strs)
             {
-                string[] l_params = l_str.Split(new char[] { ':' });
+                if (l_str.Trim() == "") continue;
+                string[] l_params = l_str.Split(new char[] { ':' }, 2);
                 l_dictionary.Add(l_params[0].Trim().Replace("\"", ""), l_params[1].Trim());
             }
             return l_dictionary;

@@ -236,11 +236,12 @@ namespace Microsoft.Common
                     if (l_fileName != string.Empty)
                     {
                         //指定目标文件名字
-                        if (_targetFileName == null)
+                        string l_targetFileName = _targetFileName;
+                        if (l_targetFileName == null)
                         {
-                            _targetFileName = GetEntryPath(Directory.GetCurrentDirectory(), l_zipEntry.Name);
+                            l_targetFileName = GetEntryPath(Directory.GetCurrentDirectory(), l_zipEntry.Name);
                         }
-                        UnZipEntry(l_zipStream, l_zipEntry, _targetFileName);
+                        UnZipEntry(l_zipStream, l_zipEntry, l_targetFileName);
                     }
                 }
             }
@@ -287,11 +288,12 @@ namespace Microsoft.Common
                 if (l_fileName != string.Empty)
                 {
                     //指定目标文件名字
-                    if (_targetFileName == null)
+                    string l_targetFileName = _targetFileName;
+                    if (l_targetFileName == null)
                     {
-                        _targetFileName = GetEntryPath(Directory.GetCurrentDirectory(), l_entry.Name);
+                        l_targetFileName = GetEntryPath(Directory.GetCurrentDirectory(), l_entry.Name);
                     }
-                    FileStream l_fs = File.Create(_targetFileName);
+                    FileStream l_fs = File.Create(l_targetFileName);
 
                     int l_readPageSize = 2048;
                     byte[] l_readBytes = new byte[2048];

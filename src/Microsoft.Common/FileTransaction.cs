@@ -36,7 +36,7 @@ namespace Microsoft.Common
             if (File.Exists(_targetFlieName))
             {
                 //先删除
-                string _tempName = "Temp$" + Guid.NewGuid().ToString().Replace("-", "");
+                string _tempName = Path.Combine(Path.GetDirectoryName(_targetFlieName), "Temp$" + Guid.NewGuid().ToString().Replace("-", ""));
                 FileSystem.Rename(_targetFlieName, _tempName);
                 _action.TempFlieName = _tempName;
                 m_list.Add(_action);
@@ -56,7 +56,7 @@ namespace Microsoft.Common
             ActionData _action = new ActionData();
             _action.SourceFlieName = _sourceFileName;
             _action.Action = "delete";
-            string _tempName = "Temp$" + Guid.NewGuid().ToString().Replace("-", "");
+            string _tempName = Path.Combine(Path.GetDirectoryName(_sourceFileName), "Temp$" + Guid.NewGuid().ToString().Replace("-", ""));
             FileSystem.Rename(_sourceFileName, _tempName);
             _action.TempFlieName = _tempName;
             m_list.Add(_action);

@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Data;
 using System.Drawing.Imaging;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace Microsoft.Common
@@ -212,8 +213,22 @@ namespace Microsoft.Common
             byte[] _bytes = Convert.FromBase64String(_base64);
             MemoryStream _ms = new MemoryStream(_bytes);
             BinaryFormatter _bf = new BinaryFormatter();           
+            _bf.Binder = new ImageBinder();
             Image _img = (Image)_bf.Deserialize(_ms); 
             return _img;
+        }
+
+        /// <summary>
+        /// 反序列化时只允许图象类型
+        /// </summary>
+        private class ImageBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type _type = typeof(Image).Assembly.GetType(typeName);
+                if (_type == null || !typeof(Image).IsAssignableFrom(_type)) throw new SerializationException("不是图象类型:" + typeName);
+                return _type;
+            }
         }
     }
 }

@@ -92,11 +92,12 @@ namespace Microsoft.Common
 
                 if (_fileName != String.Empty)
                 {
-                    if (_targetFileName == null)
+                    string _entryFileName = _targetFileName;
+                    if (_entryFileName == null)
                     {
-                        _targetFileName = _theEntry.Name;
+                        _entryFileName = ZipXml.GetEntryPath(_theEntry.Name);
                     }
-                    FileStream _streamWriter = File.Create(_targetFileName);
+                    FileStream _streamWriter = File.Create(_entryFileName);
                     int _size = 2048;
                     byte[] data = new byte[2048];
                     while (true)
@@ -145,11 +146,12 @@ namespace Microsoft.Common
 
                 if (_fileName != String.Empty)
                 {
-                    if (_targetFileName == null)
+                    string _entryFileName = _targetFileName;
+                    if (_entryFileName == null)
                     {
-                        _targetFileName = _theEntry.Name;
+                        _entryFileName = ZipXml.GetEntryPath(_theEntry.Name);
                     }
-                    FileStream _streamWriter = File.Create(_targetFileName);
+                    FileStream _streamWriter = File.Create(_entryFileName);
                     int _size = 2048;
                     byte[] data = new byte[2048];
                     while (true)

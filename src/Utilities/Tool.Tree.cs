@@ -310,7 +310,7 @@ namespace Microsoft.Common
         public static void CreateGroupId(DataTable _dtNodes, string _byColumnName, int _codeLength, string _primaryColName, string _parentColName)
         {
             DataColumn column = new DataColumn("GroupIndex", typeof(String));
-            _dtNodes.Columns.Add(column);
+            if (!_dtNodes.Columns.Contains(column.ColumnName)) _dtNodes.Columns.Add(column);
 
             //计算GroupIndex
             String gi;
@@ -318,11 +318,11 @@ namespace Microsoft.Common
             foreach (DataRow dr in _dtNodes.Rows)
             {
                 gi = Tool.ConvertToCode(dr[_byColumnName].ToString(), _codeLength);
-                rowParents = _dtNodes.Select(_primaryColName + "='" + dr[_parentColName].ToString() + "'");
+                rowParents = _dtNodes.Select("Convert(" + _primaryColName + ", 'System.String')='" + dr[_parentColName].ToString() + "'");
                 while (rowParents.Length > 0)
                 {
                     gi = Tool.ConvertToCode(rowParents[0][_byColumnName].ToString(), _codeLength) + gi;
-                    rowParents = _dtNodes.Select(_primaryColName + "='" + rowParents[0][_parentColName].ToString() + "'");
+                    rowParents = _dtNodes.Select("Convert(" + _primaryColName + ", 'System.String')='" + rowParents[0][_parentColName].ToString() + "'");
                 }
                 dr["GroupIndex"] = gi;
             }
@@ -498,17 +498,17 @@ namespace Microsoft.Common
             {
                 if (_primaryValue == null)
                 {
-                    filter = String.Format("trim({0}) is null", _primaryColName);
+                    filter = String.Format("trim(Convert({0}, 'System.String')) is null", _primaryColName);
                 }
                 else
                 {
 
-                    filter = String.Format("trim({0})='{1}'", _primaryColName, _primaryValue.ToString());
+                    filter = String.Format("trim(Convert({0}, 'System.String'))='{1}'", _primaryColName, _primaryValue.ToString());
                 }
             }
             else
             {
-                filter = String.Format("{0}={1}", _primaryColName, _primaryValue.ToString());
+                filter = _primaryValue == null || _primaryValue == DBNull.Value ? String.Format("{0} is null", _primaryColName) : String.Format("{0}={1}", _primaryColName, _primaryValue.ToString());
             }
 
             DataRow[] rows = _dataView.Table.Select(filter);

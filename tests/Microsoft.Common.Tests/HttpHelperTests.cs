@@ -47,6 +47,7 @@ namespace Microsoft.Common.Tests
             string reply = ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + "|" + body;
             if (path == "/emp") reply = "{\"Name\":\"Ann\",\"Age\":33,\"Addr\":{\"City\":\"Rome\"}}";
             if (path == "/fail") { ctx.Response.StatusCode = 500; reply = "boom"; }
+            if (path == "/gone") ctx.Response.StatusCode = 404;
             byte[] bytes = Encoding.UTF8.GetBytes(reply);
             ctx.Response.ContentType = "text/plain; charset=utf-8";
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -68,6 +69,10 @@ namespace Microsoft.Common.Tests
                 Assert.Null(get.Error);
                 HttpResult post = HttpHelper.Select(server.Url + "p", new Hashtable { { "id", "7" } }, RequestParameterMode.Post);
                 Assert.Equal("POST /p|{'id':'7'}", post.Data);
+                Assert.Equal("GET /q?id=7&n=a|", HttpHelper.Select(server.Url + "q", "id=7&n=a").Data);
+                Assert.Equal("GET /q?n=a%26b%20c|", HttpHelper.Select(server.Url + "q", new Hashtable { { "n", "a&b c" } }).Data);
+                Assert.Equal("GET /q?n=|", HttpHelper.Select(server.Url + "q", new Hashtable { { "n", null } }).Data);
+                Assert.Equal("POST /p|{'id':'it\\u0027s'}", HttpHelper.Select(server.Url + "p", new Hashtable { { "id", "it's" } }, RequestParameterMode.Post).Data);
             }
         }
 
@@ -88,11 +93,12 @@ namespace Microsoft.Common.Tests
         {
             using (TestHttpServer server = new TestHttpServer())
             {
-                string reply = HttpHelper.Insert(server.Url + "ins", new Hashtable { { "Name", "Ann" } }, "Emp");
+                string reply = HttpHelper.Insert(server.Url + "ins", new Hashtable { { "Name", "Ann & Bob" } }, "Emp");
                 string body = reply.Substring(reply.IndexOf('|') + 1);
                 Assert.StartsWith("POST /ins|data=", reply);
-                Assert.Equal("<?xml version='1.0' encoding='utf-8'?><Emp><Name>Ann</Name></Emp>", Uri.UnescapeDataString(body.Substring(5)));
+                Assert.Equal("<?xml version='1.0' encoding='utf-8'?><Emp><Name>Ann &amp; Bob</Name></Emp>", Uri.UnescapeDataString(body.Substring(5)));
                 Assert.Equal("boom", HttpHelper.Insert(server.Url + "fail", "<x/>"));
+                Assert.Throws<WebException>(() => HttpHelper.Insert(server.Url + "gone", "<x/>"));
             }
         }
 

@@ -385,6 +385,16 @@ namespace Microsoft.Common.Tests
             DataTable dt = NodeTable();
             Assert.Equal("A,A1,A1a", Col(Tree.GetPathTable(3, dt.DefaultView, "Id", "ParentId", true), "Name"));
             Assert.Equal("'1','2'", Tree.GetPathIds(3, dt.DefaultView, "Id", "ParentId", false));
+            dt.Rows[0]["ParentId"] = DBNull.Value;
+            Assert.Equal("A,A1,A1a", Col(Tree.GetPathTable(3, dt.DefaultView, "Id", "ParentId", true), "Name"));
+            DataTable byGuid = new DataTable();
+            byGuid.Columns.Add("Id", typeof(Guid));
+            byGuid.Columns.Add("ParentId", typeof(Guid));
+            byGuid.Columns.Add("Name");
+            Guid a = Guid.NewGuid(), b = Guid.NewGuid();
+            byGuid.Rows.Add(a, DBNull.Value, "A");
+            byGuid.Rows.Add(b, a, "B");
+            Assert.Equal("A,B", Col(Tree.GetPathTable(b, byGuid.DefaultView, "Id", "ParentId", true), "Name"));
         }
 
         [Fact]
@@ -424,6 +434,9 @@ namespace Microsoft.Common.Tests
         public void HierarchicalGroupCode()
         {
             DataTable dt = NodeTable();
+            Tree.CreateGroupId(dt, "Seq", 2, "Id", "ParentId");
+            Assert.Equal("01,0101,010101,0102,02", Col(dt, "GroupIndex"));
+            dt.Rows[0]["ParentId"] = DBNull.Value;
             Tree.CreateGroupId(dt, "Seq", 2, "Id", "ParentId");
             Assert.Equal("01,0101,010101,0102,02", Col(dt, "GroupIndex"));
             DataTable again = NodeTable();

@@ -62,6 +62,8 @@ namespace Microsoft.Common.Tests
             Dictionary<string, string> json = Tool.ConvertJsonStringToDictionary("{\"a\":1, \"b\":\"x\"}");
             Assert.Equal("1", json["a"]);
             Assert.Equal("\"x\"", json["b"]);
+            Assert.Empty(Tool.ConvertJsonStringToDictionary("{}"));
+            Assert.Equal("\"a:b, c\"", Tool.ConvertJsonStringToDictionary("{\"u\":\"a:b, c\",\"v\":2}")["u"]);
         }
 
         [Fact]
@@ -71,6 +73,9 @@ namespace Microsoft.Common.Tests
             Emp emp = new Emp { Name = "Ann", Age = 30 };
             Assert.True(Tool.Calculate(emp, "Name==\"Ann\" && Age>20"));
             Assert.False(Tool.Calculate(emp, "Name==\"Bob\" || Age<20"));
+            Assert.False(Tool.Calculate(emp, "Name==\"Name\""));
+            Assert.True(Tool.Calculate(new Emp { Id = 1, DeptId = 2 }, "Id==1 && DeptId==2"));
+            System.Threading.Tasks.Parallel.For(0, 200, i => Assert.Equal((i + 1).ToString(), Tool.Calculate(i + "+1")));
         }
 
         [Fact]
@@ -122,6 +127,7 @@ namespace Microsoft.Common.Tests
                 Emp e = new Emp { Id = 2, Name = "Ann", Addr = new Addr { City = "R" } };
                 Assert.Equal("R", ((Emp)SerialXml.ReadObject(SerialXml.SaveObjectBytes(e), typeof(Emp))).Addr.City);
                 Assert.Equal("Ann", ((Emp)SerialXml.ReadObject(SerialXml.SaveObjectMS(e), typeof(Emp))).Name);
+                Assert.Equal(SerialXml.SaveObjectMS(e).ToArray(), SerialXml.SaveObjectBytes(e));
                 string file = SerialXml.SaveObjectFile(e, tmp.File("e.xml"), true);
                 Assert.Contains("<Name>Ann</Name>", File.ReadAllText(file));
                 Assert.Equal(2, ((Emp)SerialXml.ReadObject(file, typeof(Emp))).Id);
@@ -188,6 +194,7 @@ namespace Microsoft.Common.Tests
                 trans.Copy(src, tmp.File("fresh.txt"));
                 trans.Delete(gone);
                 Assert.False(File.Exists(gone));
+                Assert.Equal(2, Directory.GetFiles(tmp.Path, "Temp$*").Length);
                 trans.Commit();
                 Assert.Equal("new", File.ReadAllText(target));
                 Assert.Equal("new", File.ReadAllText(tmp.File("fresh.txt")));

@@ -92,6 +92,32 @@ namespace Microsoft.Common.Tests
         }
 
         [Fact]
+        public void UnzipWithoutATargetWritesEachEntryUnderItsName()
+        {
+            using (TempFolder tmp = new TempFolder())
+            {
+                tmp.File("src/a.txt", "A");
+                tmp.File("src/b.txt", "B");
+                string zip = tmp.File("ab.zip");
+                ZipTool.GetZipDir(tmp.File("src"), zip);
+                byte[] bytes = File.ReadAllBytes(zip);
+                System.Action[] unzips = { () => ZipTool.GetUnFile(zip), () => ZipTool.GetUnFile(bytes), () => ZipXml.GetUnFile(zip), () => ZipXml.GetUnFile(bytes), () => new ZipClass().GetUnZipFile(zip), () => new ZipClass().GetUnZipFile(bytes) };
+                string cwd = Directory.GetCurrentDirectory();
+                try
+                {
+                    for (int i = 0; i < unzips.Length; i++)
+                    {
+                        Directory.SetCurrentDirectory(Directory.CreateDirectory(tmp.File("out" + i)).FullName);
+                        unzips[i]();
+                        Assert.Equal("A", File.ReadAllText(tmp.File("out" + i + "/a.txt")));
+                        Assert.Equal("B", File.ReadAllText(tmp.File("out" + i + "/b.txt")));
+                    }
+                }
+                finally { Directory.SetCurrentDirectory(cwd); }
+            }
+        }
+
+        [Fact]
         public void EveryZipClassZipsAndUnzipsAFolder()
         {
             using (TempFolder tmp = new TempFolder())

@@ -4,6 +4,8 @@ using System.Text;
 using System.IO;
 using System.Collections;
 using System.Runtime.Serialization;
+using System.Security;
+using System.Web;
 using Microsoft.AjaxJsonEx;
 
 namespace Microsoft.Common
@@ -28,7 +30,7 @@ namespace Microsoft.Common
         /// <returns></returns>
         public static HttpResult Select(string _url, object _httpQuery, RequestParameterMode _parametersMode = RequestParameterMode.Url)
         {
-            string requestURL = _httpQuery != null && _parametersMode != RequestParameterMode.Post ? GetUrl(_url, _httpQuery as Hashtable) : _url;
+            string requestURL = _httpQuery != null && _parametersMode != RequestParameterMode.Post ? (_httpQuery is Hashtable ? GetUrl(_url, _httpQuery as Hashtable) : _url + "?" + _httpQuery) : _url;
             HttpWebRequest request = null;
             HttpWebResponse response = null;
             HttpResult result = new HttpResult();
@@ -123,7 +125,7 @@ namespace Microsoft.Common
                 {
                     result = ConvertResponseToString(response);
                 }
-                else result = webEx.Message;
+                else throw;
             }
             finally
             {
@@ -148,7 +150,7 @@ namespace Microsoft.Common
             string param = "";
             foreach (string key in _httpQuery.Keys)
             {
-                param += "&" + key + "=" + _httpQuery[key].ToString();
+                param += "&" + Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(Convert.ToString(_httpQuery[key]));
             }
             if (param != "") param = param.Substring(1);
             if (param == "")
@@ -169,7 +171,7 @@ namespace Microsoft.Common
             {
                 if (!(_httpData[key] is Hashtable))
                 {
-                    data.AppendFormat("<{0}>{1}</{0}>", key, _httpData[key].ToString());
+                    data.AppendFormat("<{0}>{1}</{0}>", key, SecurityElement.Escape(Convert.ToString(_httpData[key])));
                 }
                 else
                 {
@@ -216,7 +218,7 @@ namespace Microsoft.Common
             StringBuilder strParam = new StringBuilder();
             foreach (Object key in _httpQuery.Keys)
             {
-                strParam.AppendFormat(",'{0}':'{1}'", key, _httpQuery[key]);
+                strParam.AppendFormat(",'{0}':'{1}'", HttpUtility.JavaScriptStringEncode(Convert.ToString(key)), HttpUtility.JavaScriptStringEncode(Convert.ToString(_httpQuery[key])));
             }
             string param = strParam.ToString();
             if (!string.IsNullOrEmpty(param))
