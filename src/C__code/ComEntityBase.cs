@@ -2264,6 +2264,7 @@ namespace Microsoft.Common
 			}
 			finally
 			{
+				if (_isOwnTrans) _trans.Dispose();      //未提交的自有事务在此回滚
 				if (_isOwnTrans && (_isCheckConn == false))
 				{
 					_conn.Close();
@@ -3796,6 +3797,7 @@ namespace Microsoft.Common
 				if (_errState == false) _conn.Close();
 				throw iE;
 			}
+			if (_errState == false) _conn.Close();
 
 			return _recNum;
 		}
@@ -3940,6 +3942,7 @@ namespace Microsoft.Common
 				if (errState == false) _conn.Close();
 				throw iE;
 			}
+			if (errState == false) _conn.Close();
 
 			return _isOK;
 		}
@@ -4299,9 +4302,9 @@ namespace Microsoft.Common
 				{
 					_cmd.Transaction = _trans;
 				}
-				foreach (System.Data.SqlClient.SqlParameter _para in _adapter.InsertCommand.Parameters)
+				foreach (DbParameter _para in _adapter.InsertCommand.Parameters)
 				{
-					_cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter(_para.ParameterName, _para.SqlDbType, _para.Size, _para.SourceColumn));
+					_cmd.Parameters.Add(((ICloneable)_para).Clone());
 				}
 				_adapter.InsertCommand = _cmd;
 			}
@@ -5101,7 +5104,7 @@ namespace Microsoft.Common
 				DataTable _uptTbl = _dt.Clone();
 
 				//创建树根的查找语句
-				String _rootFilter = String.Format("{0}={1} or {0} is null or {0}=0", _parentColName, _rootValue);
+				String _rootFilter = String.Format(_rootValue.ToString() == "" ? "{0} is null or {0}=0" : "{0}={1} or {0} is null or {0}=0", _parentColName, _rootValue);
 				DataRow[] _rtRows = _dt.Select(_rootFilter);
 
 				//重新设定编码

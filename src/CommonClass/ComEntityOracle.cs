@@ -635,9 +635,8 @@ namespace Microsoft.Common
             {
                 _allPages = GetRecNum(_sqlStr, _parameters, _conn, _trans, _fromTag);
             }
-            if (_startPageIndex == 0) _startPageIndex = 1;
-            int _firstIndex = (_startPageIndex - 1) * _pageSize;
-            int _lastIndex = _startPageIndex * _pageSize + 1;
+            int _firstIndex = _startPageIndex * _pageSize;
+            int _lastIndex = (_startPageIndex + 1) * _pageSize + 1;
             _fromTag = (string.IsNullOrEmpty(_fromTag) == true) ? " from " : _fromTag;
             string _sqlStr2 = "";
             int _fromTagIndex = _sqlStr.IndexOf(_fromTag);
@@ -653,21 +652,21 @@ namespace Microsoft.Common
                 {
                     string _whereTag = _sqlStr.Substring(_fromTagIndex, _whereTagIndex - _fromTagIndex);
                     string _whereContent = _sqlStr.Substring(_whereTagIndex + 7);
-                    _sqlStr2 = string.Format("SELECT ROWNUM RecordNO, {0} {1} where RecordNO>{2} AND RecordNO<{3} AND {4}",
+                    _sqlStr2 = string.Format("SELECT * FROM (SELECT ROWNUM RecordNO, PageTempTableXXXX.* FROM (SELECT {0} {1} where {4}) PageTempTableXXXX ) WHERE RecordNO>{2} AND RecordNO<{3}",
                         _selectTag, _whereTag, _firstIndex, _lastIndex, _whereContent);
                 }
                 else if (_groupTagIndex >= 0)
                 {
                     string _whereTag = _sqlStr.Substring(_fromTagIndex, _groupTagIndex - _fromTagIndex);
                     string _whereContent = _sqlStr.Substring(_groupTagIndex + 10);
-                    _sqlStr2 = string.Format("SELECT ROWNUM RecordNO, {0} {1} where RecordNO>{2} AND RecordNO<{3} group by {4}",
+                    _sqlStr2 = string.Format("SELECT * FROM (SELECT ROWNUM RecordNO, PageTempTableXXXX.* FROM (SELECT {0} {1} group by {4}) PageTempTableXXXX ) WHERE RecordNO>{2} AND RecordNO<{3}",
                         _selectTag, _whereTag, _firstIndex, _lastIndex, _whereContent);
                 }
                 else if (_orderTagIndex >= 0)
                 {
                     string _whereTag = _sqlStr.Substring(_fromTagIndex, _orderTagIndex - _fromTagIndex);
                     string _whereContent = _sqlStr.Substring(_orderTagIndex + 10);
-                    _sqlStr2 = string.Format("SELECT ROWNUM RecordNO, {0} {1} where RecordNO>{2} AND RecordNO<{3} order by {4}",
+                    _sqlStr2 = string.Format("SELECT * FROM (SELECT ROWNUM RecordNO, PageTempTableXXXX.* FROM (SELECT {0} {1} order by {4}) PageTempTableXXXX ) WHERE RecordNO>{2} AND RecordNO<{3}",
                         _selectTag, _whereTag, _firstIndex, _lastIndex, _whereContent);
                 }
             }

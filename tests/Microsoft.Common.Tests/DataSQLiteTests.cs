@@ -77,6 +77,17 @@ namespace Microsoft.Common.Tests
                 row["name"] = "d"; row["age"] = 4;
                 Assert.Equal(1, ComEntitySQLite.Insert(row, "name,age", db.Conn).Value);
                 Assert.Equal(4L, db.Scalar("select age from emp where name='d'"));
+                DataTable batch = new DataTable("emp");
+                batch.Columns.Add("name");
+                batch.Columns.Add("age", typeof(int));
+                batch.Rows.Add("e", 5);
+                batch.Rows.Add("f", 6);
+                ComEntitySQLite.InsertBatch(batch, db.Conn, false);
+                Assert.Equal("a,b,c,d,e,f", Names(db.Query("select name from emp order by id")));
+                batch.Rows[0]["name"] = "g"; batch.Rows[1]["name"] = "h";
+                Assert.Equal(8L, ComEntitySQLite.InsertBatchWithIdentity(batch, db.Conn, true).Value);
+                batch.Rows[0]["name"] = "i"; batch.Rows[1]["name"] = "j";
+                Assert.Equal("i,j", Names(ComEntitySQLite.InsertBatch(batch, db.Conn, true).Table));
             }
         }
 
@@ -151,7 +162,7 @@ namespace Microsoft.Common.Tests
                 dt.Rows[2].Delete();
                 dt.Rows.Add(null, "d", 4);
                 Assert.Equal(3, ComEntitySQLite.SaveTable(dt, db.Conn));
-                db.Conn.Close();
+                Assert.Equal(ConnectionState.Closed, db.Conn.State);
                 Assert.Equal("a,b,d", Names(db.Query("select name from emp order by id")));
                 Assert.Equal(10L, db.Scalar("select age from emp where name='a'"));
             }
@@ -204,6 +215,12 @@ namespace Microsoft.Common.Tests
                 ComEntitySQLite.SaveCustomTable(dt, db.Conn, trans, null);
                 Assert.Equal(ConnectionState.Open, db.Conn.State);
                 trans.Rollback();
+                DataTable bad = ComEntitySQLite.Select("select * from emp where 1=0", db.Conn, "emp").Table;
+                bad.Rows.Add(null, "x", 1);
+                bad.Rows.Add(null, "a", 1);
+                foreach (DataRow row in bad.Rows) Table.SetRowCustomStatus(row, CustomRowStatus.Insert);
+                Assert.Throws<Exception>(() => ComEntitySQLite.SaveCustomTable(bad, "name,age", db.Conn, null));
+                Assert.Equal(0L, new SQLiteCommand("select count(*) from emp where name='x'", db.Conn).ExecuteScalar());
                 db.Conn.Close();
                 Assert.Equal(3L, db.Scalar("select count(*) from emp"));
             }
@@ -261,6 +278,7 @@ namespace Microsoft.Common.Tests
                 Assert.Equal("b", ComEntitySQLite.GetValue<string>("emp", "name", "id=2", db.Conn, "none"));
                 Assert.True(ComEntitySQLite.IsExist("emp", "name='c'", db.Conn));
                 Assert.False(ComEntitySQLite.IsExist("emp", "name='z'", db.Conn));
+                Assert.Equal(ConnectionState.Closed, db.Conn.State);
             }
         }
 
@@ -314,6 +332,12 @@ namespace Microsoft.Common.Tests
                 all.Rows[1]["name"] = "B";
                 adapter.Update(all);
                 Assert.Equal("a,B,c", Names(db.Query("select name from emp order by id")));
+                DbDataAdapter refreshing = ComEntitySQLite.CreateUpdateDataAdapter("emp", "id,name,age", db.Conn, "id=last_insert_rowid()");
+                refreshing.Fill(all);
+                all.Rows.Add(null, "d", 4);
+                refreshing.Update(all);
+                Assert.Equal(4L, all.Rows[3]["id"]);
+                Assert.Equal("a,B,c,d", Names(db.Query("select name from emp order by id")));
             }
         }
 

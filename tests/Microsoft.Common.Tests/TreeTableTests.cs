@@ -202,6 +202,9 @@ namespace Microsoft.Common.Tests
                 ComEntitySQLite.UpdateTreeNodeAutoCodeAndAssistInfo("node", "id", "id", "parent_id", "code", "lvl", null, "seq, id", 0, 1, null, db.Conn);
                 Assert.Equal("2,21,211,2111,22,1", Column(db, "code"));
                 Assert.Equal("1,2,3,4,2,1", Column(db, "lvl"));
+                db.Exec("update node set parent_id = null where parent_id = 0; update node set seq = 300 where id = 6");
+                ComEntitySQLite.UpdateTreeNodeAutoCodeAndAssistInfo("node", "id", "id", "parent_id", "code", "lvl", null, "seq, id", null, 1, null, db.Conn);
+                Assert.Equal("1,11,111,1111,12,2", Column(db, "code"));
             }
         }
     }

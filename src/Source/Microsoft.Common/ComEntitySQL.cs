@@ -833,6 +833,7 @@ where id=object_id('{0}')";
                         switch (type)
                         {
                             case "decimal":
+                            case "numeric":
                                 sbColumn.AppendFormat(",[{0}] {1} {2} ({3},{4})\r\n", name, type, length, prec, scale);
                                 break;
                             default:
@@ -1183,7 +1184,7 @@ right join {1} on {2} order by {3}
             string selectFields = sqlCommand.Substring(6, sqlCommand.ToLower().IndexOf(_fromTag) - 6).Trim();
 
             int top = -100;
-            if (selectFields.Length > 3 && selectFields.Substring(0, 3) == "top")
+            if (selectFields.Length > 3 && selectFields.Substring(0, 4).ToLower() == "top ")
             {
                 selectFields = selectFields.Substring(4).Trim();
                 top = System.Convert.ToInt32(selectFields.Substring(0, selectFields.IndexOf(" ")));
@@ -1299,12 +1300,12 @@ right join {1} on {2} order by {3}
                 preSql = _sqlStr.Substring(0, startPos).Trim();
                 if (!string.IsNullOrEmpty(preSql)) Execute(preSql, _conn, _trans);
             }
-            _sqlStr = startPos < 0 ? _sqlStr.Substring(0) : _sqlStr.Substring(startPos + 26);
+            _sqlStr = startPos < 0 ? _sqlStr.Substring(0) : _sqlStr.Substring(startPos + 26).TrimStart(';');
 
             int endPos = _sqlStr.IndexOf("declare @pageEnd char(1)");
             if (endPos > 0)
             {
-                releaseSql = _sqlStr.Substring(endPos + 24).Trim();
+                releaseSql = _sqlStr.Substring(endPos + 24).TrimStart(';').Trim();
                 _sqlStr = _sqlStr.Substring(0, endPos).Replace("/r/n", " ").Trim();
             }
 

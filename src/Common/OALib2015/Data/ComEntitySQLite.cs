@@ -566,7 +566,7 @@ namespace Microsoft.Common
         /// <returns>批量增加的结果</returns>
         public static SQLData InsertBatchWithIdentity(DataTable _dt, SQLiteConnection _conn, bool _isGetResult)
         {
-            return InsertBatch(_dt, null, _conn, null, "SELECT @@IDENTITY", _isGetResult);
+            return InsertBatch(_dt, null, _conn, null, "SELECT last_insert_rowid()", _isGetResult);
         }
         /// <summary>
         /// 批量增加
@@ -590,7 +590,7 @@ namespace Microsoft.Common
         /// <returns>批量增加的结果</returns>
         public static SQLData InsertBatchWithIdentity(DataTable _dt, string _asFieldsList, SQLiteConnection _conn, bool _isGetResult)
         {
-            return InsertBatch(_dt, _asFieldsList, _conn, null, "SELECT @@IDENTITY", _isGetResult);
+            return InsertBatch(_dt, _asFieldsList, _conn, null, "SELECT last_insert_rowid()", _isGetResult);
         }
         /// <summary>
         /// 批量增加，全部字段一起
@@ -612,7 +612,7 @@ namespace Microsoft.Common
         /// <returns>批量增加的结果</returns>
         public static SQLData InsertBatchWithIdentity(DataTable _dt, SQLiteTransaction _trans, bool _isGetResult)
         {
-            return InsertBatch(_dt, null, null, _trans, "SELECT @@IDENTITY", _isGetResult);
+            return InsertBatch(_dt, null, null, _trans, "SELECT last_insert_rowid()", _isGetResult);
         }
         /// <summary>
         /// 批量增加
@@ -636,7 +636,7 @@ namespace Microsoft.Common
         /// <returns>批量增加的结果</returns>
         public static SQLData InsertBatchWithIdentity(DataTable _dt, string _asFieldsList, SQLiteTransaction _trans, bool _isGetResult)
         {
-            return InsertBatch(_dt, _asFieldsList, null, _trans, "SELECT @@IDENTITY", _isGetResult);
+            return InsertBatch(_dt, _asFieldsList, null, _trans, "SELECT last_insert_rowid()", _isGetResult);
         }
         #endregion
 
@@ -1018,11 +1018,17 @@ from sqlite_master where type='table' and name not like 'sqlite_%' order by name
                     _dtSrc.Columns[_dc.ColumnName].ColumnName = _dc.ColumnName;                         //修正列名大小写
                 }
             }
-            _dtSrc.Merge(_dtConst);                                                       //合并
+            DataTable _dtData = _dtConst.Clone();                                         //按表结构导入数据
+            foreach (DataRow _dr in _dtSrc.Rows)
+            {
+                _dtData.ImportRow(_dr);
+            }
+            _dtSrc = _dtData;
             #endregion
 
             #region 处理是否存在自增字段
             StringBuilder _sb = new StringBuilder("");
+            List<string> _dtFields = new List<string>();
             for (int i = 0; i < _args.Length; i++)
             {
                 string _tmpCode1 = _args[i].Trim();
@@ -1034,14 +1040,28 @@ from sqlite_master where type='table' and name not like 'sqlite_%' order by name
                 {
                 }
                 else
+                {
                     _sb = _sb.Append(",[" + _field1 + "]");             //增加
+                    _dtFields.Add(_field2);
+                }
             }
             #endregion
 
             #region 拼凑命令
-            string _tableName = _dtConst.TableName.Substring(_dtConst.TableName.IndexOf(".") + 1);
             string _fieldsList = _sb.ToString().Substring(1);
-            string _sql2 = string.Format("SELECT {0} FROM @{1}", _fieldsList, _tableName);
+            List<DbParameter> _parameters = new List<DbParameter>();
+            StringBuilder _sbValues = new StringBuilder("");
+            for (int r = 0; r < _dtSrc.Rows.Count; r++)
+            {
+                StringBuilder _sbRow = new StringBuilder("");
+                for (int c = 0; c < _dtFields.Count; c++)
+                {
+                    _sbRow.Append(",@p" + r + "_" + c);
+                    _parameters.Add(new SQLiteParameter("@p" + r + "_" + c, _dtSrc.Rows[r][_dtFields[c]]));
+                }
+                _sbValues.Append(",(" + _sbRow.ToString().Substring(1) + ")");
+            }
+            string _sql2 = "VALUES " + _sbValues.ToString().Substring(1);                  //每行一组SQL参数
             string _strSql = string.Format("INSERT INTO {0} ({1}) {2}", _dtConst.TableName, _fieldsList, _sql2);
             if (!string.IsNullOrEmpty(_appendCommand))
             {
@@ -1050,16 +1070,8 @@ from sqlite_master where type='table' and name not like 'sqlite_%' order by name
             else
             {
                 if (_isGetResult)
-                    _strSql += ";select * from @" + _tableName;
+                    _strSql += " RETURNING *";
             }
-            #endregion
-
-            #region 增加SQL参数
-            List<DbParameter> _parameters = new List<DbParameter>();
-            SqlParameter _parameter = new SqlParameter("@" + _tableName, _dtSrc);               //第一个参数，对应存储过程中的变量，变量名要与表名一致
-            _parameter.SqlDbType = SqlDbType.Structured;
-            _parameter.TypeName = _dtConst.TableName;
-            _parameters.Add(_parameter);
             #endregion
 
             SQLData _resultData = new SQLData();
