@@ -105,10 +105,11 @@ namespace Microsoft.Common
         {
             if (m_dtCalculate == null)
             {
-                m_dtCalculate = new DataTable();
+                DataTable l_table = new DataTable();
 
                 DataColumn l_expression = new DataColumn("expression", typeof(string));
-                m_dtCalculate.Columns.Add(l_expression);
+                l_table.Columns.Add(l_expression);
+                m_dtCalculate = l_table;        //建好列后再共享,各次运算用它的副本
             }
 
             DataTable l_dataTable = m_dtCalculate.Clone();
@@ -126,10 +127,11 @@ namespace Microsoft.Common
         {
             if (m_dtCalculate == null)
             {
-                m_dtCalculate = new DataTable();
+                DataTable l_table = new DataTable();
 
                 DataColumn l_expression = new DataColumn("expression", typeof(string));
-                m_dtCalculate.Columns.Add(l_expression);
+                l_table.Columns.Add(l_expression);
+                m_dtCalculate = l_table;        //建好列后再共享,各次运算用它的副本
             }
 
             DataTable l_dataTable = m_dtCalculate.Clone();
