@@ -565,10 +565,10 @@ namespace Microsoft.Common
             if (_newData == null || _srcData == null) return null;
             Type srcType = _srcData.GetType();
             PropertyInfo[] ps = srcType.GetProperties();
+            DataRow row = _newData is DataRowView ? ((DataRowView)(object)_newData).Row : _newData as DataRow;
             foreach (PropertyInfo p in ps)
             {
                 object val = GetProperty(_newData, p.Name);
-                DataRow row = _newData is DataRowView ? ((DataRowView)(object)_newData).Row : _newData as DataRow;
                 if (val == null && (row != null ? !row.Table.Columns.Contains(p.Name) : _newData.GetType().GetMember(p.Name).Length == 0)) continue;//源数据中没有的属性保留原值
                 SetProperty(_srcData, p.Name, val);
             }
