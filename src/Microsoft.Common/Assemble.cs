@@ -18,9 +18,8 @@ namespace Microsoft.Common
             {
                 return null;
             }
-            System.Reflection.Assembly ass = System.Reflection.Assembly.GetAssembly(_type);
-            object instance = ass.CreateInstance(_type.FullName);
-            return instance;
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.GetAssembly(_type);
+            return assembly.CreateInstance(_type.FullName);
         }
 
         /// <summary>
@@ -30,8 +29,8 @@ namespace Microsoft.Common
         /// <returns></returns>
         public static object CreateInstance(object _list)
         {
-            Type reftype = _list.GetType().GetGenericArguments()[0];
-            return CreateInstance(reftype);
+            Type itemType = _list.GetType().GetGenericArguments()[0];
+            return CreateInstance(itemType);
         }
 
         /// <summary>
@@ -42,8 +41,8 @@ namespace Microsoft.Common
         /// <returns></returns>
         public static object CreateInstance(string _assemblyFullName, string _classFullName)
         {
-            System.Reflection.Assembly ass = System.Reflection.Assembly.LoadFrom(_assemblyFullName);
-            return ass.CreateInstance(_classFullName);
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(_assemblyFullName);
+            return assembly.CreateInstance(_classFullName);
         }
 
         /// <summary>
@@ -59,8 +58,7 @@ namespace Microsoft.Common
             System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(_assemblyFullName);//加载了一个指定程序集
             object instance = assembly.CreateInstance(_classFullName);//创建实例
             Type type = instance.GetType();//得到实例类型
-            object result = type.InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, instance, new object[] { _para });
-            return result;
+            return type.InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, instance, new object[] { _para });
         }
 
         /// <summary>
@@ -73,11 +71,10 @@ namespace Microsoft.Common
         /// <returns>对象</returns>
         public static object Call(string _assemblyFullName, string _classFullName, string _methodName, object[] _paraList)
         {
-            System.Reflection.Assembly ass = System.Reflection.Assembly.LoadFrom(_assemblyFullName);//加载了一个指定程序集
-            object instance = ass.CreateInstance(_classFullName);//创建实例
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(_assemblyFullName);//加载了一个指定程序集
+            object instance = assembly.CreateInstance(_classFullName);//创建实例
             Type type = instance.GetType();//得到实例类型
-            object result = type.InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, instance, _paraList);
-            return result;
+            return type.InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, instance, _paraList);
         }
 
         /// <summary>
@@ -89,11 +86,10 @@ namespace Microsoft.Common
         /// <returns>对象</returns>
         public static object Call(string _assemblyFullName, string _classFullName, string _methodName)
         {
-            System.Reflection.Assembly ass = System.Reflection.Assembly.LoadFrom(_assemblyFullName);//加载了一个指定程序集
-            object instance = ass.CreateInstance(_classFullName);//创建实例
+            System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(_assemblyFullName);//加载了一个指定程序集
+            object instance = assembly.CreateInstance(_classFullName);//创建实例
             Type type = instance.GetType();//得到实例类型
-            object result = type.InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, instance, null);
-            return result;
+            return type.InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, instance, null);
         }
 
         /// <summary>
@@ -104,8 +100,7 @@ namespace Microsoft.Common
         /// <returns>对象</returns>
         public static object Call(object _object, string _methodName)
         {
-            object result = _object.GetType().InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, _object, null);
-            return result;
+            return _object.GetType().InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, _object, null);
         }
 
         /// <summary>
@@ -117,9 +112,7 @@ namespace Microsoft.Common
         /// <returns>对象</returns>
         public static object Call(object _object, string _methodName, object _para)
         {
-            object[] para = new object[] { _para };
-            object result = _object.GetType().InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, _object, para);
-            return result;
+            return _object.GetType().InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, _object, new object[] { _para });
         }
 
         /// <summary>
@@ -131,8 +124,7 @@ namespace Microsoft.Common
         /// <returns>对象</returns>
         public static object Call(object _object, string _methodName, object[] _paraList)
         {
-            object result = _object.GetType().InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, _object, _paraList);
-            return result;
+            return _object.GetType().InvokeMember(_methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.InvokeMethod, null, _object, _paraList);
         }
     }
 

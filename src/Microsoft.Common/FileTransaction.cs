@@ -29,7 +29,7 @@ namespace Microsoft.Common
         public void Copy(string _sourceFileName, string _targetFlieName)
         {
             ActionData _action = new ActionData();
-            _action.SourceFlieName = _sourceFileName;
+            _action.SourceFileName = _sourceFileName;
             _action.TargetFileName = _targetFlieName;
             _action.Action = "copy";
             bool _exist = false;
@@ -38,7 +38,7 @@ namespace Microsoft.Common
                 //先删除
                 string _tempName = Path.Combine(Path.GetDirectoryName(_targetFlieName), "Temp$" + Guid.NewGuid().ToString().Replace("-", ""));
                 FileSystem.Rename(_targetFlieName, _tempName);
-                _action.TempFlieName = _tempName;
+                _action.TempFileName = _tempName;
                 m_list.Add(_action);
                 _exist = true;
             }
@@ -54,11 +54,11 @@ namespace Microsoft.Common
         public void Delete(string _sourceFileName)
         {
             ActionData _action = new ActionData();
-            _action.SourceFlieName = _sourceFileName;
+            _action.SourceFileName = _sourceFileName;
             _action.Action = "delete";
             string _tempName = Path.Combine(Path.GetDirectoryName(_sourceFileName), "Temp$" + Guid.NewGuid().ToString().Replace("-", ""));
             FileSystem.Rename(_sourceFileName, _tempName);
-            _action.TempFlieName = _tempName;
+            _action.TempFileName = _tempName;
             m_list.Add(_action);
         }
 
@@ -71,14 +71,14 @@ namespace Microsoft.Common
             {
                 if (_action.Action == "copy")
                 {
-                    if (File.Exists(_action.TempFlieName))
+                    if (File.Exists(_action.TempFileName))
                     {
-                        File.Delete(_action.TempFlieName);
+                        File.Delete(_action.TempFileName);
                     }
                 }
                 else if (_action.Action == "delete")
                 {
-                    File.Delete(_action.TempFlieName);
+                    File.Delete(_action.TempFileName);
                 }
             }
         }
@@ -96,14 +96,14 @@ namespace Microsoft.Common
                     {
                         File.Delete(_action.TargetFileName);
                     }
-                    if (_action.TempFlieName != null && File.Exists(_action.TempFlieName))
+                    if (_action.TempFileName != null && File.Exists(_action.TempFileName))
                     {
-                        FileSystem.Rename(_action.TempFlieName, _action.TargetFileName);
+                        FileSystem.Rename(_action.TempFileName, _action.TargetFileName);
                     }
                 }
                 else if (_action.Action == "delete")
                 {
-                    FileSystem.Rename(_action.TempFlieName, _action.SourceFlieName);
+                    FileSystem.Rename(_action.TempFileName, _action.SourceFileName);
                 }
             }
         }
@@ -115,15 +115,15 @@ namespace Microsoft.Common
     /// </summary>
     class ActionData
     {
-        public string SourceFlieName
+        public string SourceFileName
         {
             set
             {
-                m_sourceFlieName = value;
+                m_sourceFileName = value;
             }
             get
             {
-                return m_sourceFlieName;
+                return m_sourceFileName;
             }
         }
         public string TargetFileName
@@ -138,15 +138,15 @@ namespace Microsoft.Common
             }
         }
 
-        public string TempFlieName
+        public string TempFileName
         {
             set
             {
-                m_tempFlieName = value;
+                m_tempFileName = value;
             }
             get
             {
-                return m_tempFlieName;
+                return m_tempFileName;
             }
         }
 
@@ -163,9 +163,9 @@ namespace Microsoft.Common
         }
 
 
-        private string m_sourceFlieName = null;
+        private string m_sourceFileName = null;
         private string m_targetFileName = null;
-        private string m_tempFlieName = null;
+        private string m_tempFileName = null;
         private string m_action = null;
     }
 }

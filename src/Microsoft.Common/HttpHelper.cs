@@ -26,7 +26,7 @@ namespace Microsoft.Common
         Post请求虽然理论上来说是服务器端对URL进行解析获取请求参数，但是ASP.Net并没有这样工作。
         might get you past the 2048-character limit, because the URL is the limiting factor in those cases.反之如果url太长就传送请求流里
         */
-        /// <param name="RequestParameterMode">提交参数方式</param>
+        /// <param name="_parametersMode">提交参数方式</param>
         /// <returns></returns>
         public static HttpResult Select(string _url, object _httpQuery, RequestParameterMode _parametersMode = RequestParameterMode.Url)
         {
@@ -83,9 +83,9 @@ namespace Microsoft.Common
         /// <summary>
         ///单个插入数据
         /// </summary>
-        /// <param name="url">将数据插入到的Url</param>
-        /// <param name="httpData">需要上传的数据</param>
-        /// <param name="className"></param>
+        /// <param name="_destUrl">将数据插入到的Url</param>
+        /// <param name="_httpData">需要上传的数据</param>
+        /// <param name="_className"></param>
         /// <returns></returns>
         public static string Insert(string _destUrl, Hashtable _httpData, string _className)
         {
@@ -225,8 +225,7 @@ namespace Microsoft.Common
             {
                 param = param.Substring(1);
             }
-            string jsonParameters = "{" + param + "}";
-            return jsonParameters;
+            return "{" + param + "}";
 
         }
     }

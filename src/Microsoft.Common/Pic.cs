@@ -24,25 +24,25 @@ namespace Microsoft.Common
         public static void SavePicture(string _saveFileName, Stream _stream, int _size)
         {
             Image _img = Image.FromStream(_stream);
-            double _r = _img.Size.Width / (_img.Size.Height + 0.0);
+            double _ratio = _img.Size.Width / (_img.Size.Height + 0.0);
             int _width = 0;
             int _height = 0;
             
             if (_img.Size.Width > _img.Size.Height)
             {
                _width = _size;
-               _height = Convert.ToInt32(_size / _r);
+               _height = Convert.ToInt32(_size / _ratio);
             }
             else
             {
-                _width = Convert.ToInt32(_size * _r);
+                _width = Convert.ToInt32(_size * _ratio);
                 _height = _size;
             }
 
             
-            Bitmap _t = new Bitmap(_img, _width, _height);
+            Bitmap _bitmap = new Bitmap(_img, _width, _height);
             FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
-            _t.Save(_file, _img.RawFormat);
+            _bitmap.Save(_file, _img.RawFormat);
             _file.Close();
         }
 
@@ -58,18 +58,18 @@ namespace Microsoft.Common
             MemoryStream _ms = new MemoryStream(_bytes);
             Image _img1 = Image.FromStream(_ms);
             Image _img;
-            double _r = _img1.Size.Width / (_img1.Size.Height + 0.0);
+            double _ratio = _img1.Size.Width / (_img1.Size.Height + 0.0);
             int _width=0;
             int _height=0;
             
             if (_img1.Size.Width > _img1.Size.Height)
             {
                 _width = _size;
-                _height = Convert.ToInt32(_size / _r);
+                _height = Convert.ToInt32(_size / _ratio);
             }
             else
             {
-                _width = Convert.ToInt32(_size * _r);
+                _width = Convert.ToInt32(_size * _ratio);
                 _height = _size;
             }
             if (_width !=-1&& _height!=-1)
@@ -98,9 +98,9 @@ namespace Microsoft.Common
         public static void SavePicture(string _saveFileName, Stream _stream, int _width, int _height)
         {
             Image _img = Image.FromStream(_stream);
-            Bitmap _t = new Bitmap(_img, _width, _height);
+            Bitmap _bitmap = new Bitmap(_img, _width, _height);
             FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
-            _t.Save(_file, _img.RawFormat);
+            _bitmap.Save(_file, _img.RawFormat);
             _file.Close();
         }
 
@@ -139,8 +139,8 @@ namespace Microsoft.Common
             _fileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _fileName);
             try
             {
-                byte[] _b = Microsoft.Common.IO.GetBytes(_srcFileName);
-                SavePicture(_fileName, _b, _width, _height);
+                byte[] _srcBytes = Microsoft.Common.IO.GetBytes(_srcFileName);
+                SavePicture(_fileName, _srcBytes, _width, _height);
                 _bytes = Microsoft.Common.IO.GetBytes(_fileName);
             }
             catch (Exception e)
@@ -183,8 +183,7 @@ namespace Microsoft.Common
             if (_bytes == null) return null;
 
             MemoryStream _ms = new MemoryStream(_bytes);
-            Image _image = Image.FromStream(_ms);
-            return _image;
+            return Image.FromStream(_ms);
         }
 
         /// <summary>
@@ -199,8 +198,7 @@ namespace Microsoft.Common
             MemoryStream _ms = new MemoryStream();
             _bf.Serialize(_ms, _img);
             byte[] _bytes = _ms.GetBuffer();
-            String _ss = Convert.ToBase64String(_bytes);
-            return _ss;
+            return Convert.ToBase64String(_bytes);
         }
 
          /// <summary>
@@ -214,8 +212,7 @@ namespace Microsoft.Common
             MemoryStream _ms = new MemoryStream(_bytes);
             BinaryFormatter _bf = new BinaryFormatter();           
             _bf.Binder = new ImageBinder();
-            Image _img = (Image)_bf.Deserialize(_ms); 
-            return _img;
+            return (Image)_bf.Deserialize(_ms);
         }
 
         /// <summary>

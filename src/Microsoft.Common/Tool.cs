@@ -14,7 +14,7 @@ namespace Microsoft.Common
     /// </summary>
     public class Tool
     {
-        private static string[] m_sp1 = { "||", "&&", ">", ">=", "==", "<", "<=", "=", "!=" };
+        private static string[] m_operators = { "||", "&&", ">", ">=", "==", "<", "<=", "=", "!=" };
 
         #region 反射执行对象方法
         /// <summary>
@@ -137,7 +137,7 @@ namespace Microsoft.Common
             DataTable l_dataTable = m_dtCalculate.Clone();
 
             string l_expression1 = _expression.Replace("(", "").Replace(")", "");
-            string[] l_strs = l_expression1.Split(m_sp1, StringSplitOptions.RemoveEmptyEntries);
+            string[] l_strs = l_expression1.Split(m_operators, StringSplitOptions.RemoveEmptyEntries);
             string[] l_fields = new string[l_strs.Length / 2];
             for (int i = 0; i < l_strs.Length; i++)
             {

@@ -164,7 +164,7 @@ namespace Microsoft.Common
             //触发结束处理事件
             if (EndProcess != null)
             {
-                int l_seconds = (int)((TimeSpan)(DateTime.Now - m_startTime)).TotalSeconds;
+                int l_seconds = (int)(DateTime.Now - m_startTime).TotalSeconds;
                 ZipArgs l_za = new ZipArgs();
                 l_za.Size = m_fileSize;
                 l_za.ProcessedInSize = m_fileSize;
@@ -190,7 +190,7 @@ namespace Microsoft.Common
             FileStream l_File = new FileStream(l_tempFileName, FileMode.Open, FileAccess.Read);
             //读取文件的byte[]
             byte[] l_bytes = new byte[l_File.Length];
-            l_File.Read(l_bytes, 0, (int)l_bytes.Length);
+            l_File.Read(l_bytes, 0, l_bytes.Length);
             l_File.Close();
 
             return l_bytes;
@@ -257,7 +257,7 @@ namespace Microsoft.Common
             //触发结束处理事件
             if (EndProcess != null)
             {
-                int l_seconds = (int)((TimeSpan)(DateTime.Now - m_startTime)).TotalSeconds;
+                int l_seconds = (int)(DateTime.Now - m_startTime).TotalSeconds;
                 ZipArgs l_za = new ZipArgs();
                 l_za.Size = m_fileSize;
                 l_za.ProcessedInSize = m_fileSize;
@@ -279,10 +279,10 @@ namespace Microsoft.Common
         public void GetUnZipFile(byte[] _zipFileBytes, string _targetFileName)
         {
             MemoryStream l_ms = new MemoryStream(_zipFileBytes);
-            ZipInputStream l_GZipStream = new ZipInputStream(l_ms);
+            ZipInputStream l_zipStream = new ZipInputStream(l_ms);
 
             ZipEntry l_entry = null;
-            while ((l_entry = l_GZipStream.GetNextEntry()) != null)
+            while ((l_entry = l_zipStream.GetNextEntry()) != null)
             {
                 string l_fileName = Path.GetFileName(l_entry.Name);
                 if (l_fileName != string.Empty)
@@ -296,10 +296,10 @@ namespace Microsoft.Common
                     FileStream l_fs = File.Create(l_targetFileName);
 
                     int l_readPageSize = 2048;
-                    byte[] l_readBytes = new byte[2048];
+                    byte[] l_readBytes = new byte[l_readPageSize];
                     while (true)
                     {
-                        l_readPageSize = l_GZipStream.Read(l_readBytes, 0, l_readBytes.Length);
+                        l_readPageSize = l_zipStream.Read(l_readBytes, 0, l_readBytes.Length);
                         if (l_readPageSize > 0)
                         {
                             l_fs.Write(l_readBytes, 0, l_readPageSize);
@@ -312,7 +312,7 @@ namespace Microsoft.Common
                     l_fs.Close();
                 }
             }
-            l_GZipStream.Close();
+            l_zipStream.Close();
         }
 
         /// <summary>
@@ -368,9 +368,8 @@ namespace Microsoft.Common
         /// <returns>字节数组</returns>
         public byte[] SaveObjectZip(Object _object)
         {
-            byte[] l_str = Serial.SaveObjectBytes(_object);
-            byte[] l_bytes = this.GetZipBytes(l_str);
-            return l_bytes;
+            byte[] l_objectBytes = Serial.SaveObjectBytes(_object);
+            return this.GetZipBytes(l_objectBytes);
         }
 
         /// <summary>
@@ -383,8 +382,7 @@ namespace Microsoft.Common
             //取出压缩后的数据
             byte[] l_bytes = this.GetUnZipBytes(_zipBytes);
             //取得对象
-            object l_ojb = Serial.ReadObject(l_bytes);
-            return l_ojb;
+            return Serial.ReadObject(l_bytes);
         }
 
         /// <summary>
@@ -455,7 +453,7 @@ namespace Microsoft.Common
             //触发结束处理事件
             if (EndProcess != null)
             {
-                int l_seconds = (int)((TimeSpan)(DateTime.Now - m_startTime)).TotalSeconds;
+                int l_seconds = (int)(DateTime.Now - m_startTime).TotalSeconds;
                 ZipArgs l_za = new ZipArgs();
                 l_za.Size = m_fileSize;
                 l_za.ProcessedInSize = m_fileSize;
@@ -518,8 +516,8 @@ namespace Microsoft.Common
                         ZipArgs l_za = new ZipArgs();
                         l_za.Size = m_fileSize;
 
-                        l_za.Seconds = (int)((TimeSpan)(DateTime.Now - m_startTime)).TotalSeconds;
-                        l_za.SpanSeconds = Convert.ToInt32(l_za.Seconds - m_lastSeconds);
+                        l_za.Seconds = (int)(DateTime.Now - m_startTime).TotalSeconds;
+                        l_za.SpanSeconds = l_za.Seconds - m_lastSeconds;
                         l_za.ProcessedInSize = l_processedInSize;
                         if (l_za.Seconds != 0)
                         {
@@ -594,8 +592,8 @@ namespace Microsoft.Common
                         ZipArgs l_za = new ZipArgs();
                         l_za.Size = m_fileSize;
 
-                        l_za.Seconds = (int)((TimeSpan)(DateTime.Now - m_startTime)).TotalSeconds;
-                        l_za.SpanSeconds = Convert.ToInt32(l_za.Seconds - m_lastSeconds);
+                        l_za.Seconds = (int)(DateTime.Now - m_startTime).TotalSeconds;
+                        l_za.SpanSeconds = l_za.Seconds - m_lastSeconds;
                         l_za.ProcessedInSize = _zipStream.Position;
                         if (l_za.Seconds != 0)
                         {

@@ -58,7 +58,7 @@ namespace Microsoft.Common
         /// <returns></returns>
         public static byte[] GetZipFileBytes(string _sourceFileName, string _zipFileName, string _targetFileName, int _writeSize)
         {
-            string _fileName = GetZipFile(_sourceFileName, _zipFileName, _targetFileName, _writeSize);
+            GetZipFile(_sourceFileName, _zipFileName, _targetFileName, _writeSize);
             FileStream _file = new FileStream(_zipFileName, FileMode.Open, FileAccess.Read);
             byte[] _bytes = new byte[_file.Length];
             _file.Read(_bytes, 0, _bytes.Length);
@@ -99,7 +99,7 @@ namespace Microsoft.Common
                     }
                     FileStream _streamWriter = File.Create(_entryFileName);
                     int _size = 2048;
-                    byte[] data = new byte[2048];
+                    byte[] data = new byte[_size];
                     while (true)
                     {
                         _size = _s.Read(data, 0, data.Length);
@@ -153,7 +153,7 @@ namespace Microsoft.Common
                     }
                     FileStream _streamWriter = File.Create(_entryFileName);
                     int _size = 2048;
-                    byte[] data = new byte[2048];
+                    byte[] data = new byte[_size];
                     while (true)
                     {
                         _size = _s.Read(data, 0, data.Length);
@@ -225,8 +225,7 @@ namespace Microsoft.Common
         {
             byte[] _objectBytes = Serial.SaveObjectBytes(_object);
             //压缩
-            byte[] _zipBytes = ZipTool.GetZipBytes(_objectBytes);
-            return _zipBytes;
+            return ZipTool.GetZipBytes(_objectBytes);
         }
 
         /// <summary>
@@ -238,8 +237,7 @@ namespace Microsoft.Common
         {
             //解压
             byte[] _objectBytes = ZipTool.GetUnZipBytes(_zipBytes);
-            object _object = Serial.ReadObject(_objectBytes);
-            return _object;
+            return Serial.ReadObject(_objectBytes);
         }
 
         /// <summary>

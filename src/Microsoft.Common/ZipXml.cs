@@ -89,8 +89,8 @@ namespace Microsoft.Common
             ZipEntry theEntry;
             while ((theEntry = s.GetNextEntry()) != null)
             {
-                string directoryName = Path.GetFileName(theEntry.Name);
-                if (directoryName != String.Empty)
+                string entryFileName = Path.GetFileName(theEntry.Name);
+                if (entryFileName != String.Empty)
                 {
                     string fileName = _targetFileName;
                     if (fileName == null)
@@ -99,7 +99,7 @@ namespace Microsoft.Common
                     }
                     FileStream streamWriter = File.Create(fileName);
                     int size = 2048;
-                    byte[] data = new byte[2048];
+                    byte[] data = new byte[size];
                     while (true)
                     {
                         size = s.Read(data, 0, data.Length);
@@ -137,8 +137,8 @@ namespace Microsoft.Common
             ZipEntry theEntry;
             while ((theEntry = s.GetNextEntry()) != null)
             {
-                string directoryName = Path.GetFileName(theEntry.Name);
-                if (directoryName != String.Empty)
+                string entryFileName = Path.GetFileName(theEntry.Name);
+                if (entryFileName != String.Empty)
                 {
                     string fileName = _targetFileName;
                     if (fileName == null)
@@ -147,7 +147,7 @@ namespace Microsoft.Common
                     }
                     FileStream streamWriter = File.Create(fileName);
                     int size = 2048;
-                    byte[] data = new byte[2048];
+                    byte[] data = new byte[size];
                     while (true)
                     {
                         size = s.Read(data, 0, data.Length);
@@ -231,8 +231,7 @@ namespace Microsoft.Common
         public static byte[] SaveObjectZip(object _object)
         {
             byte[] objectBytes = SerialXml.SaveObjectBytes(_object);
-            byte[] buffer = GetZipBytes(objectBytes);
-            return buffer;
+            return GetZipBytes(objectBytes);
         }
         /// <summary>
         /// 获取压缩的字节数组，然后解压缩，反序列化
@@ -243,8 +242,7 @@ namespace Microsoft.Common
         public static object ReadObjectZip(byte[] _zipBytes, Type _type)
         {
             byte[] objectBytes = GetUnZipBytes(_zipBytes);
-            object _object = SerialXml.ReadObject(objectBytes, _type);
-            return _object;
+            return SerialXml.ReadObject(objectBytes, _type);
         }
         /// <summary>
         /// 压缩目录下的所有目录和文件
