@@ -794,23 +794,23 @@ namespace Microsoft.Common
 			{
 				#region 写入SQLData
 
-				DataSet dt = new DataSet();
+				DataSet ds = new DataSet();
 				adapter.SelectCommand.CommandTimeout = 600;
-				adapter.Fill(dt);
+				adapter.Fill(ds);
 
 				#region 修改表名
 				//修改表名
 				if (!String.IsNullOrEmpty(_tableNames))
 				{
 					string[] ns = _tableNames.Split(',');
-					for (int k = 0; k < dt.Tables.Count; k++)
+					for (int k = 0; k < ds.Tables.Count; k++)
 					{
-						dt.Tables[k].TableName = ns[k];
+						ds.Tables[k].TableName = ns[k];
 					}
 				}
 				#endregion
 
-				data.DataSet = dt;
+				data.DataSet = ds;
 				#endregion
 			}
 			catch (Exception iE)
@@ -1347,7 +1347,7 @@ namespace Microsoft.Common
 					errState = false;
 				}
 
-				data.Value = Convert.ToInt32(_cmd.ExecuteNonQuery());
+				data.Value = _cmd.ExecuteNonQuery();
 			}
 			catch (Exception iE)
 			{
@@ -1858,7 +1858,7 @@ namespace Microsoft.Common
 					_conn.Open();
 					errState = false;
 				}
-				data.Value = Convert.ToInt32(_cmd.ExecuteNonQuery().ToString());
+				data.Value = _cmd.ExecuteNonQuery();
 			}
 			catch (Exception iE)
 			{
@@ -2119,7 +2119,7 @@ namespace Microsoft.Common
 			SQLData data = new SQLData();
 			try
 			{
-				data.Value = Convert.ToInt32(_cmd.ExecuteNonQuery().ToString());
+				data.Value = _cmd.ExecuteNonQuery();
 			}
 			catch (Exception iE)
 			{
@@ -2245,10 +2245,10 @@ namespace Microsoft.Common
 							data = Insert(_row, _asFieldsList, null, _trans, _insertAppendCommand);
 							break;
 						case "update":
-							data = Update(_row, _asFieldsList, GetWhereByPrimary(_row), null as DbConnection, _trans);
+							data = Update(_row, _asFieldsList, GetWhereByPrimary(_row), null, _trans);
 							break;
 						case "delete":
-							data = Delete(_dt.TableName, GetWhereByPrimary(_row), null as DbConnection, _trans);
+							data = Delete(_dt.TableName, GetWhereByPrimary(_row), null, _trans);
 							break;
 					}
 				}
@@ -2452,12 +2452,12 @@ namespace Microsoft.Common
 				}
 			}
 
-			SplitData mm = new SplitData();
-			mm.InsertTable = _insertTable;
-			mm.UpdateTable = _updateTable;
-			mm.DeleteTable = _deleteTable;
+			SplitData _splitData = new SplitData();
+			_splitData.InsertTable = _insertTable;
+			_splitData.UpdateTable = _updateTable;
+			_splitData.DeleteTable = _deleteTable;
 
-			return mm;
+			return _splitData;
 		}
 
 
@@ -2503,12 +2503,12 @@ namespace Microsoft.Common
 				}
 			}
 
-			SplitData mm = new SplitData();
-			mm.InsertTable = _insertTable;
-			mm.UpdateTable = _updateTable;
-			mm.DeleteTable = _deleteTable;
+			SplitData _splitData = new SplitData();
+			_splitData.InsertTable = _insertTable;
+			_splitData.UpdateTable = _updateTable;
+			_splitData.DeleteTable = _deleteTable;
 
-			return mm;
+			return _splitData;
 		}
 
 
@@ -3299,8 +3299,7 @@ namespace Microsoft.Common
 											   bool _isAddWithKey)
 		{
 			DataTable _srcTbl = Select(_sqlStr, _conn, _isAddWithKey).Table;
-			DataTable _dt = Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
-			return _dt;
+			return Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
 		}
 
 
@@ -3326,8 +3325,7 @@ namespace Microsoft.Common
 											   bool _isAddWithKey)
 		{
 			DataTable _srcTbl = Select(_sqlStr, _trans, _isAddWithKey).Table;
-			DataTable _dt = Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
-			return _dt;
+			return Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
 		}
 
 
@@ -3355,8 +3353,7 @@ namespace Microsoft.Common
 											bool _isAddWithKey)
 		{
 			DataTable _srcTbl = Select(_sqlStr, _conn, _trans, _isAddWithKey).Table;
-			DataTable _dt = Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
-			return _dt;
+			return Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
 		}
 
 
@@ -3386,7 +3383,7 @@ namespace Microsoft.Common
 											   bool _isAddKey)
 		{
 			DataTable dt = SelectByNodeId(_primaryValue, _sqlStr, _primaryName, _parentName, _levelColName, _conn, _isIncludeSelf, _isAddKey);
-			DataTable ns = dt.Clone();
+			DataTable pageTable = dt.Clone();
 			int startIndex = (_pageIndex - 1) * _pageSize;
 			int endIndex;
 			if (startIndex + _pageSize > dt.Rows.Count)
@@ -3400,14 +3397,14 @@ namespace Microsoft.Common
 
 			for (int k = startIndex; k < endIndex; k++)
 			{
-				ns.ImportRow(dt.Rows[k]);
+				pageTable.ImportRow(dt.Rows[k]);
 			}
 
 			PaginationData p = new PaginationData();
 			p.PageIndex = _pageIndex;
 			p.PageSize = _pageSize;
 			p.RecNum = dt.Rows.Count;
-			p.Table = ns;
+			p.Table = pageTable;
 
 			return p;
 		}
@@ -3438,7 +3435,7 @@ namespace Microsoft.Common
 											   bool _isAddKey)
 		{
 			DataTable dt = SelectByNodeId(_primaryValue, _sqlStr, _primaryName, _parentName, _levelColName, _trans, _isIncludeSelf, _isAddKey);
-			DataTable ns = dt.Clone();
+			DataTable pageTable = dt.Clone();
 			int startIndex = (_pageIndex - 1) * _pageSize;
 			int endIndex;
 			if (startIndex + _pageSize > dt.Rows.Count)
@@ -3452,14 +3449,14 @@ namespace Microsoft.Common
 
 			for (int k = startIndex; k < endIndex; k++)
 			{
-				ns.ImportRow(dt.Rows[k]);
+				pageTable.ImportRow(dt.Rows[k]);
 			}
 
 			PaginationData p = new PaginationData();
 			p.PageIndex = _pageIndex;
 			p.PageSize = _pageSize;
 			p.RecNum = dt.Rows.Count;
-			p.Table = ns;
+			p.Table = pageTable;
 
 			return p;
 		}
@@ -3489,8 +3486,7 @@ namespace Microsoft.Common
 											   bool _isAddWithKey)
 		{
 			DataTable _srcTbl = Select(_sqlStr, _parameters, _conn, _isAddWithKey).Table;
-			DataTable _dt = Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
-			return _dt;
+			return Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
 		}
 
 
@@ -3518,8 +3514,7 @@ namespace Microsoft.Common
 											   bool _isAddWithKey)
 		{
 			DataTable _srcTbl = Select(_sqlStr, _parameters, _trans, _isAddWithKey).Table;
-			DataTable _dt = Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
-			return _dt;
+			return Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
 		}
 
 
@@ -3549,8 +3544,7 @@ namespace Microsoft.Common
 											bool _isAddWithKey)
 		{
 			DataTable _srcTbl = Select(_sqlStr, _parameters, _conn, _trans, _isAddWithKey).Table;
-			DataTable _dt = Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
-			return _dt;
+			return Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryName, _parentName, _levelColName, _isIncludeSelf);
 		}
 
 		/// <summary>
@@ -3579,7 +3573,7 @@ namespace Microsoft.Common
 											   bool _isAddKey)
 		{
 			DataTable dt = SelectByNodeId(_primaryValue, _sqlStr, _primaryName, _parentName, _levelColName, _parameters, _conn, _isIncludeSelf, _isAddKey);
-			DataTable ns = dt.Clone();
+			DataTable pageTable = dt.Clone();
 			int startIndex = (_pageIndex - 1) * _pageSize;
 			int endIndex;
 			if (startIndex + _pageSize > dt.Rows.Count)
@@ -3593,14 +3587,14 @@ namespace Microsoft.Common
 
 			for (int k = startIndex; k < endIndex; k++)
 			{
-				ns.ImportRow(dt.Rows[k]);
+				pageTable.ImportRow(dt.Rows[k]);
 			}
 
 			PaginationData p = new PaginationData();
 			p.PageIndex = _pageIndex;
 			p.PageSize = _pageSize;
 			p.RecNum = dt.Rows.Count;
-			p.Table = ns;
+			p.Table = pageTable;
 
 			return p;
 		}
@@ -3633,7 +3627,7 @@ namespace Microsoft.Common
 											   int _pageSize, bool _isAddKey)
 		{
 			DataTable dt = SelectByNodeId(_primaryValue, _sqlStr, _primaryName, _parentName, _levelColName, _parameters, _trans, _isIncludeSelf, _isAddKey);
-			DataTable ns = dt.Clone();
+			DataTable pageTable = dt.Clone();
 			int startIndex = (_pageIndex - 1) * _pageSize;
 			int endIndex;
 			if (startIndex + _pageSize > dt.Rows.Count)
@@ -3647,14 +3641,14 @@ namespace Microsoft.Common
 
 			for (int k = startIndex; k < endIndex; k++)
 			{
-				ns.ImportRow(dt.Rows[k]);
+				pageTable.ImportRow(dt.Rows[k]);
 			}
 
 			PaginationData p = new PaginationData();
 			p.PageIndex = _pageIndex;
 			p.PageSize = _pageSize;
 			p.RecNum = dt.Rows.Count;
-			p.Table = ns;
+			p.Table = pageTable;
 
 			return p;
 		}
@@ -4602,7 +4596,7 @@ namespace Microsoft.Common
 				}
 				if (String.IsNullOrEmpty(_appendCommand))
 				{
-					data.Value = Convert.ToInt32(_cmd.ExecuteNonQuery());
+					data.Value = _cmd.ExecuteNonQuery();
 				}
 				else
 				{
@@ -4731,7 +4725,7 @@ namespace Microsoft.Common
 									 _typeCN,
 									 _primaryCN,
 									 _textCN,
-									 null as string,
+									 null,
 									 _tipCN,
 									 _sortCN,
 									 _folderCN,
@@ -4782,13 +4776,11 @@ namespace Microsoft.Common
 			{
 				Hashtable _hashTable = new Hashtable();
 				String _colNames = "";
-				TreeTableAssistInfo _info;
 				#region 依据辅助信息列表获得该表需要检索的字段
 				if (_assistList != null)
 				{
-					foreach (TreeTableAssistInfo _info1 in _assistList)
+					foreach (TreeTableAssistInfo _info in _assistList)
 					{
-						_info = _info1;
 						if (!_hashTable.ContainsKey(_info.DesColumn))
 						{
 							_colNames = _colNames + "," + _info.DesColumn;
@@ -4843,9 +4835,9 @@ namespace Microsoft.Common
 					DataTable _parentTbl = Select(_sqlStr, _conn, _trans, true).Table;
 					if (_parentTbl.Rows.Count > 0)
 					{
-						DataRow m_row1 = _parentTbl.Rows[0];
+						DataRow m_parentRow = _parentTbl.Rows[0];
 
-						String _parentCode = !IsEmpty(m_row1[_codeColName]) ? m_row1[_codeColName].ToString().Trim() : "";
+						String _parentCode = !IsEmpty(m_parentRow[_codeColName]) ? m_parentRow[_codeColName].ToString().Trim() : "";
 						_sqlStr = String.Format("select max({0}) from {1} where rtrim({2})='{3}'",
 															_codeColName,
 															_tableName,
@@ -4868,24 +4860,23 @@ namespace Microsoft.Common
 
 						if (_levelColName != null)
 						{
-							m_row[_levelColName] = Int32.Parse(m_row1[_levelColName].ToString()) + 1;
+							m_row[_levelColName] = Int32.Parse(m_parentRow[_levelColName].ToString()) + 1;
 						}
 
 						//更新辅助信息
 						if (_assistList != null)
 						{
-							foreach (TreeTableAssistInfo _info1 in _assistList)
+							foreach (TreeTableAssistInfo _info in _assistList)
 							{
-								_info = _info1;
 								switch (_info.ValueType)
 								{
 									case TreeTableValueType.Constant:
 										m_row[_info.DesColumn] = _info.Value;
 										break;
 									case TreeTableValueType.Join:
-										if (m_row1[_info.DesColumn] != System.DBNull.Value && m_row[_info.Value] != System.DBNull.Value)
+										if (m_parentRow[_info.DesColumn] != System.DBNull.Value && m_row[_info.Value] != System.DBNull.Value)
 										{
-											m_row[_info.DesColumn] = m_row1[_info.DesColumn].ToString() + _info.Tag + m_row[_info.Value].ToString();
+											m_row[_info.DesColumn] = m_parentRow[_info.DesColumn].ToString() + _info.Tag + m_row[_info.Value].ToString();
 										}
 										break;
 								}
@@ -4895,7 +4886,7 @@ namespace Microsoft.Common
 				}
 				else
 				{
-					object m_schoolValue;
+					object m_codeValue;
 
 					//节点无编码，无父节点自动产生：条件为codeColName is null or parentColName is null/""/默认值及其变体
 					if (_rootValue != null)
@@ -4925,14 +4916,14 @@ namespace Microsoft.Common
 					}
 					else
 					{
-						m_schoolValue = m_row[_codeColName];
+						m_codeValue = m_row[_codeColName];
 
 						Int32 m_code;
-						if (m_schoolValue != System.DBNull.Value &&
-							m_schoolValue.ToString() != null &&
-								m_schoolValue.ToString() != "")
+						if (m_codeValue != System.DBNull.Value &&
+							m_codeValue.ToString() != null &&
+								m_codeValue.ToString() != "")
 						{
-							m_code = Int32.Parse(m_schoolValue.ToString());
+							m_code = Int32.Parse(m_codeValue.ToString());
 						}
 						else
 						{
@@ -4949,9 +4940,8 @@ namespace Microsoft.Common
 					//更新辅助信息
 					if (_assistList != null)
 					{
-						foreach (TreeTableAssistInfo _info1 in _assistList)
+						foreach (TreeTableAssistInfo _info in _assistList)
 						{
-							_info = _info1;
 							switch (_info.ValueType)
 							{
 								case TreeTableValueType.Constant:
@@ -4967,23 +4957,23 @@ namespace Microsoft.Common
 
 				#endregion
 
-				List<TreeNodeEx> _ts = Tree.GetChildNodeList(_dt.DefaultView, _primaryColName, _parentColName, _primaryValue);
-				for (int _idx1 = 0; _idx1 < _ts.Count; _idx1++)
+				List<TreeNodeEx> _nodeList = Tree.GetChildNodeList(_dt.DefaultView, _primaryColName, _parentColName, _primaryValue);
+				for (int _idx1 = 0; _idx1 < _nodeList.Count; _idx1++)
 				{
-					TreeNodeEx _t = _ts[_idx1];
-					if (_t.Parent == null) continue;
+					TreeNodeEx _node = _nodeList[_idx1];
+					if (_node.Parent == null) continue;
 
 					#region 一般的树中节点
-					m_row = _t.Tag as DataRow;
-					DataRow m_pRow = (DataRow)_t.Parent.Tag;
+					m_row = _node.Tag as DataRow;
+					DataRow m_pRow = (DataRow)_node.Parent.Tag;
 					String m_code = null;
 					if (m_pRow[_codeColName] != System.DBNull.Value && m_pRow[_codeColName].ToString() != "00000000-0000-0000-0000-000000000000")
 					{
-						m_code = m_pRow[_codeColName].ToString().Trim() + Tool.ConvertToCode(_t.Parent.Pointer.ToString(), _codeLength);
+						m_code = m_pRow[_codeColName].ToString().Trim() + Tool.ConvertToCode(_node.Parent.Pointer.ToString(), _codeLength);
 					}
 					else
 					{//有父节点的idx值，但父节点本身不是树根。注意：此时正常应该加入到未定义分类项中，暂时无此表
-						m_code = Tool.ConvertToCode(_t.Parent.Pointer.ToString(), _codeLength);
+						m_code = Tool.ConvertToCode(_node.Parent.Pointer.ToString(), _codeLength);
 					}
 					m_row[_codeColName] = m_code;
 					if (_levelColName != null)
@@ -4991,14 +4981,13 @@ namespace Microsoft.Common
 						String _parentLevel = m_pRow[_levelColName].ToString();
 						m_row[_levelColName] = Int32.Parse(String.IsNullOrEmpty(_parentLevel) ? "0" : _parentLevel) + 1;
 					}
-					_t.Parent.Pointer = _t.Parent.Pointer + 1;
+					_node.Parent.Pointer = _node.Parent.Pointer + 1;
 
 					//更新辅助信息
 					if (_assistList != null)
 					{
-						foreach (TreeTableAssistInfo _info1 in _assistList)
+						foreach (TreeTableAssistInfo _info in _assistList)
 						{
-							_info = _info1;
 							switch (_info.ValueType)
 							{
 								case TreeTableValueType.Constant:
@@ -5124,48 +5113,48 @@ namespace Microsoft.Common
 
 						_uptTbl.ImportRow(_row);
 						_row[_codeColName] = _code;
-						DataRow _row1 = _uptTbl.Rows[_uptTbl.Rows.Count - 1];
-						_row1[_codeColName] = _code;
-						if (!String.IsNullOrEmpty(_levelColName)) _row1[_levelColName] = 1;       //设定级别为1
-						if (!String.IsNullOrEmpty(_updateTimeColName)) _row1[_updateTimeColName] = DateTime.Now;    //设定更新时间
+						DataRow _uptRow = _uptTbl.Rows[_uptTbl.Rows.Count - 1];
+						_uptRow[_codeColName] = _code;
+						if (!String.IsNullOrEmpty(_levelColName)) _uptRow[_levelColName] = 1;       //设定级别为1
+						if (!String.IsNullOrEmpty(_updateTimeColName)) _uptRow[_updateTimeColName] = DateTime.Now;    //设定更新时间
 					}
 				}
 
 				//列出子节点链表，数中父节点必须在其子节点之前，该算法中各子节点生成的顺序性无法得到保证
-				List<TreeNodeEx> _ts = Tree.GetChildNodeList(_dt.DefaultView, _idColName, _parentColName, _rootValue);
+				List<TreeNodeEx> _nodeList = Tree.GetChildNodeList(_dt.DefaultView, _idColName, _parentColName, _rootValue);
 
-				for (int _idx1 = 0; _idx1 < _ts.Count; _idx1++)
+				for (int _idx1 = 0; _idx1 < _nodeList.Count; _idx1++)
 				{
-					TreeNodeEx _t = _ts[_idx1];
-					if (_t.Parent == null) continue;
-					DataRow _row = _t.Tag as DataRow; DataRow _row1 = (DataRow)_t.Parent.Tag;
-					_t.Parent.Pointer = _t.Parent.Pointer + 1;
+					TreeNodeEx _node = _nodeList[_idx1];
+					if (_node.Parent == null) continue;
+					DataRow _row = _node.Tag as DataRow; DataRow _parentRow = (DataRow)_node.Parent.Tag;
+					_node.Parent.Pointer = _node.Parent.Pointer + 1;
 
 					//确定码数
-					String _siblingsNum = _t.Parent.Nodes.Count.ToString();
+					String _siblingsNum = _node.Parent.Nodes.Count.ToString();
 					_codeLen = _siblingsNum.Length > _minCodeLen ? _siblingsNum.Length : _minCodeLen;
 
 					//编码
-					String _code = Tool.ConvertToCode(_t.Parent.Pointer.ToString(), _codeLen);
+					String _code = Tool.ConvertToCode(_node.Parent.Pointer.ToString(), _codeLen);
 
 					//确定级次
 					int _level = 0;
 					bool _isNeedUpdated = false;
 					if (!String.IsNullOrEmpty(_levelColName))
 					{
-						_level = Tree.GetNodeDeep(_t) + 1;
+						_level = Tree.GetNodeDeep(_node) + 1;
 						_isNeedUpdated = _level.ToString() != _row[_levelColName].ToString();
 					}
 
-					_code = _row1[_codeColName].ToString() + _code;
+					_code = _parentRow[_codeColName].ToString() + _code;
 					if (!_row[_codeColName].ToString().Equals(_code) || _isNeedUpdated)
 					{
 						_uptTbl.ImportRow(_row);
 						_row[_codeColName] = _code;
-						DataRow _row2 = _uptTbl.Rows[_uptTbl.Rows.Count - 1];
-						_row2[_codeColName] = _code;
-						if (!String.IsNullOrEmpty(_levelColName)) _row2[_levelColName] = _level;                   //设定级次
-						if (!String.IsNullOrEmpty(_updateTimeColName)) _row2[_updateTimeColName] = DateTime.Now;   //设定更新时间
+						DataRow _uptRow = _uptTbl.Rows[_uptTbl.Rows.Count - 1];
+						_uptRow[_codeColName] = _code;
+						if (!String.IsNullOrEmpty(_levelColName)) _uptRow[_levelColName] = _level;                   //设定级次
+						if (!String.IsNullOrEmpty(_updateTimeColName)) _uptRow[_updateTimeColName] = DateTime.Now;   //设定更新时间
 					}
 				}
 
@@ -5499,7 +5488,7 @@ namespace Microsoft.Common
 		protected static string ConvertSQL(string _sqlStr)
 		{
 			String _sql = "";
-			char _lastChar = Convert.ToChar(" ");
+			char _lastChar = ' ';
 			for (int _idx1 = 0; _idx1 < _sqlStr.Length; _idx1++)
 			{
 				if ((_sqlStr[_idx1] != ' ') || (_lastChar != ' '))

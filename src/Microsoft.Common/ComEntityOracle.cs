@@ -630,10 +630,10 @@ namespace Microsoft.Common
         public static PaginationData Select(string _sqlStr, List<DbParameter> _parameters, int _startPageIndex, int _pageSize, bool _isGetRows, string _fillTableName, OracleConnection _conn, OracleTransaction _trans, string _fromTag)
         {
             _sqlStr = ConvertSQL(_sqlStr);
-            int _allPages = -999;
+            int _recNum = -999;
             if (_isGetRows == true)
             {
-                _allPages = GetRecNum(_sqlStr, _parameters, _conn, _trans, _fromTag);
+                _recNum = GetRecNum(_sqlStr, _parameters, _conn, _trans, _fromTag);
             }
             int _firstIndex = _startPageIndex * _pageSize;
             int _lastIndex = (_startPageIndex + 1) * _pageSize + 1;
@@ -647,27 +647,26 @@ namespace Microsoft.Common
             if (_sqlStr.IndexOf(" union ") < 0)
             {
                 string _selectTag = _sqlStr.Substring(7, _fromTagIndex - 7);
-                string _fromContent = _sqlStr.Substring(_fromTagIndex);
                 if (_whereTagIndex >= 0)
                 {
-                    string _whereTag = _sqlStr.Substring(_fromTagIndex, _whereTagIndex - _fromTagIndex);
-                    string _whereContent = _sqlStr.Substring(_whereTagIndex + 7);
+                    string _fromContent = _sqlStr.Substring(_fromTagIndex, _whereTagIndex - _fromTagIndex);
+                    string _clauseContent = _sqlStr.Substring(_whereTagIndex + 7);
                     _sqlStr2 = string.Format("SELECT * FROM (SELECT ROWNUM RecordNO, PageTempTableXXXX.* FROM (SELECT {0} {1} where {4}) PageTempTableXXXX ) WHERE RecordNO>{2} AND RecordNO<{3}",
-                        _selectTag, _whereTag, _firstIndex, _lastIndex, _whereContent);
+                        _selectTag, _fromContent, _firstIndex, _lastIndex, _clauseContent);
                 }
                 else if (_groupTagIndex >= 0)
                 {
-                    string _whereTag = _sqlStr.Substring(_fromTagIndex, _groupTagIndex - _fromTagIndex);
-                    string _whereContent = _sqlStr.Substring(_groupTagIndex + 10);
+                    string _fromContent = _sqlStr.Substring(_fromTagIndex, _groupTagIndex - _fromTagIndex);
+                    string _clauseContent = _sqlStr.Substring(_groupTagIndex + 10);
                     _sqlStr2 = string.Format("SELECT * FROM (SELECT ROWNUM RecordNO, PageTempTableXXXX.* FROM (SELECT {0} {1} group by {4}) PageTempTableXXXX ) WHERE RecordNO>{2} AND RecordNO<{3}",
-                        _selectTag, _whereTag, _firstIndex, _lastIndex, _whereContent);
+                        _selectTag, _fromContent, _firstIndex, _lastIndex, _clauseContent);
                 }
                 else if (_orderTagIndex >= 0)
                 {
-                    string _whereTag = _sqlStr.Substring(_fromTagIndex, _orderTagIndex - _fromTagIndex);
-                    string _whereContent = _sqlStr.Substring(_orderTagIndex + 10);
+                    string _fromContent = _sqlStr.Substring(_fromTagIndex, _orderTagIndex - _fromTagIndex);
+                    string _clauseContent = _sqlStr.Substring(_orderTagIndex + 10);
                     _sqlStr2 = string.Format("SELECT * FROM (SELECT ROWNUM RecordNO, PageTempTableXXXX.* FROM (SELECT {0} {1} order by {4}) PageTempTableXXXX ) WHERE RecordNO>{2} AND RecordNO<{3}",
-                        _selectTag, _whereTag, _firstIndex, _lastIndex, _whereContent);
+                        _selectTag, _fromContent, _firstIndex, _lastIndex, _clauseContent);
                 }
             }
             if (string.IsNullOrEmpty(_sqlStr2))
@@ -710,7 +709,7 @@ namespace Microsoft.Common
                     _pData.Table = _dt;
                     _pData.PageIndex = _startPageIndex;
                     _pData.PageSize = _pageSize;
-                    _pData.RecNum = _allPages;
+                    _pData.RecNum = _recNum;
                 }
             }
             catch (Exception ex)

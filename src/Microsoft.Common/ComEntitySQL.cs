@@ -541,7 +541,7 @@ namespace Microsoft.Common
             if (string.IsNullOrEmpty(_where)) throw new Exception("where must be provide!");
 
             string convertedColumnList = ConvertTableToAsList(_dtSrc, _asFieldList);
-            string[] dataFilds = convertedColumnList.Split(new char[] { ',' });
+            string[] dataFields = convertedColumnList.Split(new char[] { ',' });
 
             DataTable dtDBSrc;
             if (_trans == null)
@@ -574,9 +574,9 @@ namespace Microsoft.Common
             StringBuilder aliasString = new StringBuilder("");
             ArrayList unMappedColumns = new ArrayList();
 
-            for (int i = 0; i < dataFilds.Length; i++)
+            for (int i = 0; i < dataFields.Length; i++)
             {
-                string colName = dataFilds[i].Trim();
+                string colName = dataFields[i].Trim();
                 string[] fieldAs = colName.Split(new char[] { ' ' });
                 string alias = fieldAs[0].Trim();
                 string dataName = fieldAs[fieldAs.Length - 1];
@@ -809,7 +809,6 @@ where id=object_id('{0}')";
                     tempSQL2 = string.Format("DROP TYPE {0}.{1}", dr3["schemaName"].ToString(), dr3["name"].ToString());
                     Execute(tempSQL2, _trans);
                 }
-                StringBuilder sbField = new StringBuilder();
                 foreach (DataRow dr1 in dt.Rows)
                 {
                     //获取表结构
@@ -939,7 +938,7 @@ from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
                 notNeedCloseConn = false;
             }
 
-            string[] _resultSqls = ProcessPaginagtionSQL(_sqlStr, _conn, _trans);
+            string[] _resultSqls = ProcessPaginationSQL(_sqlStr, _conn, _trans);
 
             _sqlStr = _resultSqls[0];
             string releaseSql = _resultSqls[1];
@@ -1049,8 +1048,7 @@ from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
             int endRow = _startPageIndex * _pageSize;
             int fromPos = _srcSQL.IndexOf(_fromTag);
 
-            string primaryKeys = _primaryKeys;
-            string[] primaryKeyFields = primaryKeys.Split(new char[]{','});
+            string[] primaryKeyFields = _primaryKeys.Split(new char[]{','});
 
             if (_isGroup || _isNest || _isUnion || string.IsNullOrEmpty(_primaryKeys))
             {
@@ -1071,9 +1069,8 @@ from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
                 string _tableName = "#T" + Guid.NewGuid().ToString().Replace("-", "");
                 string whereClause = "";
                 string orderByFields=null;
-                foreach(string tempFieldKey in primaryKeyFields)
+                foreach(string tempField in primaryKeyFields)
                 {
-                    string tempField = tempFieldKey;
                     string fieldKey = tempField.Trim();
                     if (tempField.IndexOf(".") > 0) fieldKey = tempField.Substring(tempField.IndexOf(".") + 1);
                     whereClause = whereClause + " and " + _primaryTable + "." + fieldKey + "=" + _tableName + "." + fieldKey;
@@ -1112,7 +1109,7 @@ right join {1} on {2} order by {3}
             {
                 da.SelectCommand.Transaction = _trans;
             }
-            CopyParameters((DbCommand)da.SelectCommand, _parameters, true);
+            CopyParameters(da.SelectCommand, _parameters, true);
 
             try
             {
@@ -1161,7 +1158,7 @@ right join {1} on {2} order by {3}
         private static PaginationData SelectPage_tempTable(string _sqlStr, int _startPageIndex, int _pageSize,
             bool _isGetRows, string _fillTableName, SqlConnection _conn, SqlTransaction _trans, string _fromTag, List<DbParameter> _parameters)
         {
-            string[] _resultSqls = ProcessPaginagtionSQL(_sqlStr, _conn, _trans);
+            string[] _resultSqls = ProcessPaginationSQL(_sqlStr, _conn, _trans);
 
             _sqlStr = _resultSqls[0];
             string releaseSql = _resultSqls[1];
@@ -1233,7 +1230,7 @@ right join {1} on {2} order by {3}
             {
                 da.SelectCommand.Transaction = _trans;
             }
-            CopyParameters((DbCommand)da.SelectCommand, _parameters, true);
+            CopyParameters(da.SelectCommand, _parameters, true);
 
             PaginationData returnValue = new PaginationData();
 
@@ -1288,7 +1285,7 @@ right join {1} on {2} order by {3}
         /// <param name="_conn"></param>
         /// <param name="_trans"></param>
         /// <returns></returns>
-        private static string[] ProcessPaginagtionSQL(string _sqlStr, SqlConnection _conn, SqlTransaction _trans)
+        private static string[] ProcessPaginationSQL(string _sqlStr, SqlConnection _conn, SqlTransaction _trans)
         {
             string preSql = null;
             string releaseSql = null;
@@ -1359,7 +1356,7 @@ right join {1} on {2} order by {3}
         protected static SQLData InsertBatch(DataTable _dtSrc, string _asFieldList, DbConnection _conn, DbTransaction _trans, string _appendCommand,bool _isGetResult)
         {
             string convertedColumnList = ConvertTableToAsList(_dtSrc, _asFieldList);
-            string[] dataFilds = convertedColumnList.Split(new char[]{','});
+            string[] dataFields = convertedColumnList.Split(new char[]{','});
 
             DataTable dtDBSrc;
             if (_trans == null)
@@ -1386,9 +1383,9 @@ right join {1} on {2} order by {3}
             }
             _dtSrc = dt;
             StringBuilder aliasString = new StringBuilder("");
-            for (int i = 0; i < dataFilds.Length; i++)
+            for (int i = 0; i < dataFields.Length; i++)
             {
-                string colName = dataFilds[i].Trim();
+                string colName = dataFields[i].Trim();
                 string[] fieldAs = colName.Split(new char[] { ' ' });
                 string alias = fieldAs[0].Trim();
                 string dataName = fieldAs[fieldAs.Length - 1];
@@ -1489,20 +1486,20 @@ right join {1} on {2} order by {3}
         public static string ConvertOrderBy(string _primaryTable, string _primaryKeys,string _orderBy)
         { 
             //转化
-            string[] Keys=_orderBy.Split(',');
+            string[] orderFields=_orderBy.Split(',');
             StringBuilder tempBuffer = new StringBuilder();
-            string[] temp = _primaryKeys.Split(new char[]{','});
-            foreach (string tempString in Keys)
+            string[] keyNames = _primaryKeys.Split(new char[]{','});
+            foreach (string orderField in orderFields)
             {
-                string tempString2 = tempString.Split(' ')[0];
-                string returnString = tempString;
-                if (tempString.IndexOf('.') < 0)
+                string fieldName = orderField.Split(' ')[0];
+                string returnString = orderField;
+                if (orderField.IndexOf('.') < 0)
                 {
-                    foreach (string tempString3 in temp)
+                    foreach (string keyName in keyNames)
                     {
-                        if (tempString2.ToLower().Equals(tempString3.ToLower()))
+                        if (fieldName.ToLower().Equals(keyName.ToLower()))
                         {
-                            returnString = tempString.Replace(tempString2, _primaryTable + "." + tempString2);
+                            returnString = orderField.Replace(fieldName, _primaryTable + "." + fieldName);
                         }
                     }
                 }

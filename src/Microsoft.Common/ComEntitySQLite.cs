@@ -850,7 +850,6 @@ where id=object_id('{0}')";
                 }
 
                 //逐张表创建用户类型
-                StringBuilder _sb3 = new StringBuilder();
                 foreach (DataRow _dr in _dtTables.Rows)
                 {
                     string _sql4a = string.Format(_sql4, _dr["tableName"].ToString());
@@ -882,9 +881,9 @@ where id=object_id('{0}')";
                     }
                     string _fdColumn = _sbColumn.ToString().Substring(1);
                     string _schemaName = _dr["schema"].ToString();
-                    string _tbSortName = _dr["tableShortName"].ToString();
+                    string _tbShortName = _dr["tableShortName"].ToString();
                     string _tbName = _dr["tableName"].ToString();
-                    string _sql3a = string.Format(_sql3, _tbSortName, _schemaName, _tbName, _fdColumn);
+                    string _sql3a = string.Format(_sql3, _tbShortName, _schemaName, _tbName, _fdColumn);
                     Execute(_sql3a, _trans);
                 }
             }
@@ -1033,16 +1032,16 @@ from sqlite_master where type='table' and name not like 'sqlite_%' order by name
             {
                 string _tmpCode1 = _args[i].Trim();
                 string[] _arg1 = _tmpCode1.Split(' ');
-                string _field1 = _arg1[0].Trim();
-                string _field2 = _arg1[_arg1.Length - 1];
-                DataColumn dc = _dtConst.Columns[_field2];
+                string _dbField = _arg1[0].Trim();
+                string _dtField = _arg1[_arg1.Length - 1];
+                DataColumn dc = _dtConst.Columns[_dtField];
                 if (dc.AutoIncrement)                                   //自增？
                 {
                 }
                 else
                 {
-                    _sb = _sb.Append(",[" + _field1 + "]");             //增加
-                    _dtFields.Add(_field2);
+                    _sb = _sb.Append(",[" + _dbField + "]");             //增加
+                    _dtFields.Add(_dtField);
                 }
             }
             #endregion
