@@ -93,7 +93,6 @@ namespace Microsoft.Common
             if (!_crossRow.Table.Columns.Contains(_crossHeaderColValue)) return null;
 
             
-            string crossHeadeValue = _crossRow[_crossHeaderColValue].ToString();
  
             string[] fixColumns = _params.FixColumnNames;
             StringBuilder condition = new StringBuilder();
@@ -133,18 +132,18 @@ namespace Microsoft.Common
             string tableName = string.IsNullOrEmpty(_params.CrossTableName) ? _params.SourceTable.TableName + "Cross" : _params.CrossTableName;
             DataTable dtCross = new DataTable(tableName);
             string[] fixColumns = _params.FixColumnNames;
-            DataTable tblTarget = _params.SourceTable;
+            DataTable tblSource = _params.SourceTable;
             foreach (string col in fixColumns)
             {
                 if (!dtCross.Columns.Contains(col))
                 {
-                    DataColumn column = new DataColumn(col, tblTarget.Columns[col].DataType);
+                    DataColumn column = new DataColumn(col, tblSource.Columns[col].DataType);
                     dtCross.Columns.Add(column);
                 }
             }
             string headColumn = _params.CrossHeaderColumnName;
             string[] valueColumns = _params.CrossValueColumnNames;
-            foreach (DataRow dr in tblTarget.Rows)
+            foreach (DataRow dr in tblSource.Rows)
             {
                 string crossHead;
 
@@ -153,7 +152,7 @@ namespace Microsoft.Common
                     crossHead = valueColumn + "§§" + dr[headColumn].ToString();
                     if (!dtCross.Columns.Contains(crossHead))
                     {
-                        if (tblTarget.Columns[valueColumn] != null)
+                        if (tblSource.Columns[valueColumn] != null)
                         {
                             DataColumn column = new DataColumn(crossHead, typeof(string));
                             dtCross.Columns.Add(column);
@@ -177,20 +176,19 @@ namespace Microsoft.Common
         /// <param name="_dtCross">交叉表</param>
         private static void FillCrossTableData(CrossTableConvertorParameters _params, DataTable _dtCross)
         {
-            DataTable tblTarget = _params.SourceTable;
+            DataTable tblSource = _params.SourceTable;
             string[] fixColumns = _params.FixColumnNames;
 
             bool isNewRow = true;
-            for (int i = 0; i < tblTarget.Rows.Count; i++)
+            for (int i = 0; i < tblSource.Rows.Count; i++)
             {
-                DataRow dr = tblTarget.Rows[i];
+                DataRow dr = tblSource.Rows[i];
                 if (i > 0)
                 {
-                    DataRow preDr = tblTarget.Rows[i - 1];
+                    DataRow preDr = tblSource.Rows[i - 1];
                     foreach (string col in fixColumns)
                     {
-                        string column = col;
-                        if (dr[column].ToString() != preDr[column].ToString())
+                        if (dr[col].ToString() != preDr[col].ToString())
                         {
                             isNewRow = true;
                             break;
@@ -202,8 +200,7 @@ namespace Microsoft.Common
                     DataRow drNewRow = _dtCross.NewRow();
                     foreach (string col in fixColumns)
                     {
-                        string column = col;
-                        drNewRow[column] = dr[column];
+                        drNewRow[col] = dr[col];
                     }
                     _dtCross.Rows.Add(drNewRow);
                 }
@@ -211,10 +208,9 @@ namespace Microsoft.Common
             }
 
             StringBuilder condition = new StringBuilder();
-            foreach (DataRow row in _dtCross.Rows)
+            foreach (DataRow dr in _dtCross.Rows)
             {
                 #region 从原表取得筛选记录;
-                DataRow dr = row;
                 condition = new StringBuilder();
                 for (int i = 0; i < fixColumns.Length; i++)
                 {
@@ -228,15 +224,12 @@ namespace Microsoft.Common
                 #region 根据交叉表的标题选择数据源中指定的数据
                 int startCol = fixColumns.Length;
                 string[] crossInfos;
-                string[] arry;
                 string headColumn;
                 string crossHead, crossValue;
                 DataRow[] drSources;
                 for (int i = startCol; i < _dtCross.Columns.Count; i++)
                 {
-                    string[] strarr = new string[1] { "§§" };
-                    arry = strarr;
-                    crossInfos = _dtCross.Columns[i].ColumnName.Split(arry, StringSplitOptions.None);
+                    crossInfos = _dtCross.Columns[i].ColumnName.Split(new string[1] { "§§" }, StringSplitOptions.None);
                     headColumn = _dtCross.Columns[i].ColumnName;
                     crossHead = crossInfos[1];
                     crossValue = crossInfos[0];
@@ -244,17 +237,17 @@ namespace Microsoft.Common
 
                     string filter = expression + string.Format(" and {0} = '{1}'",_params.CrossHeaderColumnName , crossHead.Replace("'", "''"));
 
-                    drSources = tblTarget.Select(filter);
+                    drSources = tblSource.Select(filter);
                     if (drSources.Length == 0)
                     {
                         dr[headColumn] = DBNull.Value;
                     }
-                    else if (tblTarget.Columns.Contains(crossValue))
+                    else if (tblSource.Columns.Contains(crossValue))
                     {
                         string value = "";
                         foreach (DataRow driSource in drSources)
                         {
-                            value += "," + (driSource[crossValue] != DBNull.Value ? driSource[crossValue].ToString().ToString() : "");
+                            value += "," + (driSource[crossValue] != DBNull.Value ? driSource[crossValue].ToString() : "");
                         }
                         if (!string.IsNullOrEmpty(value))
                         {

@@ -14,8 +14,8 @@ namespace Microsoft.Common
     /// </summary>
     public class Entity
     {
-        private static char[] m_sp1 = new char[] { '.' };
-        private static char[] m_sp2 = new char[] { ',' };
+        private static char[] m_pathSeparator = new char[] { '.' };
+        private static char[] m_listSeparator = new char[] { ',' };
 
         #region 获取对象的属性值
 
@@ -33,7 +33,7 @@ namespace Microsoft.Common
                 BindingFlags fields = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy | BindingFlags.GetField | BindingFlags.GetProperty;
                 if (_propertyName.IndexOf(".") > 0)
                 {
-                    String[] names = _propertyName.Split(m_sp1);
+                    String[] names = _propertyName.Split(m_pathSeparator);
                     for (int i = 0; i < names.Length; i++)
                     {
                         PropertyInfo pinfo = _type.GetProperty(names[i], fields);
@@ -89,7 +89,7 @@ namespace Microsoft.Common
                 BindingFlags fields = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy | BindingFlags.GetField | BindingFlags.GetProperty;
                 if (_propertyName.IndexOf(".") > 0)
                 {
-                    String[] names = _propertyName.Split(m_sp1);
+                    String[] names = _propertyName.Split(m_pathSeparator);
                     value = _object;
                     for (int i = 0; i < names.Length; i++)
                     {
@@ -593,10 +593,10 @@ namespace Microsoft.Common
             List<T> newList = new List<T>();
             foreach (object d in srcList)
             {
-                T nd = Assemble.CreateInstance(_newType) as T;
+                T newData = Assemble.CreateInstance(_newType) as T;
                 if (!_isOnlyMapping || string.IsNullOrEmpty(_mapping))
                 {
-                    nd = RefreshObject<T, object>(nd, d);
+                    newData = RefreshObject<T, object>(newData, d);
                 }
 
                 if (!string.IsNullOrEmpty(_mapping))
@@ -604,10 +604,10 @@ namespace Microsoft.Common
                     foreach (string p in dic.Keys)
                     {
                         object val = GetValue<object>(d, p);
-                        SetProperty(nd, dic[p].Trim(), val);
+                        SetProperty(newData, dic[p].Trim(), val);
                     }
                 }
-                newList.Add(nd);
+                newList.Add(newData);
             }
             return newList;
         }
@@ -667,13 +667,12 @@ namespace Microsoft.Common
             System.Data.DataTable dt = new System.Data.DataTable();
             foreach (String sort in sorts)
             {
-                String cn = sort;
-                String[] rule = cn.Split(' ');
+                String[] rule = sort.Split(' ');
                 DataColumn dc = new DataColumn(rule[0], _type);
                 dt.Columns.Add(dc);
             }
-            DataColumn ndc = new DataColumn("Recno", typeof(Int32));
-            dt.Columns.Add(ndc);
+            DataColumn recnoColumn = new DataColumn("Recno", typeof(Int32));
+            dt.Columns.Add(recnoColumn);
             for (int i = 0; i < _list.Count; i++)
             {
                 DataRow row = dt.NewRow();
@@ -731,30 +730,29 @@ namespace Microsoft.Common
             foreach (M d in _primarylist)
             {
                 Object val = GetProperty(d, _propertyName);
-                List<N> xvals = val as List<N>;
-                if (_isList && xvals == null)
+                List<N> childValues = val as List<N>;
+                if (_isList && childValues == null)
                 {
-                    xvals = new List<N>();
-                    SetProperty(d, _propertyName, xvals);
+                    childValues = new List<N>();
+                    SetProperty(d, _propertyName, childValues);
                 }
                 if (_primaryLinkName.IndexOf(",") < 0)
                 {
                     String pkid = GetProperty(d, _primaryLinkName).ToString();
                     foreach (N ch in _chList)
                     {
-                        N xd = ch;
 
-                        String chkid = GetProperty(xd, _childLinkName).ToString();
-                        if (pkid.Equals(chkid))
+                        String childId = GetProperty(ch, _childLinkName).ToString();
+                        if (pkid.Equals(childId))
                         {
                             if (_isList)
                             {
-                                xvals.Add(xd);
+                                childValues.Add(ch);
                             }
                             else
                             {
 
-                                SetProperty(d, _propertyName, xd);
+                                SetProperty(d, _propertyName, ch);
                                 break;
                             }
 
@@ -763,22 +761,21 @@ namespace Microsoft.Common
                 }
                 else
                 {
-                    String[] pl = _primaryLinkName.Split(',');
-                    String[] cl = _childLinkName.Split(',');
-                    if (pl.Length != cl.Length) throw new Exception("primary link field and child link field must is same count！");
-                    String[] pv = new String[pl.Length];
-                    for (int i = 0; i < pl.Length; i++)
+                    String[] primaryLinks = _primaryLinkName.Split(',');
+                    String[] childLinks = _childLinkName.Split(',');
+                    if (primaryLinks.Length != childLinks.Length) throw new Exception("primary link field and child link field must is same count！");
+                    String[] primaryValues = new String[primaryLinks.Length];
+                    for (int i = 0; i < primaryLinks.Length; i++)
                     {
-                        pv[i] = GetValue<String>(d, pl[i]);
+                        primaryValues[i] = GetValue<String>(d, primaryLinks[i]);
                     }
                     foreach (N ch in _chList)
                     {
-                        N xd = ch;
                         Boolean _isValue = true;
-                        for (int i = 0; i < cl.Length; i++)
+                        for (int i = 0; i < childLinks.Length; i++)
                         {
-                            String cv = GetValue<String>(xd, cl[i]);
-                            if (!pv[i].Equals(cv))
+                            String childValue = GetValue<String>(ch, childLinks[i]);
+                            if (!primaryValues[i].Equals(childValue))
                             {
                                 _isValue = false;
                                 break;
@@ -788,12 +785,12 @@ namespace Microsoft.Common
                         {
                             if (_isList)
                             {
-                                xvals.Add(xd);
+                                childValues.Add(ch);
                             }
                             else
                             {
 
-                                SetProperty(d, _propertyName, xd);
+                                SetProperty(d, _propertyName, ch);
                                 break;
                             }
 
@@ -1046,11 +1043,11 @@ namespace Microsoft.Common
                     if (val != null) row.Status = val.ToString();
                 }
             }
-            PropertyInfo isf = t.GetProperty("IsFolder", BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
+            PropertyInfo isFolderProperty = t.GetProperty("IsFolder", BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
 
-            if (isf != null)
+            if (isFolderProperty != null)
             {
-                val = isf.GetValue(_srcData, null);
+                val = isFolderProperty.GetValue(_srcData, null);
                 if (val != null)
                 {
                     row.IsFolder = val.ToString();
@@ -1131,8 +1128,8 @@ namespace Microsoft.Common
                 if (p.Name.Equals(_propertyName))
                 {
 
-                    String ptn = _type.GetProperty(_propertyName).PropertyType.Name;
-                    if (ptn.Length > 5 && ptn.Substring(0, 4) == "List")
+                    String propertyTypeName = _type.GetProperty(_propertyName).PropertyType.Name;
+                    if (propertyTypeName.Length > 5 && propertyTypeName.Substring(0, 4) == "List")
                     {
                         return true;
                     }
@@ -1164,7 +1161,7 @@ namespace Microsoft.Common
             if (_list == null || _list.Count == 0) return new Dictionary<string, T>();
             Dictionary<string, T> rtn = new Dictionary<string, T>();
             bool isGPK = _idPropertyName.IndexOf(",") > 0;
-            String[] pays = null;
+            String[] idNames = null;
             foreach (T d in _list)
             {
                 if (!isGPK)
@@ -1177,9 +1174,9 @@ namespace Microsoft.Common
                 }
                 else
                 {
-                    if (pays == null) pays = _idPropertyName.Split(m_sp2);
+                    if (idNames == null) idNames = _idPropertyName.Split(m_listSeparator);
                     String id = "";
-                    foreach (String p in pays)
+                    foreach (String p in idNames)
                     {
                         String val = GetValue<String>(d, p);
                         id = id + "_" + val;
@@ -1301,15 +1298,15 @@ namespace Microsoft.Common
             Dictionary<String, T> initDic = ConvertListToDictionary<T>(_initList, _idPropertyName);
             if (_statusColName.IndexOf(".") > 0)
             {
-                String pcn = _statusColName.Substring(0, _statusColName.IndexOf("."));
+                String parentPropertyName = _statusColName.Substring(0, _statusColName.IndexOf("."));
                 foreach (T d in _srcList)
                 {
-                    Object val = GetProperty(d, pcn);
+                    Object val = GetProperty(d, parentPropertyName);
                     if (val == null)
                     {
-                        PropertyInfo pinfo = d.GetType().GetProperty(pcn);
+                        PropertyInfo pinfo = d.GetType().GetProperty(parentPropertyName);
                         val = Assemble.CreateInstance(pinfo.PropertyType);
-                        SetProperty(d, pcn, val);
+                        SetProperty(d, parentPropertyName, val);
                     }
                 }
             }
@@ -1347,10 +1344,10 @@ namespace Microsoft.Common
             //需要修改的数据
             foreach (T d in _srcList)
             {
-                string inid = GetProperty(d, _idPropertyName).ToString();
-                if (initDic.ContainsKey(inid))
+                string dataId = GetProperty(d, _idPropertyName).ToString();
+                if (initDic.ContainsKey(dataId))
                 {
-                    T initData = initDic[inid];
+                    T initData = initDic[dataId];
                     if (_compareHandler(initData, d, _exFields))
                     {
                         SetComplexProperty(d, _statusColName, "update");
@@ -1444,8 +1441,8 @@ namespace Microsoft.Common
         /// <returns>返回计算的求和值。</returns>
         public static decimal GetSumValue<T>(List<T> _list, String _colName, String _filterColName, String _filterValue) where T : class, new()
         {
-            decimal sv = 0;
-            if (_list == null) return sv;
+            decimal sumValue = 0;
+            if (_list == null) return sumValue;
             if (_filterValue == null) _filterValue = "";
             for (int i = 0; i < _list.Count; i++)
             {
@@ -1461,9 +1458,9 @@ namespace Microsoft.Common
                     continue;
                 }
                 decimal d = Decimal.Parse(val.ToString());
-                sv = sv + d;
+                sumValue = sumValue + d;
             }
-            return sv;
+            return sumValue;
         }
 
 
@@ -1717,11 +1714,10 @@ namespace Microsoft.Common
 
                     StringBuilder tailSb = new StringBuilder();
 
-                    foreach (String tc in tailCols)
+                    foreach (String col in tailCols)
                     {
-                        String col = tc;
-                        String txv = row[col].ToString();
-                        if (!string.IsNullOrEmpty(txv)) tailSb.Append("," + txv.Trim());
+                        String tailValue = row[col].ToString();
+                        if (!string.IsNullOrEmpty(tailValue)) tailSb.Append("," + tailValue.Trim());
                     }
                     String tail = tailSb.ToString();
                     if (!string.IsNullOrEmpty(tail))
@@ -1742,29 +1738,28 @@ namespace Microsoft.Common
                         if (fv == null) fv = "";
                         if (fv.ToString() != _filterValue) continue;
                     }
-                    object tv = GetProperty(d, _textColName);
-                    if (tv == null || String.IsNullOrEmpty(tv.ToString()))
+                    object textValue = GetProperty(d, _textColName);
+                    if (textValue == null || String.IsNullOrEmpty(textValue.ToString()))
                     {
                         continue;
                     }
                     if (!_isIncludeSign)
                     {
-                        rs.Append(_spChar + tv.ToString().Trim());
+                        rs.Append(_spChar + textValue.ToString().Trim());
                     }
                     else
                     {
-                        rs.Append(_spChar + "'" + tv.ToString().Trim() + "'");
+                        rs.Append(_spChar + "'" + textValue.ToString().Trim() + "'");
                     }
                     #region 拼接相关数据
                     if (string.IsNullOrEmpty(_tailColName)) continue;
 
                     StringBuilder tailSb = new StringBuilder();
 
-                    foreach (String tc in tailCols)
+                    foreach (String col in tailCols)
                     {
-                        String col = tc;
-                        String txv = GetValue<String>(d, col);
-                        if (!string.IsNullOrEmpty(txv)) tailSb.Append("," + txv.Trim());
+                        String tailValue = GetValue<String>(d, col);
+                        if (!string.IsNullOrEmpty(tailValue)) tailSb.Append("," + tailValue.Trim());
                     }
                     String tail = tailSb.ToString();
                     if (!string.IsNullOrEmpty(tail))
@@ -2246,14 +2241,14 @@ namespace Microsoft.Common
         public static Object GetLastItem(Object _list)
         {
 
-            IEnumerable xlist = _list as IEnumerable;
-            if (xlist == null) return null;
-            Object sv = null;
-            foreach (Object o in xlist)
+            IEnumerable items = _list as IEnumerable;
+            if (items == null) return null;
+            Object lastItem = null;
+            foreach (Object o in items)
             {
-                sv = o;
+                lastItem = o;
             }
-            return sv;
+            return lastItem;
         }
 
         /// <summary>
@@ -2381,16 +2376,16 @@ namespace Microsoft.Common
                 DataTable data = _source as DataTable;
                 foreach (DataRow row in data.Rows)
                 {
-                    String txtval = row [_textPropertyName].ToString();
-                    String valval = row[_valuePropertyName].ToString();
+                    String rowText = row [_textPropertyName].ToString();
+                    String rowValue = row[_valuePropertyName].ToString();
                     String pre = !string.IsNullOrEmpty(_prefixProperyName)
                        && data.Columns.Contains(_prefixProperyName) ? row[_prefixProperyName].ToString() : "";
                     if (!string.IsNullOrEmpty(_prefixFormat)) pre = string.Format(_prefixFormat, pre);
                     String tail = !string.IsNullOrEmpty(_tailPropertyName)
                         && data.Columns.Contains(_tailPropertyName) ? row[_tailPropertyName].ToString() : "";
                     if (!string.IsNullOrEmpty(_tailFormat)) tail = string.Format(_tailFormat, tail);
-                    if (!string.IsNullOrEmpty(txtval)) text.Append("," + pre + txtval.ToString() + tail);
-                    if (!string.IsNullOrEmpty(valval)) value.Append("," + valval.ToString());
+                    if (!string.IsNullOrEmpty(rowText)) text.Append("," + pre + rowText + tail);
+                    if (!string.IsNullOrEmpty(rowValue)) value.Append("," + rowValue);
                 }
             }
             else
@@ -2413,13 +2408,12 @@ namespace Microsoft.Common
             if (!string.IsNullOrEmpty(txt)) txt = txt.Substring(1);
             string val = value.ToString();
             if (!string.IsNullOrEmpty(val)) val = val.Substring(1);
-            SummaryEntityData sed = new SummaryEntityData()
+            return new SummaryEntityData()
                                         {
                                             Text = txt,
                                             Value = val,
                                             Source = _source
                                         };
-            return sed;
         }
 
         #endregion
@@ -2454,8 +2448,8 @@ namespace Microsoft.Common
                     }
                     else
                     {
-                        C con = val as C;
-                        rtn.Add(con);
+                        C child = val as C;
+                        rtn.Add(child);
                     }
                 }
             }
@@ -2496,8 +2490,8 @@ namespace Microsoft.Common
                     }
                     else
                     {
-                        C con = val as C;
-                        rtn.Add(con);
+                        C child = val as C;
+                        rtn.Add(child);
                     }
                 }
             }
@@ -2515,8 +2509,8 @@ namespace Microsoft.Common
             {
                 return (_list as DataTable).Rows.Count;
             }
-            List<object> dl = ConvertObjectToList<object>(_list);
-            if(dl != null) return dl.Count;
+            List<object> items = ConvertObjectToList<object>(_list);
+            if(items != null) return items.Count;
             return 0;
         }
 
@@ -2704,18 +2698,18 @@ namespace Microsoft.Common
             if ((_idx == 0 && _action == "up") || (_idx == _list.Count - 1 && _action == "down")) return -1;
             T src = _list[_idx];
             _list.RemoveAt(_idx);
-            int xidx = 0;
+            int newIndex = 0;
             if (_action == "up")
             {
-                xidx = _idx - 1;
+                newIndex = _idx - 1;
                 _list.Insert(_idx - 1, src);
             }
             else
             {
-                xidx = _idx + 1;
+                newIndex = _idx + 1;
                 _list.Insert(_idx + 1, src);
             }
-            return xidx;
+            return newIndex;
         }
 
         /// <summary>
@@ -2814,8 +2808,8 @@ namespace Microsoft.Common
             if (_initData == null && _srcData == null) return false;
             if (_initData == null || _srcData == null)
             {
-                Object xval = _srcData == null ? _initData : _srcData;
-                if (xval.GetType().Name == "String")
+                Object value = _srcData == null ? _initData : _srcData;
+                if (value.GetType().Name == "String")
                 {
                     return !Tool.CompareString(_initData as String, _srcData as String);
                 }
@@ -2835,19 +2829,19 @@ namespace Microsoft.Common
                 _initVal = p.GetValue(_initData, BindingFlags.Public | BindingFlags.GetProperty, null, null, null);
                 _srcVal = p.GetValue(_srcData, BindingFlags.Public | BindingFlags.GetProperty, null, null, null);
                 String tname = p.PropertyType.Name;
-                String inv = "";
-                String srcv = "";
+                String initText = "";
+                String srcText = "";
                 if (p.PropertyType.IsValueType || tname == "String")
                 {
-                    if (_initVal != null) inv = _initVal.ToString();
-                    if (_srcVal != null) srcv = _srcVal.ToString();
+                    if (_initVal != null) initText = _initVal.ToString();
+                    if (_srcVal != null) srcText = _srcVal.ToString();
                     if (tname == "Decimal" || tname == "Double")
                     {
-                        if (Decimal.Parse(inv) != Decimal.Parse(srcv)) return true;
+                        if (Decimal.Parse(initText) != Decimal.Parse(srcText)) return true;
                     }
                     else
                     {
-                        if (!inv.Equals(srcv)) return true;
+                        if (!initText.Equals(srcText)) return true;
                     }
                 }
                 else if (p.PropertyType.IsClass)
@@ -2858,20 +2852,20 @@ namespace Microsoft.Common
                     }
                     else if (p.PropertyType.IsGenericType && IsList(_srcData.GetType(), p.Name))
                     {
-                        List<Object> initcs = ConvertObjectToList<Object>(_initVal);
-                        List<Object> srccs = ConvertObjectToList<Object>(_srcVal);
-                        if (initcs.Count != srccs.Count) return true;
-                        for (int i = 0; i < srccs.Count; i++)
+                        List<Object> initItems = ConvertObjectToList<Object>(_initVal);
+                        List<Object> srcItems = ConvertObjectToList<Object>(_srcVal);
+                        if (initItems.Count != srcItems.Count) return true;
+                        for (int i = 0; i < srcItems.Count; i++)
                         {
-                            Boolean st = GetObjectModifyStatus(initcs[i], srccs[i], _fields, _isExFields);
+                            Boolean isModified = GetObjectModifyStatus(initItems[i], srcItems[i], _fields, _isExFields);
 
-                            if (st) return true;
+                            if (isModified) return true;
                         }
                     }
                     else
                     {
-                        Boolean st = GetObjectModifyStatus(_initVal, _srcVal, _fields, _isExFields);
-                        if (st) return true;
+                        Boolean isModified = GetObjectModifyStatus(_initVal, _srcVal, _fields, _isExFields);
+                        if (isModified) return true;
                     }
                 }
             }
@@ -2956,8 +2950,8 @@ namespace Microsoft.Common
                 {
                     List<N> ns = nval as List<N>;
                     if (ns == null) continue;
-                    List<N> nns = Entity.GetChildList<N>(ns, _nestFilterName, _nestFilterValue);
-                    foreach (N n in nns)
+                    List<N> nestList = Entity.GetChildList<N>(ns, _nestFilterName, _nestFilterValue);
+                    foreach (N n in nestList)
                     {
                         rtn.Add(n);
                     }
@@ -2991,17 +2985,17 @@ namespace Microsoft.Common
             {
                 exp = _propertyName.Substring(startSignIndex + 1, endSignIndex - startSignIndex - 1);
             }
-            String[] nvs = exp.Split('=');
+            String[] nameValue = exp.Split('=');
             SummaryExpressionInfo info = new SummaryExpressionInfo();
-            if (nvs.Length != 2)
+            if (nameValue.Length != 2)
             {
                 info.IsValidate = false;
             }
             else
             {
                 info.IsValidate = true;
-                info.FieldName = nvs[0];
-                info.FieldValue = nvs[1].Replace("'", "");
+                info.FieldName = nameValue[0];
+                info.FieldValue = nameValue[1].Replace("'", "");
             }
             return info;
         }

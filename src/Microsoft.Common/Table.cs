@@ -31,7 +31,7 @@ namespace Microsoft.Common
     {
         #region 公用欄位
 
-        private static char[] m_sp = new char[] { ',' };
+        private static char[] m_listSeparator = new char[] { ',' };
 
         #endregion
 
@@ -78,9 +78,9 @@ namespace Microsoft.Common
                 DataRow row = _dt.Rows[i];
                 if (row[_CN] == DBNull.Value) continue;
 
-                string okey = row[_CN].ToString();
+                string key = row[_CN].ToString();
 
-                if (!dictionary.ContainsKey(okey))
+                if (!dictionary.ContainsKey(key))
                 {
                     if (_isAttachmentSign)
                     {
@@ -92,7 +92,7 @@ namespace Microsoft.Common
                     }
                 }
 
-                dictionary[okey] = true;
+                dictionary[key] = true;
             }
             if (ids != "")
             {
@@ -465,9 +465,8 @@ namespace Microsoft.Common
 
             foreach (DataRow row in _dt.Rows)
             {
-                foreach (string key in dictionary.Keys)
+                foreach (string cn in dictionary.Keys)
                 {
-                    string cn = key;
                     if (row[cn] != DBNull.Value)
                     {
                         string date = ((DateTime)row[cn]).ToString(_format);
@@ -475,9 +474,8 @@ namespace Microsoft.Common
                     }
                 }
             }
-            foreach (string key in dictionary.Keys)
+            foreach (string cn in dictionary.Keys)
             {
-                string cn = key;
                 _dt.Columns.Remove(cn);
                 _dt.Columns[cn + "_xxxyyy"].ColumnName = cn;
             }
@@ -641,11 +639,11 @@ namespace Microsoft.Common
             {
                 MappingColumns(_table, _mapping);
             }
-            string[] excludeFiedls = null;
+            string[] excludeFields = null;
 
             if (!string.IsNullOrEmpty(_excludeFields))
             {
-                excludeFiedls = GetSplitArr(_excludeFields);
+                excludeFields = GetSplitArr(_excludeFields);
             }
             PropertyInfo[] props = typeof(T).GetProperties();
 
@@ -653,7 +651,7 @@ namespace Microsoft.Common
 
             foreach (DataRow row in _table.Rows)
             {
-                T data = ConvertRowToData<T>(row, default(T), null, excludeFiedls, null, props,true);
+                T data = ConvertRowToData<T>(row, default(T), null, excludeFields, null, props,true);
                 list.Add(data);
             }
             return list;
@@ -680,8 +678,7 @@ namespace Microsoft.Common
             {
                 newTable.ImportRow(selrow[i]);
             }
-            List<T> newList = ConvertTableToList<T>(newTable, _mapping, _excludeFields);
-            return newList;
+            return ConvertTableToList<T>(newTable, _mapping, _excludeFields);
         }
 
         /// <summary>
@@ -701,11 +698,11 @@ namespace Microsoft.Common
             {
                 MappingColumns(_table, _mapping);
             }
-            string[] excludeFiedls = null;
+            string[] excludeFields = null;
 
             if (!string.IsNullOrEmpty(_excludeFields))
             {
-                excludeFiedls = GetSplitArr(_excludeFields);
+                excludeFields = GetSplitArr(_excludeFields);
             }
             PropertyInfo[] props = typeof(T).GetProperties();
 
@@ -713,7 +710,7 @@ namespace Microsoft.Common
 
             foreach (DataRow row in _table.Rows)
             {
-                T data = ConvertRowToData<T>(row, default(T), null, excludeFiedls, _collapseList, props,true);
+                T data = ConvertRowToData<T>(row, default(T), null, excludeFields, _collapseList, props,true);
                 list.Add(data);
             }
             return list;
@@ -740,8 +737,7 @@ namespace Microsoft.Common
             {
                 newTable.ImportRow(selrow[i]);
             }
-            List<T> newList = ConvertTableToList<T>(newTable, _mapping, _excludeFields, _collapseList);
-            return newList;
+            return ConvertTableToList<T>(newTable, _mapping, _excludeFields, _collapseList);
         }
 
         #endregion
@@ -1113,26 +1109,24 @@ namespace Microsoft.Common
         {
             Dictionary<string, List<DataRow>> childList = new Dictionary<string, List<DataRow>>();
 
-            DataRow row;
-            string okey;
+            string key;
             List<DataRow> list;
 
-            foreach (object o in _dtChild.Rows)
+            foreach (DataRow row in _dtChild.Rows)
             {//先把ROW裝到LIST中
-                row = (DataRow)o;
-                okey = row[_childLinkName].ToString();
-                if (string.IsNullOrEmpty(okey))
+                key = row[_childLinkName].ToString();
+                if (string.IsNullOrEmpty(key))
                 {
                     continue;
                 }
-                if (!childList.ContainsKey(okey))
+                if (!childList.ContainsKey(key))
                 {
                     list = new List<DataRow>();
-                    childList.Add(okey, list);
+                    childList.Add(key, list);
                 }
                 else
                 {
-                    list = childList[okey];
+                    list = childList[key];
                 }
 
                 list.Add(row);
@@ -1151,9 +1145,8 @@ namespace Microsoft.Common
                 StringBuilder txtBuilder = new StringBuilder();
                 StringBuilder valBuilder = new StringBuilder();
 
-                foreach (DataRow oval in list)
+                foreach (DataRow row in list)
                 {
-                    row = oval;
                     txtBuilder.Append("," + row[_childTextName].ToString().Trim());
                     valBuilder.Append("," + row[_childValueName].ToString().Trim());
                 }
@@ -1195,9 +1188,8 @@ namespace Microsoft.Common
 
             string linkValue = Entity.GetValue<string>(_data, _primaryColumnName);
 
-            foreach (object o in _dtChild.Rows)
+            foreach (DataRow row in _dtChild.Rows)
             {
-                DataRow row = (DataRow)o;
                 if (row[_topValueColumnName].ToString() == _topValue && row[_childLinkName].ToString() == linkValue)
                 {
                     dtInt.ImportRow(row);
@@ -1209,9 +1201,8 @@ namespace Microsoft.Common
             StringBuilder textBuilder = new StringBuilder();
             StringBuilder valueBuilder = new StringBuilder();
 
-            foreach (object ov in dtInt.Rows)
+            foreach (DataRow row in dtInt.Rows)
             {
-                DataRow row = (DataRow)ov;
                 textBuilder.Append("," + row[_childTextName].ToString());
                 valueBuilder.Append("," + row[_childValueName].ToString());
 
@@ -1287,7 +1278,7 @@ namespace Microsoft.Common
         /// <returns></returns>
         public static Dictionary<string, DataTable> CreateGroupDictionary(DataTable _dt, string _groupFields)
         {
-            Dictionary<string, DataTable> dictonary = new Dictionary<string, DataTable>();
+            Dictionary<string, DataTable> dictionary = new Dictionary<string, DataTable>();
 
             string[] groupFields = _groupFields.Split(',');
 
@@ -1301,18 +1292,18 @@ namespace Microsoft.Common
                 }
                 key = key.Substring(1);
 
-                if (!dictonary.ContainsKey(key))
+                if (!dictionary.ContainsKey(key))
                 {
                     DataTable dt = _dt.Clone();
                     dt.ImportRow(row);
-                    dictonary.Add(key, dt);
+                    dictionary.Add(key, dt);
                 }
                 else
                 {
-                    dictonary[key].ImportRow(row);
+                    dictionary[key].ImportRow(row);
                 }
             }
-            return dictonary;
+            return dictionary;
         }
 
         /// <summary>
@@ -1530,12 +1521,12 @@ namespace Microsoft.Common
         /// <param name="_dtSource">來源數據表格</param>
         public static void AddTable(DataTable _dtTarget, DataTable _dtSource)
         {
-            DataRow targeRow;
+            DataRow targetRow;
             foreach (DataRow srcRow in _dtSource.Rows)
             {
-                targeRow = _dtTarget.NewRow();
-                CopyRow(srcRow, targeRow);
-                _dtTarget.Rows.Add(targeRow);
+                targetRow = _dtTarget.NewRow();
+                CopyRow(srcRow, targetRow);
+                _dtTarget.Rows.Add(targetRow);
             }
         }
 
@@ -1708,7 +1699,7 @@ namespace Microsoft.Common
         /// <param name="_data">資料物作</param>
         public static void SetRowCustomData(DataRow _row, object _data)
         {
-            FieldInfo dataSet_Element = _row.GetType().GetField("_element",
+            FieldInfo elementField = _row.GetType().GetField("_element",
                 BindingFlags.Instance |
                 BindingFlags.Public |
                 BindingFlags.NonPublic |
@@ -1716,7 +1707,7 @@ namespace Microsoft.Common
                 BindingFlags.GetProperty
             );
 
-            dataSet_Element.SetValue(_row, _data);
+            elementField.SetValue(_row, _data);
         }
 
         /// <summary>
@@ -1725,7 +1716,7 @@ namespace Microsoft.Common
         /// <param name="_row">數據行</param>
         public static object GetRowCustomData(DataRow _row)
         {
-            FieldInfo dataSet_Element = _row.GetType().GetField("_element",
+            FieldInfo elementField = _row.GetType().GetField("_element",
                 BindingFlags.Instance |
                 BindingFlags.Public |
                 BindingFlags.NonPublic |
@@ -1733,7 +1724,7 @@ namespace Microsoft.Common
                 BindingFlags.GetProperty
             );
 
-            return dataSet_Element.GetValue(_row);
+            return elementField.GetValue(_row);
         }
 
         /// <summary>
@@ -1785,11 +1776,11 @@ namespace Microsoft.Common
         public static DataTable SortSetpLine(DataTable _dt, string _groupFields, string _sortFieldName, string _orderModeByFieldName,
             Boolean _isOddOnAsc, string _tailOrderBy)
         {
-            Dictionary<string, DataTable> dictonary = CreateGroupDictionary(_dt, _groupFields);
+            Dictionary<string, DataTable> dictionary = CreateGroupDictionary(_dt, _groupFields);
             DataTable dt = _dt.Clone();
-            foreach (string key in dictonary.Keys)
+            foreach (string key in dictionary.Keys)
             {
-                DataTable dtChild = dictonary[key];//先取數據列進來
+                DataTable dtChild = dictionary[key];//先取數據列進來
                 DataView dvChild = dtChild.DefaultView;
                 string mode = dvChild[0].Row[_orderModeByFieldName].ToString();
                 bool isOdd = int.Parse(mode) % 2 == 1;
@@ -1897,15 +1888,15 @@ namespace Microsoft.Common
                 string propertyName = property.Name;
 
                 string columnName = propertyName.ToLower();
-                string okey = propertyName;
+                string fieldName = propertyName;
                 if (!_isMapping && dicMapping.ContainsKey(columnName))
-                    okey = dicMapping[columnName];
+                    fieldName = dicMapping[columnName];
 
-                bool isExistChild = Tool.ArrayExistValue(_exFields, propertyName, true);
+                bool isExcluded = Tool.ArrayExistValue(_exFields, propertyName, true);
                 CollapseData subCollapse = GetCollapseData(propertyName, _collapseList);
 
-                if (!((table.Columns.Contains(okey) &&
-                    _row[okey] != DBNull.Value && !isExistChild) || subCollapse != null))
+                if (!((table.Columns.Contains(fieldName) &&
+                    _row[fieldName] != DBNull.Value && !isExcluded) || subCollapse != null))
                 {
                     continue;
                 }
@@ -1913,15 +1904,14 @@ namespace Microsoft.Common
                 try
                 {
                     string typeName = property.PropertyType.Name.ToLower();
-                    string typeNameCom = property.PropertyType.FullName.ToLower();
-                    object oval = _row.Table.Columns.Contains(okey) ? _row[okey] : null;
+                    object oval = _row.Table.Columns.Contains(fieldName) ? _row[fieldName] : null;
 
                     if (subCollapse != null)
                     {
                         if (!string.IsNullOrEmpty(subCollapse.EmptyField))
                         {
-                            object efval = _row[subCollapse.EmptyField];
-                            if (efval == DBNull.Value || efval.ToString() == subCollapse.EmptyValue)
+                            object emptyFieldValue = _row[subCollapse.EmptyField];
+                            if (emptyFieldValue == DBNull.Value || emptyFieldValue.ToString() == subCollapse.EmptyValue)
                             {//如果設定了空白欄位，則不執行轉換，直接回傳實體NULL 
                                 continue;
                             }
@@ -1939,7 +1929,7 @@ namespace Microsoft.Common
                     }
                     else if (typeName == "string")
                     {
-                        if (table.Columns[okey].DataType.Name == "DateTime")
+                        if (table.Columns[fieldName].DataType.Name == "DateTime")
                         {
                             property.SetValue(_data, DateTime.Parse(oval.ToString()).ToString("yyyy/MM/dd HH:mm:ss"), null);
                         }
@@ -1952,16 +1942,16 @@ namespace Microsoft.Common
                     {
                         if (oval != DBNull.Value && oval.ToString() != "")
                         {
-                            string ival = oval.ToString().Split('.')[0];
-                            property.SetValue(_data, Convert.ToInt32(ival), null);
+                            string intPart = oval.ToString().Split('.')[0];
+                            property.SetValue(_data, Convert.ToInt32(intPart), null);
                         }
                     }
                     else if (typeName == "int64")
                     {
                         if (oval != DBNull.Value && oval.ToString() != "")
                         {
-                            string ival = oval.ToString().Split('.')[0];
-                            property.SetValue(_data, Convert.ToInt64(ival), null);
+                            string intPart = oval.ToString().Split('.')[0];
+                            property.SetValue(_data, Convert.ToInt64(intPart), null);
                         }
                     }
                     else if (typeName == "decimal")
@@ -2035,21 +2025,21 @@ namespace Microsoft.Common
                     }
                     else if (property.PropertyType.IsClass && IsJson(oval))
                     {//如果是 JSON 運行反序列化
-                        ScriptData jo = new ScriptData(oval.ToString());
-                        object innerData = jo.GetObject(property.PropertyType, false);
+                        ScriptData scriptData = new ScriptData(oval.ToString());
+                        object innerData = scriptData.GetObject(property.PropertyType, false);
                         property.SetValue(_data, innerData, null);
                     }
                 }
                 catch (Exception ex)
                 {
                     string errMsg;
-                    if (_row.Table.Columns.Contains(okey))
+                    if (_row.Table.Columns.Contains(fieldName))
                     {
-                        errMsg = "错误提示:[" + property.Name + "]转换失败\r\n" + "转换值是:" + _row[okey].ToString() + "\r\n" + "详细信息:" + (ex.InnerException == null ? ex.Message : ex.InnerException.Message);
+                        errMsg = "错误提示:[" + property.Name + "]转换失败\r\n" + "转换值是:" + _row[fieldName].ToString() + "\r\n" + "详细信息:" + (ex.InnerException == null ? ex.Message : ex.InnerException.Message);
                     }
                     else
                     {
-                        errMsg = "错误提示:[" + property.Name + "]转换失败\r\n" + "转换值是:" + okey + "\r\n" + "详细信息:" + (ex.InnerException == null ? ex.Message : ex.InnerException.Message);
+                        errMsg = "错误提示:[" + property.Name + "]转换失败\r\n" + "转换值是:" + fieldName + "\r\n" + "详细信息:" + (ex.InnerException == null ? ex.Message : ex.InnerException.Message);
                     }
                     throw new Exception(errMsg, new Exception(errMsg));
                 }
@@ -2151,8 +2141,8 @@ namespace Microsoft.Common
 
             if (!string.IsNullOrEmpty(_exFields))
             {
-                string[] aryExFiled = _exFields.Split(',');
-                foreach (string exField in aryExFiled)
+                string[] aryExField = _exFields.Split(',');
+                foreach (string exField in aryExField)
                 {
                     if (_dt.Columns.Contains(exField))
                     {
@@ -2208,13 +2198,12 @@ namespace Microsoft.Common
 
             if (_collapseList != null)
             {
-                foreach (CollapseData colData in _collapseList)
+                foreach (CollapseData subCollapse in _collapseList)
                 {
-                    CollapseData subCollapse = colData;
                     PropertyInfo[] subfields = subCollapse.PropertyType.GetProperties();
                     foreach (PropertyInfo sub in subfields)
                     {
-                        if (!string.IsNullOrEmpty(subCollapse.Fields) && !Tool.ArrayExistValue(subCollapse.Fields.Split(m_sp), sub.Name, true))
+                        if (!string.IsNullOrEmpty(subCollapse.Fields) && !Tool.ArrayExistValue(subCollapse.Fields.Split(m_listSeparator), sub.Name, true))
                         {
                             continue;
                         }

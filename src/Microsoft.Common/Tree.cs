@@ -313,18 +313,18 @@ namespace Microsoft.Common
             if (!_dtNodes.Columns.Contains(column.ColumnName)) _dtNodes.Columns.Add(column);
 
             //计算GroupIndex
-            String gi;
+            String groupIndex;
             DataRow[] rowParents;
             foreach (DataRow dr in _dtNodes.Rows)
             {
-                gi = Tool.ConvertToCode(dr[_byColumnName].ToString(), _codeLength);
+                groupIndex = Tool.ConvertToCode(dr[_byColumnName].ToString(), _codeLength);
                 rowParents = _dtNodes.Select("Convert(" + _primaryColName + ", 'System.String')='" + dr[_parentColName].ToString() + "'");
                 while (rowParents.Length > 0)
                 {
-                    gi = Tool.ConvertToCode(rowParents[0][_byColumnName].ToString(), _codeLength) + gi;
+                    groupIndex = Tool.ConvertToCode(rowParents[0][_byColumnName].ToString(), _codeLength) + groupIndex;
                     rowParents = _dtNodes.Select("Convert(" + _primaryColName + ", 'System.String')='" + rowParents[0][_parentColName].ToString() + "'");
                 }
-                dr["GroupIndex"] = gi;
+                dr["GroupIndex"] = groupIndex;
             }
         }
 
@@ -398,16 +398,16 @@ namespace Microsoft.Common
         public static void FillTreePath<T>(List<T> _list, string _parentName, string _pathTextName, string _pathIdName, List<TreeRowData> _referenceList, string _rootValue) where T : class
         {
             List<TreeNodeEx> rs = new List<TreeNodeEx>();
-            Hashtable rsHasn = ConvertListToNodeHashWithCascadeChildNodeList<TreeRowData>(_referenceList, "Id", "ParentId", _rootValue, rs);
+            Hashtable nodeHash = ConvertListToNodeHashWithCascadeChildNodeList<TreeRowData>(_referenceList, "Id", "ParentId", _rootValue, rs);
 
             foreach (T item in _list)
             {
                 Object obj = Entity.GetProperty(item, _parentName);
                 if (obj == null)
                     continue;
-                string ParentId = obj.ToString();
+                string parentId = obj.ToString();
 
-                if (!rsHasn.ContainsKey(ParentId))
+                if (!nodeHash.ContainsKey(parentId))
                     continue;
                 StringBuilder pathText = null;
                 StringBuilder pathId = null;
@@ -416,14 +416,14 @@ namespace Microsoft.Common
                 if (!String.IsNullOrEmpty(_pathIdName))
                     pathId = new StringBuilder();
 
-                for (TreeNodeEx node = rsHasn[ParentId] as TreeNodeEx; node != null; node = node.Parent)
+                for (TreeNodeEx node = nodeHash[parentId] as TreeNodeEx; node != null; node = node.Parent)
                 {
-                    TreeRowData item2 = node.Tag as TreeRowData;
+                    TreeRowData rowData = node.Tag as TreeRowData;
                     if (!String.IsNullOrEmpty(_pathTextName))
-                        pathText.Insert(0, "." + item2.Text);
+                        pathText.Insert(0, "." + rowData.Text);
 
                     if (!String.IsNullOrEmpty(_pathIdName))
-                        pathId.Insert(0, "." + item2.Id);
+                        pathId.Insert(0, "." + rowData.Id);
                 }
 
                 if (!String.IsNullOrEmpty(_pathTextName))
@@ -472,7 +472,7 @@ namespace Microsoft.Common
         public static int GetNodeDeep(TreeNodeEx _node)
         {
             int deep = 0;
-            for (TreeNodeEx pN = _node.Parent; pN != null; pN = pN.Parent)
+            for (TreeNodeEx parentNode = _node.Parent; parentNode != null; parentNode = parentNode.Parent)
             {
                 deep++;
             }
@@ -538,9 +538,9 @@ namespace Microsoft.Common
             string rPrimaryValue = _primaryValue == null ? "" : _primaryValue.ToString().Trim();
 
             DataTable subTable = _dataView.Table.Clone();
-            Hashtable rsHasn = ConvertDataViewToNodeHashWithCascadeChildNodeList(_dataView, _primaryColName, _parentColName, null, null);
+            Hashtable nodeHash = ConvertDataViewToNodeHashWithCascadeChildNodeList(_dataView, _primaryColName, _parentColName, null, null);
 
-            TreeNodeEx subNode = (TreeNodeEx)rsHasn[rPrimaryValue];
+            TreeNodeEx subNode = (TreeNodeEx)nodeHash[rPrimaryValue];
             if (subNode != null && _isIncludeSelf)
             {
                 DataRow row = subNode.Tag as DataRow;
@@ -554,7 +554,7 @@ namespace Microsoft.Common
             for (int i = 0; i < _dataView.Count; i++)
             {
                 String primaryValue = _dataView[i].Row[_primaryColName].ToString().Trim();
-                subNode = (TreeNodeEx)rsHasn[primaryValue];
+                subNode = (TreeNodeEx)nodeHash[primaryValue];
 
                 DataRow row = subNode.Tag as DataRow;
                 string cPrimaryValue = row[_primaryColName].ToString().Trim();
@@ -568,8 +568,7 @@ namespace Microsoft.Common
 
             foreach (TreeNodeEx node in queueNodes)
             {
-                subNode = node;
-                subTable.ImportRow(subNode.Tag as DataRow);
+                subTable.ImportRow(node.Tag as DataRow);
             }
             GC.Collect();
 
@@ -599,10 +598,10 @@ namespace Microsoft.Common
 
                 if (!String.IsNullOrEmpty(parentValue) && rs[parentValue] != null)
                 {
-                    TreeNodeEx pTNode = (TreeNodeEx)rs[parentValue];
+                    TreeNodeEx parentNode = (TreeNodeEx)rs[parentValue];
                     TreeNodeEx subNode = (TreeNodeEx)rs[primaryValue];
-                    subNode.Parent = pTNode;
-                    pTNode.Nodes.Add(subNode);
+                    subNode.Parent = parentNode;
+                    parentNode.Nodes.Add(subNode);
                 }
                 if (_rs != null)
                 {
@@ -645,10 +644,10 @@ namespace Microsoft.Common
 
                 if (!string.IsNullOrEmpty(parentValue) && rs[parentValue] != null)
                 {
-                    TreeNodeEx pTNode = (TreeNodeEx)rs[parentValue];
+                    TreeNodeEx parentNode = (TreeNodeEx)rs[parentValue];
                     TreeNodeEx subNode = (TreeNodeEx)rs[primaryValue];
-                    subNode.Parent = pTNode;
-                    pTNode.Nodes.Add(subNode);
+                    subNode.Parent = parentNode;
+                    parentNode.Nodes.Add(subNode);
                 }
 
                 if (_rs != null)

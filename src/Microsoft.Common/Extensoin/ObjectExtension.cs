@@ -18,9 +18,9 @@ namespace Microsoft.Common.Extensoin
             string typeName = _o.GetType().Name.ToLower();
             if (_o is IEnumerable)
             {
-                IEnumerable temp = _o as IEnumerable;
+                IEnumerable items = _o as IEnumerable;
                 int count = 0;
-                foreach (var t in temp)
+                foreach (var t in items)
                 {
                     count++;
                 }
