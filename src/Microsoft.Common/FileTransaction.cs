@@ -88,8 +88,9 @@ namespace Microsoft.Common
         /// </summary>
         public void Rollback()
         {
-            foreach (ActionData _action in m_list)
+            for (int i = m_list.Count - 1; i >= 0; i--)
             {
+                ActionData _action = m_list[i];
                 if (_action.Action == "copy")
                 {
                     if (File.Exists(_action.TargetFileName))

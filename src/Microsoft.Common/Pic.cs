@@ -23,27 +23,29 @@ namespace Microsoft.Common
         /// <param name="_size">图片的大小 这里是正方形的大小</param>
         public static void SavePicture(string _saveFileName, Stream _stream, int _size)
         {
-            Image _img = Image.FromStream(_stream);
-            double _ratio = _img.Size.Width / (_img.Size.Height + 0.0);
-            int _width = 0;
-            int _height = 0;
-            
-            if (_img.Size.Width > _img.Size.Height)
+            using (Image _img = Image.FromStream(_stream))
             {
-               _width = _size;
-               _height = Convert.ToInt32(_size / _ratio);
-            }
-            else
-            {
-                _width = Convert.ToInt32(_size * _ratio);
-                _height = _size;
-            }
+                double _ratio = _img.Size.Width / (_img.Size.Height + 0.0);
+                int _width = 0;
+                int _height = 0;
 
-            
-            Bitmap _bitmap = new Bitmap(_img, _width, _height);
-            FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
-            _bitmap.Save(_file, _img.RawFormat);
-            _file.Close();
+                if (_img.Size.Width > _img.Size.Height)
+                {
+                    _width = _size;
+                    _height = Convert.ToInt32(_size / _ratio);
+                }
+                else
+                {
+                    _width = Convert.ToInt32(_size * _ratio);
+                    _height = _size;
+                }
+
+                using (Bitmap _bitmap = new Bitmap(_img, _width, _height))
+                using (FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write))
+                {
+                    _bitmap.Save(_file, _img.RawFormat);
+                }
+            }
         }
 
 
@@ -55,36 +57,39 @@ namespace Microsoft.Common
         /// <param name="_size">图像的大小</param>
         public static void SavePicture(string _saveFileName, byte[] _bytes, int _size)
         {
-            MemoryStream _ms = new MemoryStream(_bytes);
-            Image _img1 = Image.FromStream(_ms);
-            Image _img;
-            double _ratio = _img1.Size.Width / (_img1.Size.Height + 0.0);
-            int _width=0;
-            int _height=0;
-            
-            if (_img1.Size.Width > _img1.Size.Height)
+            using (MemoryStream _ms = new MemoryStream(_bytes))
+            using (Image _img1 = Image.FromStream(_ms))
             {
-                _width = _size;
-                _height = Convert.ToInt32(_size / _ratio);
-            }
-            else
-            {
-                _width = Convert.ToInt32(_size * _ratio);
-                _height = _size;
-            }
-            if (_width !=-1&& _height!=-1)
-            {
-               _img = new Bitmap(_img1, _width, _height);
-            }
-            else
-            {
-               _img = _img1;
-            }
+                Image _img;
+                double _ratio = _img1.Size.Width / (_img1.Size.Height + 0.0);
+                int _width=0;
+                int _height=0;
 
-            FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
-            _img.Save(_file, _img1.RawFormat);
-            _file.Close();
-            _ms.Close();
+                if (_img1.Size.Width > _img1.Size.Height)
+                {
+                    _width = _size;
+                    _height = Convert.ToInt32(_size / _ratio);
+                }
+                else
+                {
+                    _width = Convert.ToInt32(_size * _ratio);
+                    _height = _size;
+                }
+                if (_width !=-1&& _height!=-1)
+                {
+                   _img = new Bitmap(_img1, _width, _height);
+                }
+                else
+                {
+                   _img = _img1;
+                }
+
+                using (_img)
+                using (FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write))
+                {
+                    _img.Save(_file, _img1.RawFormat);
+                }
+            }
         }
 
 
@@ -97,31 +102,35 @@ namespace Microsoft.Common
         /// <param name="_height"></param>
         public static void SavePicture(string _saveFileName, Stream _stream, int _width, int _height)
         {
-            Image _img = Image.FromStream(_stream);
-            Bitmap _bitmap = new Bitmap(_img, _width, _height);
-            FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
-            _bitmap.Save(_file, _img.RawFormat);
-            _file.Close();
+            using (Image _img = Image.FromStream(_stream))
+            using (Bitmap _bitmap = new Bitmap(_img, _width, _height))
+            using (FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write))
+            {
+                _bitmap.Save(_file, _img.RawFormat);
+            }
         }
 
         public static void SavePicture(string _saveFileName, byte[] _bytes, int _width, int _height)
         {
-            MemoryStream _ms = new MemoryStream(_bytes);
-            Image _img1 = Image.FromStream(_ms);
-            Image _img;
-            if (_width != -1 && _height != -1)
+            using (MemoryStream _ms = new MemoryStream(_bytes))
+            using (Image _img1 = Image.FromStream(_ms))
             {
-               _img = new Bitmap(_img1, _width, _height);
-            }
-            else
-            {
-                _img = _img1;
-            }
+                Image _img;
+                if (_width != -1 && _height != -1)
+                {
+                   _img = new Bitmap(_img1, _width, _height);
+                }
+                else
+                {
+                    _img = _img1;
+                }
 
-            FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write);
-            _img.Save(_file, _img1.RawFormat);
-            _file.Close();
-            _ms.Close();
+                using (_img)
+                using (FileStream _file = new FileStream(_saveFileName, FileMode.Create, FileAccess.Write))
+                {
+                    _img.Save(_file, _img1.RawFormat);
+                }
+            }
         }
 
         /// <summary>
@@ -197,7 +206,7 @@ namespace Microsoft.Common
             BinaryFormatter _bf = new BinaryFormatter();
             MemoryStream _ms = new MemoryStream();
             _bf.Serialize(_ms, _img);
-            byte[] _bytes = _ms.GetBuffer();
+            byte[] _bytes = _ms.ToArray();
             return Convert.ToBase64String(_bytes);
         }
 

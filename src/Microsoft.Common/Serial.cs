@@ -18,7 +18,7 @@ namespace Microsoft.Common
         public static byte[] SaveObjectBytes(object _object)
         {
             MemoryStream _ms = SaveObjectMS(_object);
-            byte[] bytes = _ms.GetBuffer();
+            byte[] bytes = _ms.ToArray();
             _ms.Close();
             return bytes;
         }
@@ -137,7 +137,7 @@ namespace Microsoft.Common
         /// <returns></returns>
         public static object ReadObject(string _fileName)
         {
-            FileStream _file = new FileStream(_fileName, FileMode.Open);
+            FileStream _file = new FileStream(_fileName, FileMode.Open, FileAccess.Read);
             object _object = null;
             try
             {

@@ -78,8 +78,8 @@ namespace Microsoft.Common
                 _fileName = Path.GetTempFileName();
             }
 
-            FileStream l_fileStream = new FileStream(_fileName, FileMode.Create);
             XmlSerializer mySerializer = new XmlSerializer(_object.GetType());
+            FileStream l_fileStream = new FileStream(_fileName, FileMode.Create);
             try
             {
                 mySerializer.Serialize(l_fileStream, _object);
@@ -139,7 +139,7 @@ namespace Microsoft.Common
         /// <returns>对象</returns>
         public static object ReadObject(string _fileName, Type _type)
         {
-            FileStream l_fileStream = new FileStream(_fileName, FileMode.Open);
+            FileStream l_fileStream = new FileStream(_fileName, FileMode.Open, FileAccess.Read);
             object l_object = null;
 
             try

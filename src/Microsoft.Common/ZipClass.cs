@@ -132,6 +132,7 @@ namespace Microsoft.Common
         public string GetZipFile(string _sourceFileName, string _zipFileName, int _writeSize)
         {
             m_startTime = DateTime.Now;
+            m_lastSeconds = 0;
             if (System.IO.File.Exists(_sourceFileName))
             {
                 FileInfo l_fi = new FileInfo(_sourceFileName);
@@ -156,10 +157,15 @@ namespace Microsoft.Common
             FileStream l_zipFileStream = new FileStream(_zipFileName, FileMode.Append);
             ZipOutputStream l_zipOutputStream = new ZipOutputStream(l_zipFileStream);
 
-            ZipEntry(l_zipOutputStream, _sourceFileName, _writeSize, "file");
-
-            l_zipOutputStream.Close();
-            l_zipFileStream.Close();
+            try
+            {
+                ZipEntry(l_zipOutputStream, _sourceFileName, _writeSize, "file");
+            }
+            finally
+            {
+                l_zipOutputStream.Close();
+                l_zipFileStream.Close();
+            }
 
             //触发结束处理事件
             if (EndProcess != null)
@@ -213,6 +219,7 @@ namespace Microsoft.Common
         public void GetUnZipFile(string _zipFileName, string _targetFileName)
         {
             m_startTime = DateTime.Now;
+            m_lastSeconds = 0;
             if (System.IO.File.Exists(_zipFileName))
             {
                 FileInfo l_fi = new FileInfo(_zipFileName);
@@ -240,6 +247,7 @@ namespace Microsoft.Common
                         if (l_targetFileName == null)
                         {
                             l_targetFileName = GetEntryPath(Directory.GetCurrentDirectory(), l_zipEntry.Name);
+                            Directory.CreateDirectory(Path.GetDirectoryName(l_targetFileName));
                         }
                         UnZipEntry(l_zipStream, l_zipEntry, l_targetFileName);
                     }
@@ -292,24 +300,30 @@ namespace Microsoft.Common
                     if (l_targetFileName == null)
                     {
                         l_targetFileName = GetEntryPath(Directory.GetCurrentDirectory(), l_entry.Name);
+                        Directory.CreateDirectory(Path.GetDirectoryName(l_targetFileName));
                     }
                     FileStream l_fs = File.Create(l_targetFileName);
-
-                    int l_readPageSize = 2048;
-                    byte[] l_readBytes = new byte[l_readPageSize];
-                    while (true)
+                    try
                     {
-                        l_readPageSize = l_zipStream.Read(l_readBytes, 0, l_readBytes.Length);
-                        if (l_readPageSize > 0)
+                        int l_readPageSize = 2048;
+                        byte[] l_readBytes = new byte[l_readPageSize];
+                        while (true)
                         {
-                            l_fs.Write(l_readBytes, 0, l_readPageSize);
-                        }
-                        else
-                        {
-                            break;
+                            l_readPageSize = l_zipStream.Read(l_readBytes, 0, l_readBytes.Length);
+                            if (l_readPageSize > 0)
+                            {
+                                l_fs.Write(l_readBytes, 0, l_readPageSize);
+                            }
+                            else
+                            {
+                                break;
+                            }
                         }
                     }
-                    l_fs.Close();
+                    finally
+                    {
+                        l_fs.Close();
+                    }
                 }
             }
             l_zipStream.Close();
@@ -328,7 +342,7 @@ namespace Microsoft.Common
             l_outputStream.PutNextEntry(l_ze);
             l_outputStream.Write(_unZipBytes, 0, _unZipBytes.Length);
             l_outputStream.Close();
-            byte[] l_zipByte = l_ms.GetBuffer();
+            byte[] l_zipByte = l_ms.ToArray();
             l_ms.Close();
             return l_zipByte;
         }
@@ -408,6 +422,7 @@ namespace Microsoft.Common
             try
             {
                 m_startTime = DateTime.Now;
+                m_lastSeconds = 0;
                 if (System.IO.File.Exists(_zipFileName))
                 {
                     FileInfo l_fi = new FileInfo(_zipFileName);
@@ -503,7 +518,7 @@ namespace Microsoft.Common
                 _zipOutputStream.PutNextEntry(l_zipEntry);
                 int l_size = 0;
                 byte[] l_buffer = new byte[_writeSize];
-                int l_processedInSize = 0;
+                long l_processedInSize = 0;
 
                 while ((l_size = l_fileStreamIn.Read(l_buffer, 0, _writeSize)) > 0)
                 {
@@ -521,11 +536,11 @@ namespace Microsoft.Common
                         l_za.ProcessedInSize = l_processedInSize;
                         if (l_za.Seconds != 0)
                         {
-                            l_za.Speed = (int)l_za.ProcessedInSize / l_za.Seconds;
+                            l_za.Speed = (int)(l_za.ProcessedInSize / l_za.Seconds);
                         }
                         if (l_za.Speed != 0)
                         {
-                            l_za.TotalSeconds = (int)l_za.Size / l_za.Speed;
+                            l_za.TotalSeconds = (int)(l_za.Size / l_za.Speed);
                         }
                         l_za.WaitSeconds = l_za.TotalSeconds - l_za.Seconds;
 
@@ -597,11 +612,11 @@ namespace Microsoft.Common
                         l_za.ProcessedInSize = _zipStream.Position;
                         if (l_za.Seconds != 0)
                         {
-                            l_za.Speed = (int)l_za.ProcessedInSize / l_za.Seconds;
+                            l_za.Speed = (int)(l_za.ProcessedInSize / l_za.Seconds);
                         }
                         if (l_za.Speed != 0)
                         {
-                            l_za.TotalSeconds = (int)l_za.Size / l_za.Speed;
+                            l_za.TotalSeconds = (int)(l_za.Size / l_za.Speed);
                         }
                         l_za.WaitSeconds = l_za.TotalSeconds - l_za.Seconds;
 

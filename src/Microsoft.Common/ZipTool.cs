@@ -25,26 +25,27 @@ namespace Microsoft.Common
         public static string GetZipFile(string _sourceFileName, string _zipFileName, string _targetFileName, int _writeSize)
         {
             GC.Collect();
-            FileStream _sourceFile = new FileStream(_sourceFileName, FileMode.Open,
-                 FileAccess.Read, FileShare.ReadWrite);
-            if (File.Exists(_zipFileName))
+            using (FileStream _sourceFile = new FileStream(_sourceFileName, FileMode.Open,
+                 FileAccess.Read, FileShare.ReadWrite))
             {
-                File.Delete(_zipFileName);
+                if (File.Exists(_zipFileName))
+                {
+                    File.Delete(_zipFileName);
+                }
+                using (FileStream _zipFile = new FileStream(_zipFileName, FileMode.Append))
+                using (ZipOutputStream _os = new ZipOutputStream(_zipFile))
+                {
+                    _os.PutNextEntry(new ZipEntry(_targetFileName));//创建零时文件
+                    int _readSize = 0;
+                    byte[] data = new byte[_writeSize];
+                    int _length = 0;
+                    while ((_readSize = _sourceFile.Read(data, 0, _writeSize)) > 0)
+                    {
+                        _length += _readSize;
+                        _os.Write(data, 0, _readSize);
+                    }
+                }
             }
-            FileStream _zipFile = new FileStream(_zipFileName, FileMode.Append);
-            ZipOutputStream _os = new ZipOutputStream(_zipFile);
-            _os.PutNextEntry(new ZipEntry(_targetFileName));//创建零时文件
-            int _readSize = 0;
-            byte[] data = new byte[_writeSize];
-            int _length = 0;
-            while ((_readSize = _sourceFile.Read(data, 0, _writeSize)) > 0)
-            {
-                _length += _readSize;
-                _os.Write(data, 0, _readSize);
-            }
-            _os.Close();
-            _sourceFile.Close();
-            _zipFile.Close();
             return _zipFileName;
         }
 
@@ -83,39 +84,42 @@ namespace Microsoft.Common
         /// <param name="_targetFileName">解压后的文件名</param>
         public static void GetUnFile(string _zipFileName, string _targetFileName)
         {
-            ZipInputStream _s = new ZipInputStream(File.OpenRead(_zipFileName));
-            ZipEntry _theEntry;
-
-            while ((_theEntry = _s.GetNextEntry()) != null)
+            using (ZipInputStream _s = new ZipInputStream(File.OpenRead(_zipFileName)))
             {
-                string _fileName = Path.GetFileName(_theEntry.Name);
+                ZipEntry _theEntry;
 
-                if (_fileName != String.Empty)
+                while ((_theEntry = _s.GetNextEntry()) != null)
                 {
-                    string _entryFileName = _targetFileName;
-                    if (_entryFileName == null)
+                    string _fileName = Path.GetFileName(_theEntry.Name);
+
+                    if (_fileName != String.Empty)
                     {
-                        _entryFileName = ZipXml.GetEntryPath(_theEntry.Name);
-                    }
-                    FileStream _streamWriter = File.Create(_entryFileName);
-                    int _size = 2048;
-                    byte[] data = new byte[_size];
-                    while (true)
-                    {
-                        _size = _s.Read(data, 0, data.Length);
-                        if (_size > 0)
+                        string _entryFileName = _targetFileName;
+                        if (_entryFileName == null)
                         {
-                            _streamWriter.Write(data, 0, _size);
+                            _entryFileName = ZipXml.GetEntryPath(_theEntry.Name);
+                            Directory.CreateDirectory(Path.GetDirectoryName(_entryFileName));
                         }
-                        else
+                        using (FileStream _streamWriter = File.Create(_entryFileName))
                         {
-                            break;
+                            int _size = 2048;
+                            byte[] data = new byte[_size];
+                            while (true)
+                            {
+                                _size = _s.Read(data, 0, data.Length);
+                                if (_size > 0)
+                                {
+                                    _streamWriter.Write(data, 0, _size);
+                                }
+                                else
+                                {
+                                    break;
+                                }
+                            }
                         }
                     }
-                    _streamWriter.Close();
                 }
             }
-            _s.Close();
 
         }
 
@@ -137,39 +141,42 @@ namespace Microsoft.Common
         public static void GetUnFile(byte[] _zipFileBytes, string _targetFileName)
         {
             MemoryStream _ms = new MemoryStream(_zipFileBytes);
-            ZipInputStream _s = new ZipInputStream(_ms);
-            ZipEntry _theEntry;
-
-            while ((_theEntry = _s.GetNextEntry()) != null)
+            using (ZipInputStream _s = new ZipInputStream(_ms))
             {
-                string _fileName = Path.GetFileName(_theEntry.Name);
+                ZipEntry _theEntry;
 
-                if (_fileName != String.Empty)
+                while ((_theEntry = _s.GetNextEntry()) != null)
                 {
-                    string _entryFileName = _targetFileName;
-                    if (_entryFileName == null)
+                    string _fileName = Path.GetFileName(_theEntry.Name);
+
+                    if (_fileName != String.Empty)
                     {
-                        _entryFileName = ZipXml.GetEntryPath(_theEntry.Name);
-                    }
-                    FileStream _streamWriter = File.Create(_entryFileName);
-                    int _size = 2048;
-                    byte[] data = new byte[_size];
-                    while (true)
-                    {
-                        _size = _s.Read(data, 0, data.Length);
-                        if (_size > 0)
+                        string _entryFileName = _targetFileName;
+                        if (_entryFileName == null)
                         {
-                            _streamWriter.Write(data, 0, _size);
+                            _entryFileName = ZipXml.GetEntryPath(_theEntry.Name);
+                            Directory.CreateDirectory(Path.GetDirectoryName(_entryFileName));
                         }
-                        else
+                        using (FileStream _streamWriter = File.Create(_entryFileName))
                         {
-                            break;
+                            int _size = 2048;
+                            byte[] data = new byte[_size];
+                            while (true)
+                            {
+                                _size = _s.Read(data, 0, data.Length);
+                                if (_size > 0)
+                                {
+                                    _streamWriter.Write(data, 0, _size);
+                                }
+                                else
+                                {
+                                    break;
+                                }
+                            }
                         }
                     }
-                    _streamWriter.Close();
                 }
             }
-            _s.Close();
 
         }
 
@@ -186,7 +193,7 @@ namespace Microsoft.Common
             _os.PutNextEntry(new ZipEntry("dummyfile.tmp"));//创建零时文件
             _os.Write(_unZipBytes, 0, _unZipBytes.Length);
             _os.Close();
-            byte[] bytes = _ms.GetBuffer();
+            byte[] bytes = _ms.ToArray();
             _ms.Close();
             return bytes;
 

@@ -23,30 +23,31 @@ namespace Microsoft.Common
         {
             System.GC.Collect();
             //压缩输入流
-            FileStream fileStreamIn = new FileStream(_sourceFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            //压缩输出流
-            if (File.Exists(_zipFileName))
+            using (FileStream fileStreamIn = new FileStream(_sourceFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
-                File.Delete(_zipFileName);
+                //压缩输出流
+                if (File.Exists(_zipFileName))
+                {
+                    File.Delete(_zipFileName);
+                }
+                //写压缩文件  
+                using (FileStream fileStreamOut = new FileStream(_zipFileName, FileMode.Append))
+                using (ZipOutputStream zipFile = new ZipOutputStream(fileStreamOut))
+                {
+                    //压缩实体、压缩项
+                    ZipEntry entry = new ZipEntry(_targetFileName);
+                    zipFile.PutNextEntry(entry);
+                    int readSize = 0;
+                    byte[] buffer = new byte[_writeSize];
+                    int fileSize = 0;
+                    // 向zip文件内写内容
+                    while ((readSize = fileStreamIn.Read(buffer, 0, _writeSize)) > 0)
+                    {
+                        fileSize += readSize;
+                        zipFile.Write(buffer, 0, readSize);
+                    }
+                }
             }
-            FileStream fileStreamOut = new FileStream(_zipFileName, FileMode.Append);
-            ZipOutputStream zipFile = new ZipOutputStream(fileStreamOut);
-            //压缩实体、压缩项
-            ZipEntry entry = new ZipEntry(_targetFileName);
-            zipFile.PutNextEntry(entry);
-            int readSize = 0;
-            byte[] buffer = new byte[_writeSize];
-            int fileSize = 0;
-            // 向zip文件内写内容
-            while ((readSize = fileStreamIn.Read(buffer, 0, _writeSize)) > 0)
-            {
-                fileSize += readSize;
-                zipFile.Write(buffer, 0, readSize);
-            }
-            zipFile.Close();
-            fileStreamIn.Close();
-            //写压缩文件  
-            fileStreamOut.Close();
             //返回zip文件名
             return _zipFileName;
         }
@@ -85,37 +86,40 @@ namespace Microsoft.Common
         /// <param name="_targetFileName">解压出来的目标文件</param>
         public static void GetUnFile(string _zipFileName, string _targetFileName)
         {
-            ZipInputStream s = new ZipInputStream(File.OpenRead(_zipFileName));
-            ZipEntry theEntry;
-            while ((theEntry = s.GetNextEntry()) != null)
+            using (ZipInputStream s = new ZipInputStream(File.OpenRead(_zipFileName)))
             {
-                string entryFileName = Path.GetFileName(theEntry.Name);
-                if (entryFileName != String.Empty)
+                ZipEntry theEntry;
+                while ((theEntry = s.GetNextEntry()) != null)
                 {
-                    string fileName = _targetFileName;
-                    if (fileName == null)
+                    string entryFileName = Path.GetFileName(theEntry.Name);
+                    if (entryFileName != String.Empty)
                     {
-                        fileName = GetEntryPath(theEntry.Name);
-                    }
-                    FileStream streamWriter = File.Create(fileName);
-                    int size = 2048;
-                    byte[] data = new byte[size];
-                    while (true)
-                    {
-                        size = s.Read(data, 0, data.Length);
-                        if (size > 0)
+                        string fileName = _targetFileName;
+                        if (fileName == null)
                         {
-                            streamWriter.Write(data, 0, size);
+                            fileName = GetEntryPath(theEntry.Name);
+                            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                         }
-                        else
+                        using (FileStream streamWriter = File.Create(fileName))
                         {
-                            break;
+                            int size = 2048;
+                            byte[] data = new byte[size];
+                            while (true)
+                            {
+                                size = s.Read(data, 0, data.Length);
+                                if (size > 0)
+                                {
+                                    streamWriter.Write(data, 0, size);
+                                }
+                                else
+                                {
+                                    break;
+                                }
+                            }
                         }
                     }
-                    streamWriter.Close();
                 }
             }
-            s.Close();
         }
         /// <summary>
         /// zip文件解压缩
@@ -133,37 +137,40 @@ namespace Microsoft.Common
         public static void GetUnFile(byte[] _zipFileBytes, string _targetFileName)
         {
             MemoryStream mem = new MemoryStream(_zipFileBytes);
-            ZipInputStream s = new ZipInputStream(mem);
-            ZipEntry theEntry;
-            while ((theEntry = s.GetNextEntry()) != null)
+            using (ZipInputStream s = new ZipInputStream(mem))
             {
-                string entryFileName = Path.GetFileName(theEntry.Name);
-                if (entryFileName != String.Empty)
+                ZipEntry theEntry;
+                while ((theEntry = s.GetNextEntry()) != null)
                 {
-                    string fileName = _targetFileName;
-                    if (fileName == null)
+                    string entryFileName = Path.GetFileName(theEntry.Name);
+                    if (entryFileName != String.Empty)
                     {
-                        fileName = GetEntryPath(theEntry.Name);
-                    }
-                    FileStream streamWriter = File.Create(fileName);
-                    int size = 2048;
-                    byte[] data = new byte[size];
-                    while (true)
-                    {
-                        size = s.Read(data, 0, data.Length);
-                        if (size > 0)
+                        string fileName = _targetFileName;
+                        if (fileName == null)
                         {
-                            streamWriter.Write(data, 0, size);
+                            fileName = GetEntryPath(theEntry.Name);
+                            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                         }
-                        else
+                        using (FileStream streamWriter = File.Create(fileName))
                         {
-                            break;
+                            int size = 2048;
+                            byte[] data = new byte[size];
+                            while (true)
+                            {
+                                size = s.Read(data, 0, data.Length);
+                                if (size > 0)
+                                {
+                                    streamWriter.Write(data, 0, size);
+                                }
+                                else
+                                {
+                                    break;
+                                }
+                            }
                         }
                     }
-                    streamWriter.Close();
                 }
             }
-            s.Close();
         }
 
         /// <summary>
@@ -199,7 +206,7 @@ namespace Microsoft.Common
             z.PutNextEntry(entry);
             z.Write(_unZipBytes, 0, _unZipBytes.Length);
             z.Close();
-            byte[] buffer = ms.GetBuffer();
+            byte[] buffer = ms.ToArray();
             ms.Close();
             return buffer;
         }

@@ -109,6 +109,8 @@ namespace Microsoft.Common.Tests
                 Assert.Equal(file, Serial.SaveObjectFile(d, file, true));
                 Assert.Equal(file, Serial.SaveObjectFile(new Dept { Name = "other" }, file, false));
                 Assert.Equal("d", ((Dept)Serial.ReadObject(file)).Name);
+                Assert.Equal(File.ReadAllBytes(file), Serial.SaveObjectBytes(d));
+                using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read)) Assert.Equal("d", ((Dept)Serial.ReadObject(file)).Name);
                 string temp = Serial.SaveObjectFile(d, false);
                 Assert.Equal("d", ((Dept)Serial.ReadObject(temp)).Name);
                 File.Delete(temp);
@@ -131,6 +133,10 @@ namespace Microsoft.Common.Tests
                 string file = SerialXml.SaveObjectFile(e, tmp.File("e.xml"), true);
                 Assert.Contains("<Name>Ann</Name>", File.ReadAllText(file));
                 Assert.Equal(2, ((Emp)SerialXml.ReadObject(file, typeof(Emp))).Id);
+                using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read)) Assert.Equal(2, ((Emp)SerialXml.ReadObject(file, typeof(Emp))).Id);
+                string bad = tmp.File("bad.xml", "keep");
+                Assert.ThrowsAny<Exception>(() => SerialXml.SaveObjectFile(new Dictionary<string, int>(), bad, true));
+                new FileStream(bad, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
                 Assert.Throws<Exception>(() => SerialXml.ReadObject(file, typeof(Dept)));
             }
         }
@@ -174,9 +180,30 @@ namespace Microsoft.Common.Tests
                     Assert.Equal(new Size(40, 20), img.Size);
                     using (Image back = Pic.ConvertToImage(Pic.ConvertToBytes(img))) Assert.Equal(img.Size, back.Size);
                     using (Bitmap fromBase64 = (Bitmap)Pic.ConvertToImage(Pic.ConvertToBase64(img))) Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), fromBase64.GetPixel(3, 3).ToArgb());
+                    Assert.Equal(File.ReadAllBytes(Serial.SaveObjectFile(img, tmp.File("img.bin"), true)), Convert.FromBase64String(Pic.ConvertToBase64(img)));
                 }
                 Assert.Null(Pic.ConvertToBytes(null));
                 Assert.Null(Pic.ConvertToImage((byte[])null));
+            }
+        }
+
+        [Fact]
+        public void PictureSaveFailureLeavesNoFileOpen()
+        {
+            using (TempFolder tmp = new TempFolder())
+            using (Bitmap bmp = new Bitmap(16, 16))
+            {
+                // 图标能读不能按原格式存,保存时出错
+                MemoryStream ico = new MemoryStream();
+                Icon.FromHandle(bmp.GetHicon()).Save(ico);
+                byte[] bytes = ico.ToArray();
+                string file = tmp.File("out.ico");
+                System.Action[] saves = { () => Pic.SavePicture(file, new MemoryStream(bytes), 8), () => Pic.SavePicture(file, bytes, 8), () => Pic.SavePicture(file, new MemoryStream(bytes), 8, 8), () => Pic.SavePicture(file, bytes, -1, -1) };
+                foreach (System.Action save in saves)
+                {
+                    Assert.ThrowsAny<Exception>(save);
+                    new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+                }
             }
         }
 
@@ -213,9 +240,10 @@ namespace Microsoft.Common.Tests
                 string gone = tmp.File("gone.txt", "x");
                 FileTransaction trans = new FileTransaction();
                 trans.Copy(src, target);
+                trans.Copy(tmp.File("newer.txt", "newer"), target);
                 trans.Copy(src, tmp.File("fresh.txt"));
                 trans.Delete(gone);
-                Assert.Equal("new", File.ReadAllText(target));
+                Assert.Equal("newer", File.ReadAllText(target));
                 trans.Rollback();
                 Assert.Equal("old", File.ReadAllText(target));
                 Assert.False(File.Exists(tmp.File("fresh.txt")));

@@ -9,6 +9,18 @@ namespace Microsoft.Common.Tests
     {
         static readonly byte[] Text = Encoding.UTF8.GetBytes(new string('z', 3000) + "end");
 
+        // 压缩字节以 zip 的结束记录(PK 5 6,无注释时 22 字节)收尾,后面没有多余的字节
+        static byte[] EndsWithTheZipEnd(byte[] zip)
+        {
+            Assert.Equal(new byte[] { 0x50, 0x4B, 5, 6 }, new[] { zip[zip.Length - 22], zip[zip.Length - 21], zip[zip.Length - 20], zip[zip.Length - 19] });
+            return zip;
+        }
+
+        static void AssertNotOpen(params string[] files)
+        {
+            foreach (string file in files) new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+        }
+
         [Fact]
         public void ZipClassZipsFilesBytesAndObjects()
         {
@@ -22,7 +34,7 @@ namespace Microsoft.Common.Tests
                 byte[] zipped = zip.GetZipFileBytes(src, 16);
                 zip.GetUnZipFile(zipped, tmp.File("out2.txt"));
                 Assert.Equal("hello zip", File.ReadAllText(tmp.File("out2.txt")));
-                Assert.Equal(Text, zip.GetUnZipBytes(zip.GetZipBytes(Text)));
+                Assert.Equal(Text, zip.GetUnZipBytes(EndsWithTheZipEnd(zip.GetZipBytes(Text))));
                 Dept d = new Dept { Name = "d", Emps = new List<Emp> { new Emp { Name = "a" } } };
                 Assert.Equal("a", ((Dept)zip.ReadObjectZip(zip.SaveObjectZip(d))).Emps[0].Name);
             }
@@ -44,6 +56,13 @@ namespace Microsoft.Common.Tests
                 long zipSize = new FileInfo(tmp.File("a.zip")).Length;
                 zip.GetUnZipFile(tmp.File("a.zip"), tmp.File("b.txt"));
                 Assert.Equal(new[] { "begin " + zipSize, "end " + zipSize }, events);
+
+                int processing = 0;
+                zip.BeginProcess = (s, e) => System.Threading.Thread.Sleep(1100);
+                zip.Processing = (s, e) => processing++;
+                zip.GetZipFile(src, tmp.File("a.zip"), 1024);
+                zip.GetZipFile(src, tmp.File("a.zip"), 1024);
+                Assert.Equal(2, processing);
             }
         }
 
@@ -54,6 +73,32 @@ namespace Microsoft.Common.Tests
             {
                 string src = tmp.File("a.txt", "data");
                 Assert.Throws<System.Exception>(() => new ZipClass().GetZipFile(src, tmp.File("a.zip"), -1));
+            }
+        }
+
+        [Fact]
+        public void FailedZipsAndUnzipsLeaveNoFileOpen()
+        {
+            using (TempFolder tmp = new TempFolder())
+            {
+                string src = tmp.File("a.txt", "some text to zip");
+                Assert.ThrowsAny<System.Exception>(() => new ZipClass().GetZipFile(src, tmp.File("1.zip"), -1));
+                Assert.ThrowsAny<System.Exception>(() => ZipTool.GetZipFile(src, tmp.File("2.zip"), "a.txt", -1));
+                Assert.ThrowsAny<System.Exception>(() => ZipXml.GetZipFile(src, tmp.File("3.zip"), "a.txt", -1));
+                AssertNotOpen(src, tmp.File("1.zip"), tmp.File("2.zip"), tmp.File("3.zip"));
+
+                // 本地头里的 CRC 改坏,解压读到条目末尾时出错
+                string zip = ZipTool.GetZipFile(src, tmp.File("bad.zip"), "a.txt", 64);
+                byte[] bytes = File.ReadAllBytes(zip);
+                bytes[14] ^= 0xFF;
+                File.WriteAllBytes(zip, bytes);
+                string target = tmp.File("out.txt");
+                System.Action[] unzips = { () => ZipTool.GetUnFile(zip, target), () => ZipTool.GetUnFile(bytes, target), () => ZipXml.GetUnFile(zip, target), () => ZipXml.GetUnFile(bytes, target), () => new ZipClass().GetUnZipFile(bytes, target) };
+                foreach (System.Action unzip in unzips)
+                {
+                    Assert.ThrowsAny<System.Exception>(unzip);
+                    AssertNotOpen(zip, target);
+                }
             }
         }
 
@@ -69,7 +114,7 @@ namespace Microsoft.Common.Tests
                 byte[] zipped = ZipTool.GetZipFileBytes(src, tmp.File("b.zip"), "inner.txt", 64);
                 ZipTool.GetUnFile(zipped, tmp.File("out2.txt"));
                 Assert.Equal("tool zip", File.ReadAllText(tmp.File("out2.txt")));
-                Assert.Equal(Text, ZipTool.GetUnZipBytes(ZipTool.GetZipBytes(Text)));
+                Assert.Equal(Text, ZipTool.GetUnZipBytes(EndsWithTheZipEnd(ZipTool.GetZipBytes(Text))));
                 Assert.Equal("d", ((Dept)ZipTool.ReadObjectZip(ZipTool.SaveObjectZip(new Dept { Name = "d" }))).Name);
             }
         }
@@ -85,7 +130,7 @@ namespace Microsoft.Common.Tests
                 Assert.Equal("xml zip", File.ReadAllText(tmp.File("out.txt")));
                 ZipXml.GetUnFile(ZipXml.GetZipFileBytes(src, tmp.File("b.zip"), "inner.txt", 64), tmp.File("out2.txt"));
                 Assert.Equal("xml zip", File.ReadAllText(tmp.File("out2.txt")));
-                Assert.Equal(Text, ZipXml.GetUnZipBytes(ZipXml.GetZipBytes(Text)));
+                Assert.Equal(Text, ZipXml.GetUnZipBytes(EndsWithTheZipEnd(ZipXml.GetZipBytes(Text))));
                 Emp back = (Emp)ZipXml.ReadObjectZip(ZipXml.SaveObjectZip(new Emp { Name = "Ann", Addr = new Addr { City = "R" } }), typeof(Emp));
                 Assert.Equal("Ann R", back.Name + " " + back.Addr.City);
             }
@@ -98,6 +143,7 @@ namespace Microsoft.Common.Tests
             {
                 tmp.File("src/a.txt", "A");
                 tmp.File("src/b.txt", "B");
+                tmp.File("src/sub/c.txt", "C");
                 string zip = tmp.File("ab.zip");
                 ZipTool.GetZipDir(tmp.File("src"), zip);
                 byte[] bytes = File.ReadAllBytes(zip);
@@ -111,6 +157,7 @@ namespace Microsoft.Common.Tests
                         unzips[i]();
                         Assert.Equal("A", File.ReadAllText(tmp.File("out" + i + "/a.txt")));
                         Assert.Equal("B", File.ReadAllText(tmp.File("out" + i + "/b.txt")));
+                        Assert.Equal("C", File.ReadAllText(tmp.File("out" + i + "/sub/c.txt")));
                     }
                 }
                 finally { Directory.SetCurrentDirectory(cwd); }
