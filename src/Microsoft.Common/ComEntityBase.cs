@@ -2054,87 +2054,90 @@ namespace Microsoft.Common
 				_conn = _trans.Connection;
 			}
 
-			String _primaryType = "int";
-			if (_primaryValue.GetType() == typeof(String))
-			{
-				_primaryType = "string";
-			}
-
-			String _deleteIDS = null;
-			if (_primaryType == "int")
-			{//主码为数字类型
-
-				String _idsWithParent = GetTreeChildNodeIDS(
-															_tableName,
-															_primaryColName,
-															_parentColName,
-															_primaryValue,
-															_where,
-															_conn,
-															_trans,
-															false);
-
-				//仍有子节点
-				if (_idsWithParent != null && _idsWithParent != "")
-				{
-					_deleteIDS = _parentColName + " in ( " + _idsWithParent + ") or " + _primaryColName + "=" + _primaryValue.ToString();
-				}
-				else
-				{//无子节点
-					_deleteIDS = _primaryColName + "=" + _primaryValue.ToString();
-				}
-			}
-			else
-			{//主码为字符串类型
-				String _idsWithParent = GetTreeChildNodeIDS(
-															_tableName,
-															_primaryColName,
-															_parentColName,
-															_primaryValue,
-															_where,
-															_conn,
-															_trans,
-															false);
-
-				//仍有子节点
-				if (_idsWithParent != null && _idsWithParent != "")
-				{
-					_deleteIDS = _parentColName + " in ( " + _idsWithParent + ") or " + _primaryColName + "='" + _primaryValue.ToString().Replace("'", "''") + "'";
-				}
-				else
-				{//无子节点
-					_deleteIDS = _primaryColName + "='" + _primaryValue.ToString().Replace("'", "''") + "'";
-				}
-			}
-
-			//拼合删除条件
-			String _deleteCond = !String.IsNullOrEmpty(_where) ? _where + " and " : "";
-
-			String _sqlCmd = String.Format("DELETE FROM {0} WHERE {1}({2})",
-											_tableName,
-											_deleteCond,
-											_deleteIDS);
-			DbCommand _cmd = CreateCommand(_sqlCmd, _conn, _trans);
-
-			SQLData data = new SQLData();
 			try
 			{
-				data.Value = _cmd.ExecuteNonQuery();
-			}
-			catch (Exception iE)
-			{
-				throw new Exception(
-						String.Format(m_errMessage,
-										"DeleteTreeNode()",
-										_sqlCmd,
-										iE.Message));
+				String _primaryType = "int";
+				if (_primaryValue.GetType() == typeof(String))
+				{
+					_primaryType = "string";
+				}
+
+				String _deleteIDS = null;
+				if (_primaryType == "int")
+				{//主码为数字类型
+
+					String _idsWithParent = GetTreeChildNodeIDS(
+																_tableName,
+																_primaryColName,
+																_parentColName,
+																_primaryValue,
+																_where,
+																_conn,
+																_trans,
+																false);
+
+					//仍有子节点
+					if (_idsWithParent != null && _idsWithParent != "")
+					{
+						_deleteIDS = _parentColName + " in ( " + _idsWithParent + ") or " + _primaryColName + "=" + _primaryValue.ToString();
+					}
+					else
+					{//无子节点
+						_deleteIDS = _primaryColName + "=" + _primaryValue.ToString();
+					}
+				}
+				else
+				{//主码为字符串类型
+					String _idsWithParent = GetTreeChildNodeIDS(
+																_tableName,
+																_primaryColName,
+																_parentColName,
+																_primaryValue,
+																_where,
+																_conn,
+																_trans,
+																false);
+
+					//仍有子节点
+					if (_idsWithParent != null && _idsWithParent != "")
+					{
+						_deleteIDS = _parentColName + " in ( " + _idsWithParent + ") or " + _primaryColName + "='" + _primaryValue.ToString().Replace("'", "''") + "'";
+					}
+					else
+					{//无子节点
+						_deleteIDS = _primaryColName + "='" + _primaryValue.ToString().Replace("'", "''") + "'";
+					}
+				}
+
+				//拼合删除条件
+				String _deleteCond = !String.IsNullOrEmpty(_where) ? _where + " and " : "";
+
+				String _sqlCmd = String.Format("DELETE FROM {0} WHERE {1}({2})",
+												_tableName,
+												_deleteCond,
+												_deleteIDS);
+				DbCommand _cmd = CreateCommand(_sqlCmd, _conn, _trans);
+
+				SQLData data = new SQLData();
+				try
+				{
+					data.Value = _cmd.ExecuteNonQuery();
+				}
+				catch (Exception iE)
+				{
+					throw new Exception(
+							String.Format(m_errMessage,
+											"DeleteTreeNode()",
+											_sqlCmd,
+											iE.Message));
+				}
+
+				return data;
 			}
 			finally
 			{
 				if (_errState == false) _conn.Close();
 			}
-
-			return data;
 		}
 
 
@@ -3211,69 +3214,74 @@ namespace Microsoft.Common
 				_conn = _trans.Connection;
 			}
 
-			DataTable _srcTbl = null;
-			if (_trans != null)
+			try
 			{
-				_srcTbl = Select(_sqlStr, _trans, false).Table;
-			}
-			else
-			{
-				_srcTbl = Select(_sqlStr, _conn, false).Table;
-			}
-			DataTable _dt = Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryColName, _parentColName, true);
-			if (_dt == null)
-			{
-				return null;
-			}
-
-			String _primaryType = "int";
-			if (_primaryValue.GetType() == typeof(String))
-			{
-				_primaryType = "string";
-			}
-
-			String _ids = "";
-			if (_dt.Rows.Count > 0)
-			{
-				if (_primaryType == "int")
+				DataTable _srcTbl = null;
+				if (_trans != null)
 				{
-					_ids = _dt.Rows[0][_primaryColName].ToString();
+					_srcTbl = Select(_sqlStr, _trans, false).Table;
 				}
 				else
 				{
-					_ids = "'" + _dt.Rows[0][_primaryColName].ToString().Replace("'", "''") + "'";
+					_srcTbl = Select(_sqlStr, _conn, false).Table;
 				}
-			}
-
-			#region Merge IDS
-			for (int _idx1 = 1; _idx1 < _dt.Rows.Count; _idx1++)
-			{
-				if (_primaryType == "int")
+				DataTable _dt = Tree.GetChildTable(_primaryValue, _srcTbl.DefaultView, _primaryColName, _parentColName, true);
+				if (_dt == null)
 				{
-					_ids += "," + _dt.Rows[_idx1][_primaryColName].ToString();
+					return null;
 				}
-				else
+
+				String _primaryType = "int";
+				if (_primaryValue.GetType() == typeof(String))
 				{
-					_ids += ",'" + _dt.Rows[_idx1][_primaryColName].ToString().Replace("'", "''") + "'";
+					_primaryType = "string";
+				}
+
+				String _ids = "";
+				if (_dt.Rows.Count > 0)
+				{
+					if (_primaryType == "int")
+					{
+						_ids = _dt.Rows[0][_primaryColName].ToString();
+					}
+					else
+					{
+						_ids = "'" + _dt.Rows[0][_primaryColName].ToString().Replace("'", "''") + "'";
+					}
+				}
+
+				#region Merge IDS
+				for (int _idx1 = 1; _idx1 < _dt.Rows.Count; _idx1++)
+				{
+					if (_primaryType == "int")
+					{
+						_ids += "," + _dt.Rows[_idx1][_primaryColName].ToString();
+					}
+					else
+					{
+						_ids += ",'" + _dt.Rows[_idx1][_primaryColName].ToString().Replace("'", "''") + "'";
+					}
+				}
+				#endregion
+
+				if (_ids != "" && _ids.Substring(0, 1) == ",") _ids = _ids.Substring(1);
+
+				if (_isIncludeSelf)
+				{
+					String _selfId = _primaryValue.ToString();
+					if (_primaryType != "int") _selfId = "'" + _selfId.Replace("'", "''") + "'";
+					_ids = String.IsNullOrEmpty(_ids) ? _selfId : _selfId + "," + _ids;
+				}
+
+				return _ids;
+			}
+			finally
+			{
+				if (_errState == false)
+				{
+					_conn.Close();
 				}
 			}
-			#endregion
-
-			if (_ids != "" && _ids.Substring(0, 1) == ",") _ids = _ids.Substring(1);
-
-			if (_errState == false)
-			{
-				_conn.Close();
-			}
-
-			if (_isIncludeSelf)
-			{
-				String _selfId = _primaryValue.ToString();
-				if (_primaryType != "int") _selfId = "'" + _selfId.Replace("'", "''") + "'";
-				_ids = String.IsNullOrEmpty(_ids) ? _selfId : _selfId + "," + _ids;
-			}
-
-			return _ids;
 		}
 
 

@@ -571,6 +571,7 @@ namespace Microsoft.Common
                 if (_conn.State == ConnectionState.Closed)
                 {
                     _conn.Open();
+                    _isNeedClose = false;
                 }
             }
             OracleCommand _cmd = new OracleCommand(_strSQL, _conn);
@@ -677,7 +678,7 @@ namespace Microsoft.Common
             #region 处理填充表的名称
             if (string.IsNullOrEmpty(_fillTableName) == true)
             {
-                string _left = _sqlStr.Substring(_sqlStr.IndexOf(_fromTag) + 6).Trim();
+                string _left = _sqlStr.Substring(_sqlStr.IndexOf(_fromTag) + _fromTag.Length).Trim();
                 _fillTableName = _left.Split(' ')[0];
             }
             #endregion

@@ -862,15 +862,20 @@ where id=object_id('{0}')";
                 _conn.Open();
                 notNeedCloseConn = false;
             }
-            string tempSQL = @"select [TABLE_SCHEMA] as [Schema], [TABLE_SCHEMA]+'.' + [TABLE_Name] as TableName
-from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
-            DataTable dt = Select(tempSQL, _conn).Table;
-
-            if (!notNeedCloseConn)
+            try
             {
-                _conn.Close();
+                string tempSQL = @"select [TABLE_SCHEMA] as [Schema], [TABLE_SCHEMA]+'.' + [TABLE_Name] as TableName
+from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
+                DataTable dt = Select(tempSQL, _conn).Table;
+                return dt;
             }
-            return dt;
+            finally
+            {
+                if (!notNeedCloseConn)
+                {
+                    _conn.Close();
+                }
+            }
         }
         #endregion
 
@@ -938,74 +943,79 @@ from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
                 notNeedCloseConn = false;
             }
 
-            string[] _resultSqls = ProcessPaginationSQL(_sqlStr, _conn, _trans);
-
-            _sqlStr = _resultSqls[0];
-            string releaseSql = _resultSqls[1];
-
-            if (_startPageIndex == 0) _startPageIndex = 1;
-
-            string tempSQL = ConvertSQL(_sqlStr);
-            if (string.IsNullOrEmpty(_fromTag))
+            try
             {
-                _fromTag = " from ";
-            }
-            if (string.IsNullOrEmpty(_whereTag))
-            {
-                _whereTag = " where ";
-            }
-            if (string.IsNullOrEmpty(_orderTag))
-            {
-                _orderTag = " order by ";
-            }
+                string[] _resultSqls = ProcessPaginationSQL(_sqlStr, _conn, _trans);
 
-            int fromPos = tempSQL.IndexOf(_fromTag);
-            int wherePos = tempSQL.IndexOf(_whereTag, fromPos);
-            int orderPos = tempSQL.IndexOf(_orderTag, fromPos);
-            string selectFields = tempSQL.Substring(6, fromPos - 6);
-            string fromString;
-            if (wherePos >= 0)
-                fromString = tempSQL.Substring(0, wherePos);
-            else if (orderPos >= 0)
-                fromString = tempSQL.Substring(0, orderPos);
-            else
-                fromString = tempSQL;
+                _sqlStr = _resultSqls[0];
+                string releaseSql = _resultSqls[1];
 
-            //重新分析tempSQL
-            bool isGroup = tempSQL.IndexOf("group by", fromPos) < 0 ? false : true;
-            bool isUnion = tempSQL.IndexOf("union", fromPos) < 0 ? false : true;
-            bool isNest = false;
-            string primaryTable = null;
-            if (!isGroup && !isUnion)
-            {
-                string tempString = fromString.Substring(fromPos + 6).Trim();
-                string[] tableParts = tempString.Split(' ');
-                if (tableParts[0].Substring(0, 1) != "(")
+                if (_startPageIndex == 0) _startPageIndex = 1;
+
+                string tempSQL = ConvertSQL(_sqlStr);
+                if (string.IsNullOrEmpty(_fromTag))
                 {
-                    if (tableParts.Length == 1)
-                        primaryTable = tableParts[0];
-                    else if (tableParts.Length == 2)
-                        primaryTable = tableParts[1];
-                    else if (tableParts[1] != "left" && tableParts[1] != "inner" && tableParts[1] != "right" && tableParts[1] != "where" && tableParts[1] != "order" && tableParts[1] != "group")
-                        primaryTable = tableParts[1];
-                    else
-                        primaryTable = tableParts[0];
+                    _fromTag = " from ";
                 }
+                if (string.IsNullOrEmpty(_whereTag))
+                {
+                    _whereTag = " where ";
+                }
+                if (string.IsNullOrEmpty(_orderTag))
+                {
+                    _orderTag = " order by ";
+                }
+
+                int fromPos = tempSQL.IndexOf(_fromTag);
+                int wherePos = tempSQL.IndexOf(_whereTag, fromPos);
+                int orderPos = tempSQL.IndexOf(_orderTag, fromPos);
+                string selectFields = tempSQL.Substring(6, fromPos - 6);
+                string fromString;
+                if (wherePos >= 0)
+                    fromString = tempSQL.Substring(0, wherePos);
+                else if (orderPos >= 0)
+                    fromString = tempSQL.Substring(0, orderPos);
                 else
+                    fromString = tempSQL;
+
+                //重新分析tempSQL
+                bool isGroup = tempSQL.IndexOf("group by", fromPos) < 0 ? false : true;
+                bool isUnion = tempSQL.IndexOf("union", fromPos) < 0 ? false : true;
+                bool isNest = false;
+                string primaryTable = null;
+                if (!isGroup && !isUnion)
                 {
-                    isNest = true;
+                    string tempString = fromString.Substring(fromPos + _fromTag.Length).Trim();
+                    string[] tableParts = tempString.Split(' ');
+                    if (tableParts[0].Substring(0, 1) != "(")
+                    {
+                        if (tableParts.Length == 1)
+                            primaryTable = tableParts[0];
+                        else if (tableParts.Length == 2)
+                            primaryTable = tableParts[1];
+                        else if (tableParts[1] != "left" && tableParts[1] != "inner" && tableParts[1] != "right" && tableParts[1] != "where" && tableParts[1] != "order" && tableParts[1] != "group")
+                            primaryTable = tableParts[1];
+                        else
+                            primaryTable = tableParts[0];
+                    }
+                    else
+                    {
+                        isNest = true;
+                    }
                 }
+
+                string orderBy = orderPos >= 0 ? tempSQL.Substring(orderPos + 10) : _primaryKeys;
+
+                PaginationData returnData = SelectPage(tempSQL, fromString, primaryTable, _primaryKeys, selectFields, orderBy, _startPageIndex, _pageSize,
+                    _isGetRows, _fillTableName, _conn, _trans, _parameters, _fromTag, isNest, isGroup, isUnion);
+
+                if (!string.IsNullOrEmpty(releaseSql)) Execute(releaseSql, _conn, _trans);
+                return returnData;
             }
-
-            string orderBy = orderPos >= 0 ? tempSQL.Substring(orderPos + 10) : _primaryKeys;
-
-            PaginationData returnData = SelectPage(tempSQL, fromString, primaryTable, _primaryKeys, selectFields, orderBy, _startPageIndex, _pageSize,
-                _isGetRows, _fillTableName, _conn, _trans, _parameters, _fromTag, isNest, isGroup, isUnion);
-
-            if (!string.IsNullOrEmpty(releaseSql)) Execute(releaseSql, _conn, _trans);
-
-            if (_conn != null && !notNeedCloseConn) _conn.Close();
-            return returnData;
+            finally
+            {
+                if (_conn != null && !notNeedCloseConn) _conn.Close();
+            }
         }
 
         /// <summary>
@@ -1048,7 +1058,7 @@ from information_schema.tables order by TABLE_SCHEMA, TABLE_NAME";
             int endRow = _startPageIndex * _pageSize;
             int fromPos = _srcSQL.IndexOf(_fromTag);
 
-            string[] primaryKeyFields = _primaryKeys.Split(new char[]{','});
+            string[] primaryKeyFields = string.IsNullOrEmpty(_primaryKeys) ? new string[0] : _primaryKeys.Split(new char[]{','});
 
             if (_isGroup || _isNest || _isUnion || string.IsNullOrEmpty(_primaryKeys))
             {
@@ -1163,6 +1173,7 @@ right join {1} on {2} order by {3}
             _sqlStr = _resultSqls[0];
             string releaseSql = _resultSqls[1];
 
+            if (_startPageIndex == 0) _startPageIndex = 1;
             _sqlStr = _sqlStr.Replace("\r\n", " ");
             if (string.IsNullOrEmpty(_fromTag)) { _fromTag = " from "; }
             else{_fromTag=_fromTag.ToLower();}

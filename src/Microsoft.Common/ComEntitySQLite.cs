@@ -705,7 +705,7 @@ begin
 --防止自己终止自己的进程    
 --否则会报错不能用KILL 来终止您自己的进程。     
 IF @spid <> @@SPID  
-   exec( 'stop   '+@spid)   
+   exec( 'kill   '+@spid)   
 fetch next from cDblogin into @spid   
 end       
 close cDblogin   
@@ -907,14 +907,20 @@ where id=object_id('{0}')";
                 _conn.Open();
                 _isTrans = false;
             }
-            string _sql1 = @"select 'main' as [Schema], name as TableName
-from sqlite_master where type='table' and name not like 'sqlite_%' order by name";
-            DataTable _dt = ComEntitySQL.Select(_sql1, _conn).Table;
-            if (!_isTrans)
+            try
             {
-                _conn.Close();
+                string _sql1 = @"select 'main' as [Schema], name as TableName
+from sqlite_master where type='table' and name not like 'sqlite_%' order by name";
+                DataTable _dt = ComEntitySQL.Select(_sql1, _conn).Table;
+                return _dt;
             }
-            return _dt;
+            finally
+            {
+                if (!_isTrans)
+                {
+                    _conn.Close();
+                }
+            }
         }
         #endregion
 
@@ -928,20 +934,26 @@ from sqlite_master where type='table' and name not like 'sqlite_%' order by name
                 _isTrans = false;
             }
 
-            PaginationData _pdata = new PaginationData();
-            _pdata.PageIndex = _startPageIndex;
-            _pdata.PageSize = _pageSize;
-            _pdata.RecNum = 0;
-            string _strSql = _sqlStr + string.Format(" limit {0} offset {1}", _pageSize, _startPageIndex*_pageSize);
-            SQLData _dataResult = Select(_strSql, _parameters, _conn, _trans, _fillTableName, false);
-            _pdata.Table = _dataResult.Table;
-            if (_isGetRows)
+            try
             {
-                _pdata.RecNum = GetRecNum(_sqlStr, _parameters, _conn, _trans);
+                PaginationData _pdata = new PaginationData();
+                _pdata.PageIndex = _startPageIndex;
+                _pdata.PageSize = _pageSize;
+                _pdata.RecNum = 0;
+                string _strSql = _sqlStr + string.Format(" limit {0} offset {1}", _pageSize, _startPageIndex*_pageSize);
+                SQLData _dataResult = Select(_strSql, _parameters, _conn, _trans, _fillTableName, false);
+                _pdata.Table = _dataResult.Table;
+                if (_isGetRows)
+                {
+                    _pdata.RecNum = GetRecNum(_sqlStr, _parameters, _conn, _trans);
+                }
+                return _pdata;
             }
-            if (_conn != null && !_isTrans)
-                _conn.Close();
-            return _pdata;
+            finally
+            {
+                if (_conn != null && !_isTrans)
+                    _conn.Close();
+            }
 
         }
 

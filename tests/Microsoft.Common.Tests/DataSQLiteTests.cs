@@ -65,6 +65,8 @@ namespace Microsoft.Common.Tests
                 Assert.Equal("c", Names(page.Table));
                 Assert.Equal(3, page.RecNum);
                 Assert.Equal("a,b", Names(ComEntitySQLite.SelectPage("select * from emp order by id", null, 0, 2, false, db.Conn).Table));
+                Assert.ThrowsAny<Exception>(() => ComEntitySQLite.SelectPage("select * from nothere", null, 0, 2, true, db.Conn));
+                Assert.Equal(ConnectionState.Closed, db.Conn.State);
             }
         }
 

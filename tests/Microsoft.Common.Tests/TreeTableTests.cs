@@ -100,6 +100,8 @@ namespace Microsoft.Common.Tests
             {
                 ComEntitySQLite.DeleteTreeNode("node", "id", "parent_id", 2L, db.Conn);
                 Assert.Equal("1,5,6", Column(db, "id"));
+                Assert.ThrowsAny<Exception>(() => ComEntitySQLite.DeleteTreeNode("nothere", "id", "parent_id", 2L, db.Conn));
+                Assert.Equal(ConnectionState.Closed, db.Conn.State);
             }
         }
 
@@ -121,6 +123,8 @@ namespace Microsoft.Common.Tests
             {
                 Assert.Equal("1,2,3,4,5", ComEntitySQLite.GetTreeChildNodeIDS("node", "id", "parent_id", 1L, db.Conn));
                 Assert.Equal("'3','4'", ComEntitySQLite.GetTreeChildNodeIDS("node", "id", "parent_id", "3", db.Conn));
+                Assert.ThrowsAny<Exception>(() => ComEntitySQLite.GetTreeChildNodeIDS("nothere", "id", "parent_id", 1L, db.Conn));
+                Assert.Equal(ConnectionState.Closed, db.Conn.State);
             }
         }
 
