@@ -183,9 +183,11 @@ namespace Microsoft.Common
             for (int i = 0; i < tblSource.Rows.Count; i++)
             {
                 DataRow dr = tblSource.Rows[i];
-                if (i > 0)
+                //从最后一行往前找已有的交叉行,原表未按固定列排序时也不重复
+                for (int j = _dtCross.Rows.Count - 1; j >= 0 && isNewRow; j--)
                 {
-                    DataRow preDr = tblSource.Rows[i - 1];
+                    DataRow preDr = _dtCross.Rows[j];
+                    isNewRow = false;
                     foreach (string col in fixColumns)
                     {
                         if (dr[col].ToString() != preDr[col].ToString())
@@ -204,7 +206,7 @@ namespace Microsoft.Common
                     }
                     _dtCross.Rows.Add(drNewRow);
                 }
-                isNewRow = false;
+                isNewRow = true;
             }
 
             StringBuilder condition = new StringBuilder();

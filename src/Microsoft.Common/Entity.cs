@@ -2824,8 +2824,8 @@ namespace Microsoft.Common
                 {
                     continue;
                 }
-                if (_isExFields && !string.IsNullOrEmpty(_fields) && _fields.IndexOf(p.Name) >= 0) continue;
-                if (!_isExFields && (string.IsNullOrEmpty(_fields) || _fields.IndexOf(p.Name) < 0)) continue;
+                if (_isExFields && !string.IsNullOrEmpty(_fields) && Tool.ArrayExistValue(_fields.Split(m_listSeparator), p.Name, false)) continue;
+                if (!_isExFields && (string.IsNullOrEmpty(_fields) || !Tool.ArrayExistValue(_fields.Split(m_listSeparator), p.Name, false))) continue;
                 _initVal = p.GetValue(_initData, BindingFlags.Public | BindingFlags.GetProperty, null, null, null);
                 _srcVal = p.GetValue(_srcData, BindingFlags.Public | BindingFlags.GetProperty, null, null, null);
                 String tname = p.PropertyType.Name;

@@ -43,6 +43,10 @@ namespace Microsoft.Common
             }
             get
             {
+                if (m_dataSet == null && m_table != null && m_table.DataSet != null)
+                {
+                    m_dataSet = m_table.DataSet;
+                }
                 if (m_dataSet == null)
                 {
                     m_dataSet = new DataSet();

@@ -555,6 +555,7 @@ namespace Microsoft.Common
             {
                 String primaryValue = _dataView[i].Row[_primaryColName].ToString().Trim();
                 subNode = (TreeNodeEx)nodeHash[primaryValue];
+                if (subNode == null) continue;
 
                 DataRow row = subNode.Tag as DataRow;
                 string cPrimaryValue = row[_primaryColName].ToString().Trim();
@@ -595,6 +596,7 @@ namespace Microsoft.Common
                 DataRowView row = _dataView[i];
                 string primaryValue = row[_primaryColName].ToString().Trim();
                 string parentValue = row[_parentColName].ToString().Trim();
+                if (String.IsNullOrEmpty(primaryValue)) continue;
 
                 if (!String.IsNullOrEmpty(parentValue) && rs[parentValue] != null)
                 {

@@ -226,6 +226,7 @@ namespace Microsoft.Common.Tests
             Assert.False(Entity.CompareObjectValue(a, b));
             Assert.False(Entity.CompareObjectValue(null, b));
             Assert.True(Entity.CompareObjectValue(a, b, "Addr"));
+            Assert.False(Entity.CompareObjectValue(a, new Emp { Id = 2, Name = "a", Addr = a.Addr }, "DeptId,Addr"));
             Assert.True(Entity.CompareObjectValueByFields(a, b, "Id,Name"));
             Assert.False(Entity.CompareObjectValueByFields(a, b, "Addr,City"));
             Assert.True(Entity.CompareListValue(Emps("a", "b"), Emps("a", "b")));

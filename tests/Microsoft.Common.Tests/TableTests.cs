@@ -104,6 +104,8 @@ namespace Microsoft.Common.Tests
             Assert.Equal("20,5", Col(Table.GetSourceRowForCrossCell(src, "dept", "month", cross.Rows[0], "amt§§2"), "amt"));
             Assert.Null(Table.GetSourceRowForCrossCell(src, new[] { "dept" }, "month", cross.Rows[1], "amt§§2"));
             Assert.Null(Table.GetSourceRowForCrossCell(src, "dept", "month", cross.Rows[1], "none"));
+            src.Rows.Add("d1", "3", "7");
+            Assert.Equal("d1,d2", Col(Table.ConvertToCrossTable(src, "dept", "month", "amt"), "dept"));
         }
 
         [Fact]
@@ -371,7 +373,7 @@ namespace Microsoft.Common.Tests
         [Fact]
         public void ChildTableAndIdsOnPaddedKeys()
         {
-            DataTable dt = Make("Id,ParentId", new object[] { "1  ", "" }, new object[] { "2  ", "1  " }, new object[] { "3  ", "2  " }, new object[] { "4  ", "" });
+            DataTable dt = Make("Id,ParentId", new object[] { "1  ", "" }, new object[] { "2  ", "1  " }, new object[] { "3  ", "2  " }, new object[] { "4  ", "" }, new object[] { "", "1  " }, new object[] { "", "" });
             DataTable sub = Tree.GetChildTable("1", dt.DefaultView, "Id", "ParentId", "lvl", true);
             Assert.Equal("1  ,2  ,3  ", Col(sub, "Id"));
             Assert.Equal("0,1,2", Col(sub, "lvl"));

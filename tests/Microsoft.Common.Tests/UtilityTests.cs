@@ -271,6 +271,8 @@ namespace Microsoft.Common.Tests
             Assert.Equal(3, page.PageCount);
             page.DataSet.Tables.Add(dt.Copy());
             Assert.Equal("first", page.Row["v"]);
+            Assert.Same(data.DataSet, new PaginationData { Table = dt }.DataSet);
+            Assert.Same(data.DataSet, new SQLData { Table = dt }.DataSet);
             Assert.Equal("first", page.Value);
             Assert.Equal(0, new PaginationData().PageCount);
         }
